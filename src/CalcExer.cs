@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class CalcExer : MonoBehaviour
+{
+    [SerializeField]
+    protected CrashWorks mywork;
+
+    public virtual int DamageCalc(ASS info, int num)
+    {
+        return num;
+    }
+
+    private void Awake()
+    {
+        mywork = GetComponent<CrashWorks>();
+    }
+
+    public virtual int AttackCalc()
+    {
+        return mywork.atk;
+    }
+}

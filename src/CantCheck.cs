@@ -1,0 +1,13 @@
+using UnityEngine;
+public class CantCheck : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

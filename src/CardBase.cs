@@ -1,0 +1,2 @@
+using System.Collections; using System.Collections.Generic; using System.Linq; using UnityEngine; public class CardBase:MonoBehaviour
+{ [SerializeField]public Version version; [SerializeField]public bool kari; [SerializeField]public string myname; [SerializeField]public Rarity rarity; [SerializeField]public int cost; [Multiline] public string describe; [Multiline] public string flavor; [SerializeField]public Sprite mytex; public virtual bool IsMethod=>false;public virtual float ShotRange=>0; }

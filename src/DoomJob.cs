@@ -1,0 +1,13 @@
+using UnityEngine;
+public class DoomJob : CalcExer
+{
+    public override int DamageCalc(ASS info, int num)
+    {
+        return PlayerManager.WhichPlayer(!info.Otherside).Memory;
+    }
+
+    public override int AttackCalc()
+    {
+        return PlayerManager.WhichPlayer(transform.parent.GetComponent<CrasherBase>().OtherSide).Memory;
+    }
+}

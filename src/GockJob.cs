@@ -1,0 +1,9 @@
+using UnityEngine;
+using System.Linq;
+public class GockJob : CalcExer
+{
+    public override int DamageCalc(ASS info, int num)
+    {
+        return Mathf.Max(0,num - 1);
+    }
+}

@@ -1,0 +1,7 @@
+public class IferMono : Ifer
+{
+    public override bool Task(ASS info)
+    {
+        return info.me.mywork.atk == 1 && info.me.mywork.speed == 4 && info.me.mywork.hp == 9;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class IferTargetIs : Ifer
+{
+   [SerializeField]
+    CrashWorks kore;
+
+    public override bool Task(ASS info)
+    {
+        return info.opp.mywork.myname == kore.myname;
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using System.Linq;
+using System.Collections.Generic;
+public class IferVirus : Ifer
+{
+    [SerializeField]
+    bool anti;
+
+    [SerializeField]
+    TargetBase targets;
+
+    List<CrasherBase> CalcTarget(ASS info)
+    {
+        if (targets != null)
+        {
+            return targets.Calc(info).ToList();
+        }
+        return new CrasherBase[] { info.opp }.ToList();
+    }
+
+    public override bool Task(ASS info)
+    {
+        return CalcTarget(info).Where(t => t.Virus).Count() > 0;
+    }
+}

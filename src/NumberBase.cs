@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NumberBase : MonoBehaviour
+{
+    public virtual int Num(ASS info)
+    {
+        return 0;
+    }
+}

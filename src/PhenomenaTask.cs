@@ -1,0 +1,27 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PhenomenaTask : CardSingleTask
+{
+    public override IEnumerator Task(ASS info)
+    {
+
+        Sound2.PlaySE("minishot", true, 1);
+        if (!info.me.photonView.IsMine)
+        {
+            yield break;
+        }
+            PlayerManager player = TotalManager.myplayer;
+        if (TotalManager.singleMode)
+        {
+            if(info.Otherside)
+            { player = PlayerManager.player2; }
+        }
+        CardBase a = player.SearchDeck(t => t.cost == 3 && !t.IsMethod);
+        if (a == null)
+        { yield break; }
+        player.Shot(info.me.transform.position, Vector3.right * 0.1f, a);
+        yield return null;
+    }
+}

@@ -1,0 +1,128 @@
+/*
+ * Base for a character component. Run starts the subclass's MainMethod coroutine and caches every
+ * TexAnlBase in its children. The Vis methods then forward each effect call to all of them.
+ * SetTexes and SetTexesFromAB load skins and hand each texture to the SwitchTex hook, which
+ * subclasses override.
+ */
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public abstract class SimpleBoneBase : MonoBehaviour {
+	[SerializeField]
+	bool autoRun;
+	[SerializeField]
+    public MoveStyle moveStyle;
+    protected bool unscaled;
+
+    public bool Unscaled {
+        set {
+            unscaled = value;
+        }
+    }
+
+    protected Vector3 tolop = Vector3.zero;
+    protected IIR tolopiir = new IIR(.1f);
+    protected float uframe = .1f;
+
+    protected Coroutine motionCor;
+
+	/// <summary>
+	/// With autoRun set, Run comes first because it fills rends, which the Calcs and CylCalc passes
+	/// loop over.
+	/// </summary>
+	void Start () {
+		if (autoRun) {
+			Run ();
+			foreach (var asd in rends) {
+				asd.Calcs ();
+			}
+			CalcMothers ();
+        }
+	}
+
+	public void Run(){
+		StartCoroutine(MainMethod ());
+		rends = GetComponentsInChildren<TexAnlBase> ();
+	}
+
+	/// <summary>
+	/// Null until Run is called, so the Vis methods and CalcMothers need Run first.
+	/// </summary>
+	TexAnlBase[] rends;
+
+	public void DamageVis(bool a){
+		foreach (var asd in rends) {
+			asd.Damage (a);
+		}
+	}
+	public void ShineVis(bool a){
+		foreach (var asd in rends) {
+			asd.Shine (a);
+		}
+	}
+
+	public void EnderVis(float a){
+		foreach (var asd in rends) {
+			asd._Ender (a);
+		}
+	}
+
+	public void PhaseVis(float a){
+		foreach (var asd in rends) {
+			asd._Phase (a);
+		}
+	}
+
+	public IEnumerator SetTexes(string code,CharaTex[] texes){
+		foreach (var asd in texes) {
+			string path = ResManager.masterPath + "Actors/" + code + "/" + asd.file;
+
+			// If the first lookup returns null, waits one frame and tries once more; the second
+			// result is passed on even if still null.
+			var fuga = ResManager.GetTex (path, false);
+			if (fuga == null) {
+				yield return null;
+				fuga = ResManager.GetTex (path, false);
+			}
+			SwitchTex (asd, fuga);
+		}
+	}
+
+	public IEnumerator SetTexesFromAB(AssetBundle ab,string code,CharaTex[] texes){
+		foreach (var asd in texes) {
+			// The asset name is the file name minus its last four characters, so "body.png" loads
+			// "body".
+			var fuga = ab.LoadAsset<Texture2D> ( asd.file.Substring(0, asd.file.Length - 4));
+			SwitchTex (asd, fuga);
+		}
+		yield break;
+	}
+
+	public void CalcMothers(){
+		foreach (var asd in rends) {
+			asd.CylCalc ();
+		}
+	}
+
+	public enum MoveStyle{
+        Normal,
+        Fly,
+        Flow
+    }
+
+    protected abstract IEnumerator MainMethod();
+
+    public virtual void SetBox(GameObject src) {
+
+    }
+
+	protected virtual void SwitchTex(CharaTex s,Texture2D tex){
+
+	}
+
+    public virtual void SetMotion(string kore) {
+
+    }
+}

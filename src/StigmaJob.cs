@@ -1,0 +1,9 @@
+using UnityEngine;
+public class StigmaJob : CalcExer
+{
+    public override int DamageCalc(ASS info, int num)
+    {
+        if (info.me.Tgs == CrasherBase.CrashState.Move) return 0;
+        return num;
+    }
+}

@@ -1,0 +1,33 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class TaskShield : CardSingleTask
+{
+    [SerializeField]
+    private bool absolute;
+
+    [SerializeField]
+    private TargetBase targets;
+
+    List<CrasherBase> CalcTarget(ASS info)
+    {
+        if (targets != null)
+        { return targets.Calc(info).ToList(); }
+        return new CrasherBase[] { info.opp }.ToList();
+    }
+    public override IEnumerator Task(ASS info)
+    {
+        CrasherBase.RezCD("minishot");
+        if (info.me != null)
+        {
+            info.me.Ariser();
+        }
+        CalcTarget(info).ForEach(delegate (CrasherBase t)
+        {
+            t.Shield(true);
+        });
+        yield return null;
+    }
+}

@@ -1,0 +1,28 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class TaskSilence : CardSingleTask
+{
+    [SerializeField]
+    private TargetBase targets;
+
+    List<CrasherBase> CalcTarget(ASS info)
+    {
+        if (targets != null)
+        { return targets.Calc(info).ToList(); }
+        return new CrasherBase[] { info.opp }.ToList();
+    }
+    public override IEnumerator Task(ASS info)
+    {
+        CrasherBase.RezCD("minishot");
+        {
+            CalcTarget(info).ForEach(delegate (CrasherBase t)
+            {
+                t.Silence();
+            });
+        }
+        yield return null;
+    }
+}

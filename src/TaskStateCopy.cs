@@ -1,0 +1,40 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+public class TaskStateCopy : CardSingleTask
+{
+    [SerializeField]
+    TargetBase src;
+    [SerializeField]
+    TargetBase targets;
+
+    List<CrasherBase> CalcTarget(ASS info)
+    {
+        if (targets != null)
+        {
+            return targets.Calc(info).ToList();
+        }
+        return new CrasherBase[] { info.me }.ToList();
+    }
+
+    public override IEnumerator Task(ASS info)
+    {
+        CrasherBase.RezCD("minishot");
+
+        CrasherBase srcs = src.Calc(info).First();
+        if (info.me != null)
+        {
+            info.me.Ariser();
+        }
+        CalcTarget(info).ForEach(t =>
+        {
+            int crash = srcs.mywork.hp;
+            int crash2 = srcs.mywork.atk;
+            int crash3 = srcs.mywork.speed;
+            t.ChangeState(new ChangeState { style = ChangeStyle.Fix, life = crash, power = crash2, speed = crash3 });
+        }
+        );
+        yield return null;
+    }
+}

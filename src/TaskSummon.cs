@@ -1,0 +1,60 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class TaskSummon : CardSingleTask
+{
+    [SerializeField]
+    private CrashWorks kore;
+
+    [SerializeField]
+    private Vector3 offset;
+
+    [SerializeField]
+    private Vector3 v;
+
+    [SerializeField]
+    private CardTask chained;
+
+    [SerializeField]
+    bool absolute;
+
+    [SerializeField]
+    bool tpos;
+
+    [SerializeField]
+    TargetSrc superDest;
+
+    [SerializeField]
+    bool lag;
+    public override IEnumerator Task(ASS info)
+    {
+        CrasherBase.RezCD("minishot");
+        Vector3 a = Quaternion.AngleAxis(info.Otherside ? 180 : 0, Vector3.forward) * offset;
+        Vector3 b = Quaternion.AngleAxis(info.Otherside ? 180 : 0, Vector3.forward) * v;
+        if (info.me != null)
+        {
+            info.me.Ariser();
+        }
+        if (info.isMine)
+        {
+            Vector3 position = info.CPos + a;
+            if (tpos)
+            {
+                position = info.opp.Pos + a;
+            }else if(absolute)
+            { position = Quaternion.AngleAxis(info.Otherside ? 180 : 0, Vector3.forward) * Vector3.up*-7 + a; }
+            if(superDest!=null)
+            {
+                kore =  superDest.Calc(info).First().mywork;
+            }
+            if(lag)
+            {
+                position += (Vector3)Random.insideUnitCircle*0.05f;
+            }
+            PlayerManager.WhichPlayer(info.Otherside).Shot(position, b, kore);
+        }
+        yield return null;
+    }
+}

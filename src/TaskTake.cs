@@ -1,0 +1,36 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class TaskTake : CardSingleTask
+{
+    [SerializeField]
+    private CardTask kore;
+
+    [SerializeField]
+    private TargetBase targets;
+
+    List<CrasherBase> CalcTarget(ASS info)
+    {
+        if (targets != null)
+        { return targets.Calc(info).ToList(); }
+        return new CrasherBase[] { info.opp}.ToList();
+    }
+    public override IEnumerator Task(ASS info)
+    {
+        CrasherBase.RezCD("minishot");
+        CalcTarget(info).ForEach(delegate (CrasherBase t)
+        {
+            if (!(t == null) && !(t.gameObject == null))
+            {
+                GameObject gameObject = Object.Instantiate(kore.gameObject);
+                gameObject.transform.SetParent(t.mywork.transform);
+                gameObject.SetActive(value: true);
+                gameObject.transform.localPosition = Vector3.zero;
+                t.GetComponentInChildren<CrashWorks>().AddTask(gameObject.GetComponents<CardTask>());
+            }
+        });
+        yield return null;
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class Torto : MonoBehaviour
+{
+	// Start is called before the first frame update
+	private void Start()
+	{
+		
+	}
+
+	// Update is called once per frame
+	private void Update()
+	{
+		
+	}
+}

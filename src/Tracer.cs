@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Tracer : EffectObj
+{
+    private void LateUpdate()
+    {
+        if (target != null) transform.position = target.transform.position;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TrapCard : MethodCard
+{
+    public override float ShotRange => 2.0f;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Virused : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+public class VulgerJob : CalcExer
+{
+    public override int DamageCalc(ASS info, int num)
+    {
+        if (TotalManager.PhasingTime <= 0.5f) return 0;
+        return num;
+    }
+}

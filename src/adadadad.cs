@@ -1,0 +1,11 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class adadadad : MonoBehaviour
+{
+    void OnTriggerEnter()
+    {
+        Debug.Log("ASD");
+        TextAsset tt=new TextAsset();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+public class bgmvolumer:MonoBehaviour{
+    private void Update(){
+        GetComponent<AudioSource>().volume=Sound2.BGMVolume;
+    }
+}

@@ -1,0 +1,25 @@
+/*
+ * Sets both friction values of the assigned physics material to 0.2 when aStart is called, then
+ * logs the dynamic value.
+ */
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+
+
+public class urururur : MonoBehaviour
+{
+    [SerializeField]
+    private PhysicMaterial kore;
+    public void aStart()
+    {
+        float jaki = 0.2f;
+        kore.dynamicFriction = jaki;
+        kore.staticFriction = jaki;
+        Debug.Log(kore.dynamicFriction);
+    }
+
+    private void Update()
+    {
+    }
+}
