@@ -109,7 +109,9 @@ public abstract class SimpleBoneBase : MonoBehaviour {
 	public enum MoveStyle{
         Normal,
         Fly,
-        Flow
+        Flow,
+        None,
+        StayPlane
     }
 
     protected abstract IEnumerator MainMethod();

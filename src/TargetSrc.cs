@@ -58,7 +58,7 @@ public class TargetSrc : TargetBase
             case RangeType.LowEnemy:
                 if (CrashManager.CharaList.Where(t => !(t.OtherSide == info.me.OtherSide)).Count() > 0)
                 {
-                    target.Add(CrashManager.CharaList.Where(t => !(t.OtherSide == info.me.OtherSide)).OrderByDescending(t => (info.me.transform.position - t.transform.position).magnitude).First());
+                    target.Add(CrashManager.CharaList.Where(t => !(t.OtherSide == info.me.OtherSide)).OrderBy(t => t.HP).First());
                 }
                 break;
             case RangeType.HighEnemy:

@@ -1,0 +1,5 @@
+public enum Calcer
+{
+    Sum,
+    Max
+}

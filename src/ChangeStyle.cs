@@ -1,0 +1,8 @@
+public enum ChangeStyle
+{
+    Set,
+    Add,
+    Mul,
+    Sub,
+    Fix = Set
+}

@@ -1,0 +1,9 @@
+public enum ComicPtn
+{
+    Hit,
+    Slash,
+    SlashUp,
+    Fire,
+    Thunder,
+    Thrust
+}

@@ -1,0 +1,8 @@
+public enum Rarity
+{
+    Normal,
+    Ruler,
+    Secret,
+    Token,
+    Zended
+}

@@ -1,0 +1,5 @@
+public sealed class RezSE
+{
+  public string tag;
+  public string file;
+}

@@ -1,0 +1,6 @@
+public enum ScenesSub
+{
+    Bloody,
+    Nature,
+    HellsBell
+}

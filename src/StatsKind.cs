@@ -1,0 +1,10 @@
+public enum StatsKind
+{
+    All,
+    AntiLife,
+    Cost,
+    Power,
+    Speed,
+    Life,
+    One
+}

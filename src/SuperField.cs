@@ -1,0 +1,12 @@
+public enum SuperField
+{
+    Barriar,
+    CruelFlow,
+    DoublePhase,
+    DubTune,
+    GuaDua,
+    RedHot,
+    RequiemField,
+    Silent,
+    nISqed
+}

@@ -1,0 +1,6 @@
+public enum Target
+{
+    Both,
+    Self,
+    Target
+}

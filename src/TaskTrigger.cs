@@ -1,0 +1,21 @@
+public enum TaskTrigger
+{
+    Assault,
+    Attack,
+    Bound,
+    DeadAllay,
+    DeadBoth,
+    DeadEnemy,
+    Death,
+    Defeat,
+    EnemyMethod,
+    FastMethod,
+    Method,
+    MyMethod,
+    Phase,
+    PrePhase,
+    Stand,
+    Sync,
+    SyncPlus,
+    Trapping
+}

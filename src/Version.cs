@@ -1,0 +1,5 @@
+public enum Version
+{
+    V1,
+    V2
+}
