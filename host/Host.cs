@@ -36,9 +36,11 @@ public static class Host
         return Seek(name) ?? throw new ArgumentException("no active object named " + name);
     }
 
-    static GameObject Seek(string name)
+    static GameObject Seek(string name, bool all = false)
     {
-        return Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+        string[] nth = name.Split('#');
+        return Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>(all)).Select(t => t.gameObject).Where(g => g.name == nth[0])
+            .ElementAtOrDefault(nth.Length > 1 ? int.Parse(nth[1]) - 1 : 0);
     }
 
     public static bool Run(string line)
@@ -67,18 +69,18 @@ public static class Host
                     break;
                 case "mouse": Input.mousePosition = new Vector3(Num(w[1]), Num(w[2].Split(' ')[0]), 0); break;
                 case "wait":
-                    for (float t = Num(w[1]); t > 0; t -= Time.deltaTime) Engine.Frame();
+                    for (float t = Num(w[1]); t > 0; t -= Engine.Step) Engine.Frame();
                     break;
                 case "look": Look(); break;
-                case "add": new GameObject(w[2]).AddComponent(Type(w[1])); break;
-                case "set": Set(w[1], w.Length > 2 ? w[2] : ""); break;
+                case "add": (Seek(w[2]) ?? new GameObject(w[2])).AddComponent(Type(w[1])); return true;
+                case "set": Set(w[1], w.Length > 2 ? w[2] : ""); return true;
                 case "call": Call(w[1], w.Length > 2 ? w[2].Split(' ') : new string[0]); break;
                 default: Console.WriteLine("unknown command: " + w[0]); return true;
             }
         }
-        catch (Exception e) when (e is ArgumentException || e is NullReferenceException || e is FormatException || e is IndexOutOfRangeException)
+        catch (Exception e)
         {
-            Console.WriteLine(e.Message);
+            Console.WriteLine((e.InnerException ?? e).Message);
         }
         Engine.Frame();
         return true;
@@ -117,7 +119,7 @@ public static class Host
     {
         int dot = path.LastIndexOf('.');
         string owner = path.Substring(0, dot), name = path.Substring(dot + 1);
-        GameObject g = Seek(owner);
+        GameObject g = Seek(owner, true);
         if (g != null)
             foreach (Component c in g.GetComponents<Component>())
             {
@@ -145,7 +147,8 @@ public static class Host
 
     static void Call(string path, string[] args)
     {
-        var (target, m) = Member(path, (t, n) => t.GetMethod(n, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public));
+        var (target, m) = Member(path, (t, n) => t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
+            .Where(x => x.Name == n).OrderBy(x => Math.Abs(x.GetParameters().Length - args.Length)).FirstOrDefault());
         var method = (MethodInfo)m;
         ParameterInfo[] ps = method.GetParameters();
         object[] pass = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
@@ -162,8 +165,10 @@ public static class Host
         if (t.IsEnum) return Enum.Parse(t, value, true);
         if (t == typeof(Texture2D)) return Engine.LoadAsset(value);
         if (t == typeof(AudioClip)) return Engine.LoadAsset(value);
-        if (t == typeof(GameObject)) return Find(value);
-        if (typeof(Component).IsAssignableFrom(t)) return Find(value).GetComponent(t);
+        if (t == typeof(AssetBundle)) return new AssetBundle(value);
+        if (t == typeof(PhysicMaterial)) return new PhysicMaterial { name = value };
+        if (t == typeof(GameObject)) return Seek(value, true);
+        if (typeof(Component).IsAssignableFrom(t)) return Seek(value, true).GetComponent(t);
         return System.Convert.ChangeType(value, t, CultureInfo.InvariantCulture);
     }
 

@@ -48,9 +48,8 @@ public static class Scenes
         var v = parent.Child<CardViser>(name);
         GameObject g = v.gameObject;
         v.Set("myname", g.Child<TextMesh>("CardName")).Set("cost", g.Child<TextMesh>("CardCost")).Set("atk", g.Child<TextMesh>("CardAtk"))
-            .Set("speed", g.Child<TextMesh>("CardSpeed")).Set("life", g.Child<TextMesh>("CardLife")).Set("size", g.Child<TextMesh>("CardSize"))
-            .Set("explain", g.Child<TextMesh>("CardText")).Set("maingaz", g.Child<SpriteRenderer>("CardArt")).Set("baser", g.Child<SpriteRenderer>("CardBase"))
-            .Set("shiner", g.Child<SpriteRenderer>("CardShine")).Set("noshine", g.Child("NoShine"));
+            .Set("speed", g.Child<TextMesh>("CardSpeed")).Set("life", g.Child<TextMesh>("CardLife"))
+            .Set("explain", g.Child<TextMesh>("CardText")).Set("maingaz", g.Child<SpriteRenderer>("CardArt"));
         g.SetActive(false);
         return v;
     }

@@ -89,7 +89,7 @@ public sealed class Sound2 : MonoBehaviour {
                     // Index into the interleaved output: a clip logged at 1.5 s starts at
                     // (int)(1.5*44100*2) = 132300.
                     int mymy = (int)(delay * 44100 * 2) + (i * t + j) * 2;
-                    if (mymy + 1 >= datal.Length || (i * 2) + 1 >= data.Length) {
+                    if (mymy + 1 >= datal.Length || (i * chan) >= data.Length) {
                         break;
                     }
                     if (chan == 1) {

@@ -2,6 +2,8 @@
 // commands into it.
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using NCMB;
 using Photon.Pun;
 using UnityEngine;
@@ -24,6 +26,12 @@ public static class Play
         NCMBSettings.StorePath = Path.Combine(Dir, "ncmb.json");
         Engine.PrefsPath = Path.Combine(Dir, "prefs.json");
         PhotonNetwork.ResetServer();
+        foreach (Type t in typeof(CZMenu).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            t.TypeInitializer?.Invoke(null, null);
+        }
         Host.Boot();
     }
 
