@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using LitJson;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -69,7 +70,7 @@ public static class Host
                     break;
                 case "mouse": Input.mousePosition = new Vector3(Num(w[1]), Num(w[2].Split(' ')[0]), 0); break;
                 case "wait":
-                    for (float t = Num(w[1]); t > 0; t -= Engine.Step) Engine.Frame();
+                    for (float end = Time.unscaledTime + Num(w[1]) - 1e-4f; Time.unscaledTime < end;) Engine.Frame();
                     break;
                 case "look": Look(); break;
                 case "add": (Seek(w[2]) ?? new GameObject(w[2])).AddComponent(Type(w[1])); return true;
@@ -154,11 +155,22 @@ public static class Host
         object[] pass = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
         object r = method.Invoke(target, pass);
         if (r is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e);
-        else if (r != null) Console.WriteLine(r);
+        else if (r != null) Console.WriteLine(r is UnityEngine.Object || r is ValueType || r is string ? r : JsonMapper.ToJson(r));
     }
 
     static object Convert(string value, Type t)
     {
+        if (value.StartsWith("[{") || value.StartsWith("{")) return JsonMapper.ToObject(value, t);
+        if (t == typeof(Vector3))
+        {
+            float[] v = value.Split(',').Select(Num).ToArray();
+            return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
+        }
+        if (t == typeof(Color))
+        {
+            float[] v = value.Split(',').Select(Num).ToArray();
+            return new Color(v[0], v[1], v[2], v.Length > 3 ? v[3] : 1);
+        }
         if (t.IsArray)
             return ToArray(value.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(v => Convert(v, t.GetElementType())).ToArray(), t.GetElementType());
         if (t == typeof(string)) return value;

@@ -56,6 +56,13 @@ public static class Scenes
 
     static void Title()
     {
+        var caller = new GameObject("Chat").AddComponent<ChatCaller>();
+        var chat = caller.gameObject.Child<chattest>("ChatLog");
+        chat.Set("commentlayer", chat.gameObject.Child<InputField>("Comment"));
+        chat.gameObject.SetActive(false);
+        caller.Set("src", chat);
+        Lit(caller.gameObject, "Fader").gameObject.AddComponent<FaderWork>();
+
         var menu = new GameObject("Menu").AddComponent<CZMenu>();
         GameObject m = menu.gameObject;
         GameObject init = m.Child("InitLayer"), title = m.Child("TitleLayer"), sel = m.Child("SelectLayer"), rename = m.Child("RenameLayer");
@@ -81,13 +88,6 @@ public static class Scenes
             .Set("deckerSrc", DeckButton(decks, "Deck", menu)).Set("deckerSrcCm", DeckButton(decks, "CommonDeck", menu))
             .Set("pagetex", sel.Child<Text>("Page")).Set("username", title.Child<Text>("User"))
             .Set("onliner", Lit(title, "Online")).Set("watchbutton", watch);
-
-        var caller = new GameObject("Chat").AddComponent<ChatCaller>();
-        var chat = caller.gameObject.Child<chattest>("ChatLog");
-        chat.Set("commentlayer", chat.gameObject.Child<InputField>("Comment"));
-        chat.gameObject.SetActive(false);
-        caller.Set("src", chat);
-        Lit(caller.gameObject, "Fader").gameObject.AddComponent<FaderWork>();
 
         var comments = new GameObject("Comments").AddComponent<CommentWork>();
         Text line = comments.gameObject.Child<Text>("ChatLine"), info = comments.gameObject.Child<Text>("InfoLine");

@@ -1,6 +1,8 @@
 // Starts the game as the host does, on an NCMB store and PlayerPrefs of the test's own, and types
 // commands into it.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -14,6 +16,7 @@ using Xunit;
 public static class Play
 {
     public static string Dir;
+    static Dictionary<FieldInfo, object> first;
 
     public static void Start(bool fresh = true)
     {
@@ -26,12 +29,11 @@ public static class Play
         NCMBSettings.StorePath = Path.Combine(Dir, "ncmb.json");
         Engine.PrefsPath = Path.Combine(Dir, "prefs.json");
         PhotonNetwork.ResetServer();
-        foreach (Type t in typeof(CZMenu).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            t.TypeInitializer?.Invoke(null, null);
-        }
+        first ??= typeof(CZMenu).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+        foreach (var (f, v) in first)
+            f.SetValue(null, v is IDictionary || v is IList && !(v is Array) ? Activator.CreateInstance(v.GetType()) : v);
         Host.Boot();
     }
 

@@ -261,7 +261,6 @@ namespace UnityEngine
                 if (cur is IEnumerator nested) { stack.Push(nested); continue; }
                 wait = cur;
                 if (cur is WaitForSeconds ws) until = Time.time + ws.seconds;
-                if ((cur is WaitWhile || cur is WaitUntil) && Ready()) continue;
                 return;
             }
         }
