@@ -61,12 +61,12 @@ public static class Cards
         c = Spell<MethodCard>("flare", "Flare", 3, "Deals the target damage equal to its power.", true);
         Task<TaskDamage>(c, Method, "num", Add<NumberStats>(c, "target", Src(c, RangeType.Target), "kind", StatsKind.Power, "calcer", Calcer.Sum));
         Field(Spell<MethodCard>("barrier", "Barrier", 5, "Your crashers take at most 1 damage."), Target.Self, SuperField.Barriar);
-        Field(Spell<MethodCard>("redhot", "Red Hot", 6, "Your hits on the enemy also burn their side."), Target.Self, SuperField.RedHot);
+        Field(Spell<MethodCard>("redhot", "Red Hot", 6, "An enemy crasher that hits you burns the enemy's side too, and your traps wake."), Target.Target, SuperField.RedHot);
         c = Crash("vanguard", "Vanguard", 3, 3, 4, 3, "Stand in the enemy field: gains 2 power.");
         Task<CardTaskIf>(c, Stand, "ifer", Add<IferField>(c, "anti", true), "to", Sub<TaskChangeState>(c, "states", Up(2, 0, 0)));
 
         at = g[2].gameObject;
-        Add<ChimeraJob>(Crash("chimera", "Chimera", 4, 3, 4, 4, "Hurt only by crashers coming from its front."));
+        Add<ChimeraJob>(Crash("chimera", "Chimera", 4, 3, 4, 4, "Hurt only by crashers that hit it from behind."));
         Add<SimurghEx>(Crash("simurgh", "Simurgh", 6, 5, 3, 6, "Takes no damage while you have more memory."));
         Task<TaskSilence>(Spell<MethodCard>("hush", "Hush", 2, "Silences the target.", true), Method);
         Task<TaskMindChange>(Spell<MethodCard>("charm", "Charm", 7, "Takes control of the target.", true), Method);
@@ -132,7 +132,7 @@ public static class Cards
         var mono = c.GetComponent<CrashWorks>();
         Add<FLyingJob>(Crash("flying", "FLying", 3, 3, 5, 3, "Takes 2 less damage while infected."));
         Task<TaskCopy>(Crash("mimic", "Mimic", 3, 1, 3, 3, "Attack: copies its foe's stats."), Attack);
-        Task<TaskLikeHand>(Crash("turner", "Turner", 2, 3, 3, 1, "Stand: turns its stats around."), Stand);
+        Task<TaskLikeHand>(Crash("turner", "Turner", 2, 3, 2, 1, "Stand: its life takes its power, its power its speed, its speed its life."), Stand);
         c = Crash("mirror", "Mirror", 4, 1, 3, 3, "Stand: copies the stats of the strongest enemy.");
         Task<CardTaskIf>(c, Stand, "ifer", Add<IferHikaku>(c, "a1", Add<NumberStats>(c, "target", Src(c, RangeType.EnemyAll), "kind", StatsKind.One, "calcer", Calcer.Sum), "a2", Add<NumberBase>(c), "opr", IferHikaku.Operator.Greater),
             "to", Sub<TaskStateCopy>(c, "src", Src(c, RangeType.HighEnemy)));
