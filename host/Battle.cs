@@ -71,7 +71,7 @@ public static class Battle
         new GameObject("Crashers").AddComponent<CrashManager>();
 
         Transform[] g = Cards.Groups(lister.gameObject);
-        CardViser hand = Viser(lister.gameObject, "HandCard");
+        CardViser hand = Viser(lister.gameObject, "Hand");
         lister.Set("cms", g[0]).Set("sts", g[1]).Set("nis", g[2]).Set("zns", g[3]).Set("lys", g[4]).Set("trs", g[5]).Set("mos", g[6])
             .Set("objer", hand.gameObject.AddComponent<CardObjer>().Set("viser", hand));
 
@@ -81,7 +81,9 @@ public static class Battle
         var state = new GameObject("State").AddComponent<StateTexts>();
         GameObject s = state.gameObject;
         state.Set("tml", Off(s.Child("MyLife")).AddComponent<TextMesh>()).Set("tel", Off(s.Child("EnemyLife")).AddComponent<TextMesh>())
-            .Set("mmm", s.Child<Image>("MyMemory")).Set("emm", s.Child<Image>("EnemyMemory"))
+            .Set("mmm", s.Child<Image>("MyMemoryBar")).Set("emm", s.Child<Image>("EnemyMemoryBar"))
+            .Set("tm", s.Child<Text>("MyMemoryBack")).Set("tmj", s.Child<Text>("MyMemory"))
+            .Set("to", s.Child<Text>("EnemyMemoryBack")).Set("toj", s.Child<Text>("EnemyMemory"))
             .Set("dmt", s.Child<Text>("MyDeck")).Set("dot", s.Child<Text>("EnemyDeck"));
 
         var telop = new GameObject("Telop");

@@ -146,7 +146,7 @@ public static class Cards
         Field(Spell<MethodCard>("cruel", "Cruel Flow", 4, "Enemy crashers that bounce back become Souls."), Target.Target, SuperField.CruelFlow);
         c = Crash("joker", "Joker", 3, 2, 3, 3, "Stand with a Mono in hand: gains 2 power.");
         Task<CardTaskIf>(c, Stand, "ifer", Add<IferHaveCard>(c, "kore", mono), "to", Sub<TaskChangeState>(c, "states", Up(2, 0, 0)));
-        c = Crash("trex", "T.R.E.", 7, 4, 4, 6, "Comes out from your hand when your trap springs, and deals each enemy 1.", Rarity.Ruler, 3);
+        c = Crash("trex", "T.R.E.", 7, 4, 4, 6, "Comes out from your hand when your trap springs; on the field, deals each enemy 1 each time one springs.", Rarity.Ruler, 3);
         Task<TaskDamage>(c, TaskTrigger.Trapping, "targets", Src(c, RangeType.EnemyAll), "num", Fix(c, 1));
 
         at = g[6].gameObject;

@@ -286,6 +286,7 @@ public class PlayerManager : CharaCont
         bool mine = TotalManager.Observer ? this == player1 : this == TotalManager.myplayer;
         (mine ? StateTexts._1Life : StateTexts._2Life).text = Life.ToString();
         (mine ? StateTexts.MMM : StateTexts.EMM).transform.localScale = new Vector3(Mathf.Max(0, Memory) / 8f, 1, 1);
+        StateTexts.SetStringer(mine, Memory.ToString());
         (mine ? StateTexts.DMT : StateTexts.DOT).text = CustomInt("deck").ToString();
     }
 
@@ -297,7 +298,6 @@ public class PlayerManager : CharaCont
         if (isBot) return;
         for (int i = 0; i < Hands.Count; i++)
         {
-            Hands[i].name = "Hand" + (i + 1);
             Hands[i].transform.localPosition = new Vector3((i - (Hands.Count - 1) / 2f) * 1.5f, backs.Contains(Hands[i]) ? 0.5f : 0, 0);
         }
         if (TotalManager.gameEnder) return;

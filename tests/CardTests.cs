@@ -9,13 +9,9 @@ using NCMB;
 using Photon.Pun;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class CardTests
 {
-    readonly ITestOutputHelper o;
-    public CardTests(ITestOutputHelper o) { this.o = o; }
-
     static PlayerManager Me => TotalManager.myplayer;
     static PlayerManager Bot => PlayerManager.player2;
 
@@ -83,7 +79,7 @@ public class CardTests
         var used = root.GetComponentsInChildren<Component>(true).Select(c => c.GetType()).ToHashSet();
         var missing = typeof(CardTask).Assembly.GetTypes().Where(t => families.Any(f => f.IsAssignableFrom(t)) || markers.Contains(t)).Where(t => !used.Contains(t));
         Assert.Empty(missing.Select(t => t.Name));
-        foreach (CalcExer job in root.GetComponentsInChildren<CalcExer>(true).Where(j => j.GetType() != typeof(CalcExer)))
+        foreach (Component job in root.GetComponentsInChildren<Component>(true).Where(j => j is CalcExer && j.GetType() != typeof(CalcExer) || j is RaggamurJob))
             Assert.StartsWith(job.GetComponent<CardBase>().myname, job.GetType().Name);
         UnityEngine.Object.DestroyImmediate(root);
     }
@@ -102,16 +98,11 @@ public class CardTests
         foreach (NCMBObject d in decks)
         {
             var codes = (List<string>)make.Invoke(total, new object[] { Me, d });
-            var lib = FindObjectsLib(int.Parse(d["classNum"].ToString()));
+            var lib = UnityEngine.Object.FindObjectOfType<CardLister>().DemandAll(int.Parse(d["classNum"].ToString())).Select(c => c.name);
             Assert.Equal(40, codes.Count);
             Assert.All(codes, c => Assert.Contains(c, lib));
             Assert.Equal(d["deckName"].ToString(), Me.DeckName);
         }
-    }
-
-    static List<string> FindObjectsLib(int classNum)
-    {
-        return UnityEngine.Object.FindObjectOfType<CardLister>().DemandAll(classNum).Select(c => c.name).ToList();
     }
 
     [Fact]
@@ -143,10 +134,10 @@ public class CardTests
 
         Clear();
         a = Put(Bot, "ogre", 4, 4);
-        Put(Me, "trex", -4, -3);
+        Put(Me, "trex", -4, -4);
         Me.AddHand(CardLister.MakeCard("trex"), false);
-        Put(Me, "guadua", 4, 1);
-        Put(Bot, "gock", 4, 4.5f, 0, -6, 1);
+        Put(Me, "guadua", -3.5f, 1);
+        Put(Bot, "gock", -3.5f, 4.5f, 0, -6, 1.5f);
         Assert.Equal(4, a.HP);
         Assert.NotEqual("trex", Last(Me));
         Assert.Equal(2, Count(false, "trex"));
@@ -468,6 +459,35 @@ public class CardTests
         CrasherBase foe = Put(Bot, "ogre", 3, 1);
         CrasherBase grooge = Put(Me, "grooge", 3, -4, 0, 8, 1.5f);
         Assert.Equal(new[] { 4, 5, 3, 4 }, new[] { grooge.mywork.atk, grooge.mywork.maxhp, foe.mywork.atk, foe.mywork.maxhp });
+    }
+
+    [Fact]
+    public void MarkersChangeHowCrashersAreTreated()
+    {
+        Boot();
+        CrasherBase ghost = Put(Bot, "ghost", -4, 4), shade = Put(Bot, "shade", 4, 4);
+        Cast(Me, "spark", ghost);
+        Cast(Me, "bishop", ghost);
+        Assert.Equal(3, ghost.HP);
+        Assert.False(Gone(ghost));
+        Assert.True(shade.Hidden);
+        Assert.False(Put(Me, "shade", 4, -4).Hidden);
+        Assert.Contains("Shade", Play.Output("press shade(Clone)#2", "look", "release"));
+        Put(Me, "phantom", -4, -4);
+        Assert.DoesNotContain("Phantom", Play.Output("press phantom(Clone)", "look", "release"));
+
+        Clear();
+        CrasherBase warp = Put(Me, "warp", 4, -4, 4, 0, 1.5f), scout = Put(Me, "scout", 4, -1, 4, 0, 1.5f);
+        Assert.True(warp.Pos.x < 0 && scout.Pos.x > 0);
+
+        Clear();
+        CrasherBase mate = Put(Me, "knight", 0, -1), loner = Put(Me, "loner", 0, -4, 0, 8, 1.5f);
+        Assert.Equal(-1, mate.Pos.y);
+        Assert.True(loner.Pos.y > 0);
+
+        Clear();
+        Put(Me, "signal", -4, -1);
+        Assert.True(Put(Bot, "knight", 4, 3, 0, -8, 1.5f).Pos.y > 0);
     }
 
     [Fact]
