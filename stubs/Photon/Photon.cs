@@ -1,6 +1,6 @@
 // Stands in for Photon PUN 2 and Realtime: one client in this process and an in-process server with
 // rooms and a lobby. Callbacks reach every active MonoBehaviourPunCallbacks at once; no other client
-// ever joins.
+// ever joins. A room left stays CurrentRoom until the next frame ends, as the leave is answered later.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -188,14 +188,22 @@ namespace Photon.Pun
     public static class PhotonNetwork
     {
         static ClientState state;
-        static int connectFrame, lastViewId, roomCount;
+        static int connectFrame, leaveFrame, lastViewId, roomCount;
+        static Room current;
         static List<Room> rooms = new List<Room>();
         static Dictionary<int, Player> absent = new Dictionary<int, Player>();
 
         public static ServerSettings PhotonServerSettings { get; private set; } = new ServerSettings();
         public static Player LocalPlayer { get; private set; } = new Player(-1);
-        public static Room CurrentRoom { get; private set; }
-        public static bool InRoom => CurrentRoom != null;
+        public static Room CurrentRoom
+        {
+            get
+            {
+                if (state != ClientState.Joined && Time.frameCount > leaveFrame + 1) current = null;
+                return current;
+            }
+        }
+        public static bool InRoom => state == ClientState.Joined;
         public static bool IsMasterClient => InRoom && CurrentRoom.master == LocalPlayer.ActorNumber;
         public static string NickName { get { return LocalPlayer.NickName; } set { LocalPlayer.NickName = value; } }
         public static int ServerTimestamp => (int)(Time.time * 1000);
@@ -213,12 +221,12 @@ namespace Photon.Pun
         public static void ResetServer()
         {
             state = ClientState.PeerCreated;
-            connectFrame = lastViewId = roomCount = 0;
+            connectFrame = leaveFrame = lastViewId = roomCount = 0;
             rooms.Clear();
             absent.Clear();
             PhotonServerSettings = new ServerSettings();
             LocalPlayer = new Player(-1);
-            CurrentRoom = null;
+            current = null;
         }
 
         public static bool ConnectUsingSettings()
@@ -269,7 +277,7 @@ namespace Photon.Pun
             LocalPlayer.ActorNumber = ++room.lastActor;
             room.players.Add(LocalPlayer);
             if (room.master == 0) room.master = LocalPlayer.ActorNumber;
-            CurrentRoom = room;
+            current = room;
             state = ClientState.Joined;
             Callbacks(c => c.OnJoinedRoom());
         }
@@ -277,9 +285,9 @@ namespace Photon.Pun
         public static bool LeaveRoom()
         {
             if (!InRoom) return false;
-            CurrentRoom.players.Remove(LocalPlayer);
-            if (CurrentRoom.PlayerCount == 0) rooms.Remove(CurrentRoom);
-            CurrentRoom = null;
+            current.players.Remove(LocalPlayer);
+            if (current.PlayerCount == 0) rooms.Remove(current);
+            leaveFrame = Time.frameCount;
             LocalPlayer.ActorNumber = -1;
             absent.Clear();
             state = ClientState.ConnectedToMasterServer;
