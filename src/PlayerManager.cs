@@ -273,7 +273,7 @@ public class PlayerManager : CharaCont
             {
                 var pool = CrashManager.CharaList.Where(t => (t.OtherSide == OtherSide) == (m.onlyalley || m.cpuThink == MethodCard.CPUMethod.ToAllay)).ToList();
                 if (m.needTarget && pool.Count == 0) continue;
-                CrasherBase target = pool.Count > 0 ? MyRX.RandomElementAt(pool) : null;
+                CrasherBase target = pool.Count > 0 ? pool[Random.Range(0, pool.Count)] : null;
                 PlayHand(c, target != null ? target.Pos : new Vector3(Random.Range(-5f, 5f), Random.Range(-5f, 5f), 0), Vector3.zero, target);
             }
             yield return new WaitForSeconds(0.5f);

@@ -60,7 +60,16 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+        static Camera last;
+        public static Camera main
+        {
+            get
+            {
+                if (!(last != null && last.enabled && last.gameObject.activeInHierarchy && last.CompareTag("MainCamera")))
+                    last = FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+                return last;
+            }
+        }
     }
 
     public class Collider : Component
