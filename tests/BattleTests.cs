@@ -14,10 +14,7 @@ public class BattleTests
 
     static void Battle()
     {
-        Play.Start();
-        Play.Do("type NameField Ann", "click SignUp", "wait 1", "click BattleCPU", "wait 1", "click CommonDeck(Clone)#1", "wait 4");
-        Empty(Bot);
-        Bot.Hands.Clear();
+        Play.CpuBattle(4);
     }
 
     static void Next()

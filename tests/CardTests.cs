@@ -17,10 +17,7 @@ public class CardTests
 
     static void Boot()
     {
-        Play.Start();
-        Play.Do("type NameField Ann", "click SignUp", "wait 1", "click BattleCPU", "wait 1", "click CommonDeck(Clone)#1", "wait 5");
-        while (Bot.SearchDeck(c => true) != null) { }
-        Bot.Hands.Clear();
+        Play.CpuBattle(5);
         Phase();
     }
 

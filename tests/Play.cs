@@ -37,6 +37,14 @@ public static class Play
         Host.Boot();
     }
 
+    public static void CpuBattle(int wait)
+    {
+        Start();
+        Do("type NameField Ann", "click SignUp", "wait 1", "click BattleCPU", "wait 1", "click CommonDeck(Clone)#1", "wait " + wait);
+        while (PlayerManager.player2.SearchDeck(c => true) != null) { }
+        PlayerManager.player2.Hands.Clear();
+    }
+
     public static void Do(params string[] commands)
     {
         foreach (string c in commands) Host.Run(c);
