@@ -360,10 +360,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Put(key, value); }
         public static float GetFloat(string key, float def = 0) { return Data().TryGetValue(key, out string v) ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : def; }
         public static void SetFloat(string key, float value) { Put(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-        public static int GetInt(string key, int def = 0) { return Data().TryGetValue(key, out string v) ? int.Parse(v) : def; }
-        public static void SetInt(string key, int value) { Put(key, value.ToString()); }
-        public static void DeleteAll() { data = new Dictionary<string, string>(); File.Delete(Engine.PrefsPath); }
-        public static void Save() { }
     }
 
     public static class Resources

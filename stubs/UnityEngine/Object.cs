@@ -86,10 +86,7 @@ namespace UnityEngine
         }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
-    }
+    public class ScriptableObject : Object { }
 
     static class Cloner
     {
