@@ -76,6 +76,7 @@ public static class Scenes
         Button(title, "Tweet", menu, "Tweet");
         Button(title, "Rank", menu, "ViewRank");
         Image watch = Lit(title, "Watch");
+        watch.gameObject.SetActive(false);
         watch.gameObject.AddComponent<Button>().onClick.AddPersistentListener(menu, "GoObserver");
         GameObject decks = sel.Child("Decks");
         Button(sel, "DeckPrev", menu, "ChangePage", -1);

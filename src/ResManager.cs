@@ -1,7 +1,7 @@
 /*
  * Holds texture, audio and animated-sprite settings in static lookups. Sprite settings come either
  * from info.json files read from disk once per folder, keyed by folder plus name, or from one
- * asset bundle that replaces them with bare names and also fills the textures by file name.
+ * asset bundle that replaces them with bare names and also fills the textures and clips by file name.
  * Lookups return null, a default entry or a 0/1/2 status instead of throwing on unknown names.
  */
 using System.Collections.Generic;
@@ -90,6 +90,8 @@ public static class ResManager
       // Textures are keyed by the part after the last slash, so two assets with the same file name
       // in different folders make Add throw.
       var ff = f.Substring(f.LastIndexOf('/') + 1);
+      var snd = kore.LoadAsset<AudioClip>(f);
+      if (snd != null) { sndLib.Add(ff, snd); continue; }
       texLib.Add(ff, kore.LoadAsset<Texture2D>(f));
     }
   }

@@ -81,10 +81,10 @@ public abstract class SimpleBoneBase : MonoBehaviour {
 
 			// If the first lookup returns null, waits one frame and tries once more; the second
 			// result is passed on even if still null.
-			var fuga = ResManager.GetTex (path, false);
+			var fuga = ResManager.GetTex (path, true);
 			if (fuga == null) {
 				yield return null;
-				fuga = ResManager.GetTex (path, false);
+				fuga = ResManager.GetTex (path, true);
 			}
 			SwitchTex (asd, fuga);
 		}

@@ -87,8 +87,8 @@ public sealed class Sound2 : MonoBehaviour {
             for (int i = 0; i < hoge4.samples; i++) {
                 for (int j = 0; j < t; j++) {
                     // Index into the interleaved output: a clip logged at 1.5 s starts at
-                    // (int)(1.5*44100*2) = 132300.
-                    int mymy = (int)(delay * 44100 * 2) + (i * t + j) * 2;
+                    // (int)(1.5*44100)*2 = 132300, always on a whole stereo frame.
+                    int mymy = (int)(delay * 44100) * 2 + (i * t + j) * 2;
                     if (mymy + 1 >= datal.Length || (i * chan) >= data.Length) {
                         break;
                     }

@@ -28,7 +28,10 @@ public class ComponentTests
                 "set " + part + ".myFilter " + part, "set " + part + ".myRenderer " + part, "set Bird." + field + " " + part, "call " + part + ".set_parent Bird");
         var rig = Host.Find("Bird").GetComponent<SBBird>();
         var texes = new[] { "body", "leftWing", "rightWing" }.Select(k => new CharaTex { kind = k, file = "wing.png" }).ToArray();
-        rig.StartCoroutine(rig.SetTexesFromAB(new AssetBundle("bird"), "bird", texes));
+        File.WriteAllText("bird/info.json", "[]");
+        ResManager.AllInFromAssetBundle(new AssetBundle("bird"));
+        rig.StartCoroutine(rig.SetTexes("bird", texes.Take(1).ToArray()));
+        rig.StartCoroutine(rig.SetTexesFromAB(new AssetBundle("bird"), "bird", texes.Skip(1).ToArray()));
         Play.Do("call Bird.Run", "call Bird.SetMotion damage", "wait 3");
 
         Vector3[] v = Host.Find("BirdBody").GetComponent<MeshFilter>().sharedMesh.vertices;
@@ -49,6 +52,7 @@ public class ComponentTests
         File.WriteAllText(m + "Actors/Hero/Gadgets/info.json", "[{\"name\":\"spark\",\"split\":4}]");
         Png("pack/body.png", 0, 0, 16, 16);
         File.WriteAllText("pack/info.json", "[{\"name\":\"fire\",\"frame\":6}]");
+        Sound2.WriteClip(AudioClip.Create("tone", 10, 1, 44100, false), "pack/tone.wav");
 
         Play.Do("set ResManager.masterPath " + m, "set ResManager.actorPath Hero", "call ResManager.Clear");
         Assert.Equal(4, ResManager.DemandASpr("spark").split);
@@ -58,8 +62,9 @@ public class ComponentTests
         string statuses = Play.Output("call ResManager.CheckTex pack/body.png", "call ResManager.CheckTex Actors/Hero/body.png true",
             "call ResManager.AllInFromAssetBundle pack", "call ResManager.CheckTex Actors/Hero/body.png true",
             "call ResManager.CheckAudio pack/body.png", "call ResManager.CheckAudio pack/none.wav",
-            "call ResManager.Clear", "call ResManager.CheckTex body.png");
-        Assert.Equal("1 0 2 1 0 0", string.Join(" ", statuses.Split('\n', System.StringSplitOptions.RemoveEmptyEntries)));
+            "call ResManager.CheckAudio tone.wav", "call ResManager.GetAudio tone.wav",
+            "call ResManager.Clear", "call ResManager.CheckTex body.png", "call ResManager.CheckAudio tone.wav");
+        Assert.Equal("1 0 2 1 0 2 tone 0 0", string.Join(" ", statuses.Split('\n', System.StringSplitOptions.RemoveEmptyEntries)));
         Assert.Equal(6, ResManager.DemandASpr("fire").frame);
         Assert.Null(ResManager.GetAudio("pack/body.png"));
     }

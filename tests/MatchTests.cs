@@ -45,7 +45,7 @@ public class MatchTests
         Play.Start();
         Play.Do("type NameField Ann", "click SignUp", "wait 1");
         Play.Start(false);
-        Play.Do("click Watch");
+        Play.Do("wait 1", "call Menu.GoObserver");
         bool lobby = false;
         for (int i = 0; i < 120 && !lobby; i++)
         {
@@ -56,5 +56,6 @@ public class MatchTests
         Assert.Contains("User: user:Ann", Play.Output("wait 1", "look"));
         Assert.Equal("CrashTitle", Engine.ActiveScene);
         Assert.False(PhotonNetwork.InRoom);
+        Assert.Contains("no active object named Watch", Play.Output("click Watch"));
     }
 }

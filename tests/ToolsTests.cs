@@ -37,17 +37,23 @@ public class ToolsTests
     }
 
     [Fact]
-    public void CaptureMixesAMonoEffectAndTheMusicIntoTestWav()
+    public void CaptureMixesEffectsAndTheMusicIntoTestWav()
     {
         Play.Start();
         Sound2.WriteClip(Clip(2, 44100, 4410, 0.1f), "music.wav");
         Play.Do("add SimpleCapture Rec", "set Rec.addBGM music.wav", "set Rec.volume 0.5", "call Rec.StartCapture", "wait 1.5");
         Sound2.PlaySE(Clip(1, 22050, 4410, 0.25f));
-        Play.Do("wait 1.5", "call Rec.StopCapture");
+        Play.Do("wait 0.5");
+        AudioClip stereo = AudioClip.Create("s", 4410, 2, 44100, false);
+        stereo.SetData(Enumerable.Range(0, 8820).Select(i => i % 2 == 0 ? 0.05f : -0.05f).ToArray(), 0);
+        Sound2.PlaySE(stereo);
+        Play.Do("wait 1", "call Rec.StopCapture");
         short[] s = Samples(File.ReadAllBytes("test.wav"));
         Assert.InRange(s.Length / 2, 3 * 44100, 3.2 * 44100);
         Assert.Equal(0, s[0]);
         Assert.InRange(s[2 * 44100 + 1], 1630, 1640);
+        Assert.InRange(s[2 * 93000], 2900, 3100);
+        Assert.InRange(s[2 * 93000 + 1], 200, 300);
         Assert.Equal(2 * 2 * 4410, s.Count(v => v > 5000));
     }
 
