@@ -76,19 +76,20 @@ public sealed class Sound2 : MonoBehaviour {
 			var hoge4 = asd.audio;
 			float delay = asd.time;
 
-			// Each source sample is repeated t times to reach 44100 Hz; a 22050 Hz clip gives t =
-			// 2, so sample i fills output frames 2i and 2i+1.
-			int t = 44100 / hoge4.frequency;
+			// Source sample i fills the output frames from i*t up to (i+1)*t, t = 44100 / its rate;
+			// a 22050 Hz clip gives t = 2, so sample i fills frames 2i and 2i+1, and a 48000 Hz
+			// clip skips a sample now and then.
+			float t = 44100f / hoge4.frequency;
 
 			var data = new float[hoge4.samples*hoge4.channels];
 			hoge4.GetData(data,0);
 			int chan = hoge4.channels;
 
             for (int i = 0; i < hoge4.samples; i++) {
-                for (int j = 0; j < t; j++) {
+                for (int j = (int)(i * t); j < (int)((i + 1) * t); j++) {
                     // Index into the interleaved output: a clip logged at 1.5 s starts at
                     // (int)(1.5*44100)*2 = 132300, always on a whole stereo frame.
-                    int mymy = (int)(delay * 44100) * 2 + (i * t + j) * 2;
+                    int mymy = (int)(delay * 44100) * 2 + j * 2;
                     if (mymy + 1 >= datal.Length || (i * chan) >= data.Length) {
                         break;
                     }
@@ -120,9 +121,9 @@ public sealed class Sound2 : MonoBehaviour {
             }
 		}
 
-        // Ramps the first and last 88200 floats, one second of stereo, linearly: at i = 44100 both
-        // ends are halved.
-        for (int i = 0 ; i < 44100*2 ; i++ ) {
+        // Ramps the first and last 88200 floats, one second of stereo (or the whole mix when it is
+        // shorter), linearly: at i = 44100 both ends are halved.
+        for (int i = 0 ; i < 44100*2 && i < datal.Length ; i++ ) {
             datal[i] *= i/(44100f*2f);
             datal[datal.Length-i-1] *= i/(44100f*2f);
         }
@@ -240,9 +241,9 @@ public sealed class Sound2 : MonoBehaviour {
 
 	static void DataWrite(System.IO.FileStream stream){
 		int size = masterClip.samples;
-		float[] datal = new float[size*2];
+		float[] datal = new float[size*masterClip.channels];
 		masterClip.GetData (datal, 0);
-		for (int i = 0; i < size * 2; i++) {
+		for (int i = 0; i < datal.Length; i++) {
 			// Converts a float to 16-bit: -0.5 gives -16384, clamped to ±32767, then offset by
 			// 65536 to 49152, so the bytes written, low first, are 0x00 and 0xC0, its two's
 			// complement form.

@@ -55,6 +55,14 @@ public class ToolsTests
         Assert.InRange(s[2 * 93000], 2900, 3100);
         Assert.InRange(s[2 * 93000 + 1], 200, 300);
         Assert.Equal(2 * 2 * 4410, s.Count(v => v > 5000));
+
+        // A capture shorter than a second, with a 48000 Hz effect: 4800 samples give 4410 frames.
+        Play.Do("add SimpleCapture Short", "call Short.StartCapture", "wait 0.2");
+        Sound2.PlaySE(Clip(1, 48000, 4800, 0.25f));
+        Play.Do("wait 0.4", "call Short.StopCapture");
+        s = Samples(File.ReadAllBytes("test.wav"));
+        Assert.InRange(s.Length / 2, 4410, 44100);
+        Assert.Equal(2 * 4410, s.Count(v => v != 0));
     }
 
     [Fact]
