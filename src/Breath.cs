@@ -28,8 +28,8 @@ public class Breath : MonoBehaviour
     public static Breath Demand()
     {
         Breath br = Instantiate(org);
-        br.gameObject.SetActive(true);
         br.isSrc = false;
+        br.gameObject.SetActive(true);
         return br;
     }
 

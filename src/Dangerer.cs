@@ -29,7 +29,6 @@ public class Dangerer : MonoBehaviour
             gameObject.SetActive(false);
             yield break;
         }
-		limitter = 0.5f;
 		yield return new WaitForSeconds(limitter);
         Destroy(gameObject);
     }

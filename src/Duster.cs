@@ -60,6 +60,7 @@ public class Duster : MonoBehaviour
             yield return new WaitForSeconds(1f / 20f);
             ratio += step * 2;
         }
+        Destroy(myrenderer.material);
         Destroy(gameObject);
     }
 }

@@ -15,6 +15,6 @@ public class EasyOmake
     private List<FindSet> findSets;
     private void Awake()
     {
-        findSets.ForEach(t => t.isFind = false);
+        findSets = findSets.ConvertAll(t => { t.isFind = false; return t; });
     }
 }

@@ -133,9 +133,9 @@ public static class ResManager
 
   public static int CheckTex(string kore, bool cutter = false)
   {
-    if (cutter) { kore = kore.Substring(kore.LastIndexOf('/') + 1); }
+    string key = cutter ? kore.Substring(kore.LastIndexOf('/') + 1) : kore;
 
-    if (texLib.ContainsKey(kore)) { return 2; }
+    if (texLib.ContainsKey(key)) { return 2; }
     if (File.Exists(kore)) { return 1; }
     return 0;
   }

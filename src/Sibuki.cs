@@ -74,6 +74,7 @@ public class Sibuki : MonoBehaviour
             p.transform.localScale =new Vector3(0.1f,1f,0.1f)*ratio*ss;
             yield return null;
         }
+        Destroy(pp.material);
         Destroy(p);
     }
 

@@ -21,19 +21,21 @@ public class TRE : MonoBehaviour
 	private IIR1d			hananaIIR	=new IIR1d(0.2f);
 	private IIR1d			noooIIR	=new IIR1d(0.4f);
 	private	Coroutine		cor;
+	private	Vector3			uwaagoPos;
 
 
 
 	// Start is called before the first frame update
 	private void Start()
 	{
+		uwaagoPos	=uwaago.localPosition;
 		StartCoroutine(AnimeMethod());
 		StartCoroutine(MainMethod2());
 	}
 	public string MotionWork {set {
 		hanana	=1;
 		nooo	=0;
-		if (cor!=null)	{StopCoroutine(cor);}		cor	=null;
+		if (cor!=null)	{StopCoroutine(cor);	uwaago.localPosition	=uwaagoPos;}		cor	=null;
 
 		switch (value)
 		{

@@ -277,6 +277,10 @@ public abstract class TexAnlBase : MonoBehaviour
 	private void InitMesh()
 	{
 		InitMeshEach();
+		if (m != null)
+		{
+			Destroy(m);
+		}
 		m = new Mesh();
 		CalcMesh();
 		m.uv = uv;

@@ -49,7 +49,7 @@ public class TexAnlSlimeVert : TexAnlBase
 			{
 				sentan = base.transform.parent.parent.InverseTransformPoint(base.transform.TransformPoint(pos));
 			}
-			if (i != 6)
+			if (i != 24)
 			{
 				pos += Quaternion.Euler(0f, 0f, num) * Vector3.left / 24f * VX * 2f;
 			}

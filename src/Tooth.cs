@@ -50,8 +50,8 @@ public class Tooth : MonoBehaviour
 		}
 
 		m.vertices	=v;
-		m.RecalculateNormals();
 		m.triangles	=t;
+		m.RecalculateNormals();
 		m.uv		=uv;
 
 		GetComponent<MeshFilter>().mesh	=m;

@@ -31,6 +31,10 @@ public class ZunuAnime : MonoBehaviour
         {
             StopCoroutine(cor);
             cor = null;
+            vis.localPosition = vispos;
+            rott.localEulerAngles = Vector3.zero;
+            tor = 0;
+            antilegto = false;
         }
         toyori = 0;
         thinkmode = false;
@@ -41,17 +45,18 @@ public class ZunuAnime : MonoBehaviour
             case "stand":bodyto = false; legto = false;  break;
             case "walk":case "run": bodyto = true; legto = true; break;
             case "damage": bodyto = true; legto = false; break;
-            case "joy": StartCoroutine(JoyWork()); break;
+            case "joy": cor = StartCoroutine(JoyWork()); break;
             case "think": thinkmode = true; break;
             case "left": toyori = -1; break;
             case "right": toyori = +1; break;
-            case "superjoy": StartCoroutine(SuperJoyWork()); break;
-            case "fun": StartCoroutine(FunWork()); break;
-            case "rotate": StartCoroutine(RotateWork()); break;
+            case "superjoy": cor = StartCoroutine(SuperJoyWork()); break;
+            case "fun": cor = StartCoroutine(FunWork()); break;
+            case "rotate": cor = StartCoroutine(RotateWork()); break;
         }
     }
 
     [SerializeField] Transform vis,rott;
+    Vector3 vispos;
     
     IEnumerator RotateWork()
     {
@@ -127,6 +132,7 @@ public class ZunuAnime : MonoBehaviour
 
     void Start()
     {
+        vispos = vis.localPosition;
         StartCoroutine(MainMethod());
         StartCoroutine(BlinkMethod());
     }

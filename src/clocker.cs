@@ -65,6 +65,7 @@ public class clocker : MonoBehaviour
             hs = hs - Time.deltaTime;
             if(hs > 0)
             {
+                myrigid.velocity = Vector3.zero;
                 return;
             }
             myrigid.velocity = vs;
@@ -116,6 +117,7 @@ public class clocker : MonoBehaviour
             yield return new WaitWhile(() => hs > 0);
         }
         transform.localEulerAngles += Vector3.forward * task;
+        adts[index] = 0;
         tasks[index] = false;
     }
 }

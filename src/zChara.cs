@@ -306,7 +306,15 @@ public class SBHands : SimpleBoneBase
 		backHand.lg1 = 15;
 		frontHand.lg2 = 15;
 		backHand.lg2 = 15;
-		yield return new WaitForSeconds(0.5f);
+		if (unscaled)
+		{
+			for (float ratio = 0f; ratio < 1f / 2f; ratio += Time.unscaledDeltaTime)
+			{
+				yield return null;
+			}
+		}
+		else
+			yield return new WaitForSeconds(0.5f);
 		SetNeutral();
 	}
 
@@ -735,7 +743,7 @@ public class SBLizard : SimpleBoneBase
 
 	public override void SetMotion(string kore)
 	{
-		if (kore == now) return;
+		if (kore == now && (kore == "walk" || kore == "run" || kore == "dash")) return;
 		now = kore;
 		uframe = 0.1f;
 		if (motionCor != null)

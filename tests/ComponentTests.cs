@@ -42,6 +42,33 @@ public class ComponentTests
     }
 
     [Fact]
+    public void VerticalSlimeStepsEverySegment()
+    {
+        Play.Start();
+        Png("slime.png", 4, 2, 12, 14);
+        Play.Do("add TexAnlSlimeVert Vert", "add UnityEngine.MeshFilter Vert", "add UnityEngine.MeshRenderer Vert",
+            "set Vert.myFilter Vert", "set Vert.myRenderer Vert", "set Vert.src slime.png",
+            "add UnityEngine.SpriteRenderer Mid", "add UnityEngine.SpriteRenderer Top",
+            "call Vert.set_parent Mid", "call Mid.set_parent Top", "call Vert.Calcs");
+
+        Vector3[] v = Host.Find("Vert").GetComponent<MeshFilter>().sharedMesh.vertices;
+        Assert.Equal(25, Enumerable.Range(0, 25).Select(i => v[i * 2]).Distinct().Count());
+    }
+
+    [Fact]
+    public void LizardReplaysAnAttackButKeepsWalking()
+    {
+        Play.Start();
+        Play.Do("add SBLizard Liz", "add TexAnlPillerMinus LizBody", "add TexAnlCyr LizNeck", "add TexAnlPiller LizLeg", "add TexAnlPiller LizLeg2",
+            "set Liz.body LizBody", "set Liz.neck LizNeck", "set Liz.leg LizLeg", "set Liz.leg2 LizLeg2", "call Liz.Run",
+            "call Liz.SetMotion attack", "wait 1.2", "call Liz.SetMotion attack", "wait 0.1");
+        Assert.Equal(-15f, Host.Find("LizBody").GetComponent<TexAnlPillerMinus>().lg1);
+
+        for (int i = 0; i < 25; i++) Play.Do("call Liz.SetMotion walk");
+        Assert.Equal(-15f, Host.Find("LizLeg").GetComponent<TexAnlPiller>().lg1);
+    }
+
+    [Fact]
     public void LookupsTryTheActorThenTheSharedFolderAndReportStatuses()
     {
         Play.Start();
@@ -99,5 +126,30 @@ public class ComponentTests
         Assert.Equal(-45f, Angle(Host.Find("LeftLeg").transform), 1);
         Assert.Equal(45f, Angle(Host.Find("RightLeg").transform), 1);
         Assert.Equal(0.27f, Host.Find("ZunuBody").transform.localPosition.y, 3);
+    }
+
+    [Fact]
+    public void CutShortMotionsPutThePartsBack()
+    {
+        Play.Start();
+        Play.Do("add UnityEngine.SpriteRenderer Head", "add UnityEngine.SpriteRenderer Master", "call Master.set_parent Head",
+            "add UnityEngine.SpriteRenderer Sita", "add UnityEngine.SpriteRenderer Uwa", "call Uwa.set_localPosition 0,1,0",
+            "add TRE Tre", "add UnityEngine.MeshRenderer Tre", "set Tre.myRenderer Tre", "set Tre.masterRot Master", "set Tre.sitaago Sita", "set Tre.uwaago Uwa", "wait 0.2",
+            "call Tre.set_MotionWork bigmouth", "wait 0.5", "call Tre.set_MotionWork talk", "wait 2");
+        Assert.Equal(Vector3.up, Host.Find("Uwa").transform.localPosition);
+
+        Play.Do("add ZunuAnime Zunu", "add UnityEngine.MeshRenderer Zunu", "set Zunu.myRenderer Zunu",
+            "add UnityEngine.SpriteRenderer ZunuLeg", "add UnityEngine.SpriteRenderer ZunuBody", "add UnityEngine.SpriteRenderer ZunuVis",
+            "set Zunu.leftLeg ZunuLeg", "set Zunu.rightLeg ZunuLeg", "set Zunu.body ZunuBody", "set Zunu.vis ZunuVis", "set Zunu.rott ZunuVis",
+            "wait 0.1", "call Zunu.Command superjoy", "wait 0.1", "call Zunu.Command superjoy", "wait 1.5");
+        Assert.Equal(Vector3.zero, Host.Find("ZunuVis").transform.localPosition);
+    }
+
+    [Fact]
+    public void BreathTemplateHandsOutShownPuffs()
+    {
+        Play.Start();
+        Play.Do("add Breath Puff");
+        Assert.True(Breath.Demand().gameObject.activeSelf);
     }
 }
