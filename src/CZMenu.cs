@@ -240,7 +240,7 @@ public class CZMenu : MonoBehaviourPunCallbacks
 		myobj["name"] = _myname;
 		myobj.SaveAsync((NCMBException e) =>{
 			if (e != null){
-				
+				Sound2.PlaySE("back");
 			}else{
 				myname=_myname;
 				username.text="User:"+myname;
@@ -270,6 +270,7 @@ public class CZMenu : MonoBehaviourPunCallbacks
 		myData.SaveAsync((NCMBException e) => {
 			
 			if (e != null){
+				initLayer.gameObject.SetActive(true);
 			}else{
 				string objid = myData.ObjectId;
 				myname=_myname;

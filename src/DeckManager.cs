@@ -32,6 +32,10 @@ public class DeckManager : MonoBehaviour
             Sound2.PlaySE("gc3",true);
             NCMBStatics.deckList=null;
             nowDeckObj.SaveAsync((NCMB.NCMBException e) => {
+                if(e!=null){
+                    Sound2.PlaySE("back",true);
+                    return;
+                }
                 SceneManager.LoadScene("DeckTop");
             });
         }
@@ -63,6 +67,10 @@ public class DeckManager : MonoBehaviour
         Sound2.PlaySE("gc3",true);
         NCMBStatics.deckList=null;
         crrentDeckObj.SaveAsync((NCMB.NCMBException e) => {
+            if(e!=null){
+                Sound2.PlaySE("back",true);
+                return;
+            }
             SceneManager.LoadScene("DeckTop");
         });
     }
@@ -114,7 +122,7 @@ public class DeckManager : MonoBehaviour
         int cost=0;
         foreach(var c in deck){
             if(cost!=c.myinfo.cost){
-                cost++;
+                cost=c.myinfo.cost;
                 costerx[cost]=-(n/2)*2.25f*0.8f;
             }
 

@@ -92,6 +92,10 @@ public class DeckTop : MonoBehaviour
         myData["className"]=classes[ClassSelector.classNum];
         Sound2.PlaySE("gc3",true);
         myData.SaveAsync(e=>{
+            if(e!=null){
+                Sound2.PlaySE("back",true);
+                return;
+            }
             nowDeckObj=myData;
             nowDeckId=myData.ObjectId;
             SceneManager.LoadScene("Deck");

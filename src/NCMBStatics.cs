@@ -54,6 +54,7 @@ public static class NCMBStatics
         query2.Limit=1000;
         query2.WhereEqualTo("objectId",myid);
         query2.FindAsync((List<NCMBObject> r, NCMBException e2) => {
+			if(e2!=null || r.Count<1)return;
 			myobj=r[0];
 		});
     }
@@ -73,6 +74,7 @@ public static class NCMBStatics
         query2.WhereContainedIn("ownerId",new string[]{mykey,"common"});
         query2.WhereNotEqualTo("deleted",true);
         query2.FindAsync((List<NCMBObject> r, NCMBException e2) => {
+            if(e2!=null)return;
             deckList=r;
             kore.Invoke();
 		});
@@ -90,6 +92,7 @@ public static class NCMBStatics
             query2.WhereContainedIn("ownerId",new string[]{"common","common_cpu"});
         }
         query2.FindAsync((List<NCMBObject> r, NCMBException e2) => {
+            if(e2!=null || !r.Any(t=>t["data"].ToString().Length>4))return;
             cpuDecks=r.Where(t=>t["data"].ToString().Length>4).ToList();
             cpuobj=cpuDecks[UnityEngine.Random.Range(0,cpuDecks.Count)];
         });

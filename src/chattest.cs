@@ -41,7 +41,8 @@ public class chattest:MonoBehaviour{
         myObj["silent"]=silent;
         myObj["zuid"]=guid!=""?guid:System.Guid.NewGuid().ToString();
         myObj.SaveAsync((NCMBException e) => {
-            if(!info)self.GetLog();
+            if(e!=null)Debug.Log(e.Message);
+            else if(!info)self.GetLog();
         });
     }
 
@@ -62,6 +63,7 @@ public class chattest:MonoBehaviour{
         else query.Limit=5;
         query.WhereEqualTo("silent",false);
         query.FindAsync((List<NCMBObject> objList ,NCMBException e) => {
+            if(e!=null)return;
             foreach(var lo in objList){
                 System.DateTime dt=lo.CreateDate??System.DateTime.UtcNow;
                 string autor=lo.ContainsKey("autor")?lo["autor"].ToString():"";

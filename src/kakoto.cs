@@ -12,7 +12,8 @@ public class kakoto:MonoBehaviour{[SerializeField] private Texture2D tex1;[Seria
             mya["class"] = todo.transform.parent.name;
             mya["rarity"] = todo.rarity.ToString();
             mya.SaveAsync((NCMBException e) =>{
-                Debug.Log("ncmbed : "+todo.myname);
+                if(e!=null)Debug.Log(e.Message);
+                else Debug.Log("ncmbed : "+todo.myname);
             });
   }
 

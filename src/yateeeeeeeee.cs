@@ -25,6 +25,7 @@ public class yateeeeeeeee : MonoBehaviour
             existing["class"]=c.transform.parent.name;
             existing["rarity"]=c.rarity.ToString();
             existing.SaveAsync(e=>{
+                if(e!=null)Debug.Log(e.Message);
             });
             yield return new WaitForSeconds(0.25f);
         }

@@ -1,5 +1,6 @@
 // The NCMB store through the game's own callers: what one start saves the next finds, and the query
-// rules that NCMBStatics' deck lookup and chattest's poll rest on.
+// rules that NCMBStatics' deck lookup and chattest's poll rest on; a failed or empty lookup loads nothing.
+using System.IO;
 using System.Linq;
 using NCMB;
 using UnityEngine;
@@ -53,6 +54,24 @@ public class StoreTests
         var names = NCMBStatics.deckList.Select(d => d["deckName"].ToString()).ToList();
         Assert.Equal(108, names.Count);
         Assert.Equal(new[] { "stigma", "nISq", "zunu", "lyco", "tre", "mold", "kept", "undeleted" }, names.Where(n => n != "many"));
+    }
+
+    [Fact]
+    public void FailedOrEmptyDeckLookupsLoadNothing()
+    {
+        Play.Start();
+        NCMBSettings.StorePath = Play.Dir;
+        bool loaded = false;
+        NCMBStatics.LoadDeck("me", () => loaded = true);
+        Assert.False(loaded);
+
+        NCMBSettings.StorePath = Path.Combine(Play.Dir, "empty.json");
+        NCMBStatics.RES();
+        NCMBStatics.RES();
+        Assert.Null(NCMBStatics.cpuobj);
+        NCMBSettings.StorePath = Path.Combine(Play.Dir, "ncmb.json");
+        NCMBStatics.RES();
+        Assert.NotNull(NCMBStatics.cpuobj);
     }
 
     [Fact]

@@ -1,5 +1,7 @@
 // The title, the deck builder and the deck editor driven as typed commands drive the host: sign-up,
-// rename, choosing a deck for battle, a new deck, editing, saving and deleting it, volumes and chat.
+// rename, choosing a deck for battle, a new deck, editing, saving and deleting it, volumes and chat;
+// a sign-up or a save that the store refuses leaves the user where they were.
+using System.IO;
 using System.Linq;
 using NCMB;
 using UnityEngine;
@@ -30,6 +32,9 @@ public class TitleTests
         string look = Play.Output("click SignUp", "wait 1", "look");
         Assert.Contains("NameField []", look);
         Assert.DoesNotContain("User:", look);
+        NCMBSettings.StorePath = Play.Dir;
+        Assert.Contains("NameField [Ann]", Play.Output("type NameField Ann", "click SignUp", "wait 1", "look"));
+        NCMBSettings.StorePath = Path.Combine(Play.Dir, "ncmb.json");
         SignUp();
         Assert.Contains("User: user:Ann(0)", Play.Output("look"));
 
@@ -117,7 +122,12 @@ public class TitleTests
         Assert.Contains("Count: 39/40", look);
         Assert.Contains("Explain: デッキが40枚ではありません。", look);
 
-        Play.Do("press Card(Clone)#40", "release", "click Save", "wait 1");
+        Play.Do("press Card(Clone)#40", "release");
+        NCMBSettings.StorePath = Play.Dir;
+        Assert.Contains("Count: 40/40", Play.Output("click Save", "wait 1", "look"));
+        Assert.Equal("Deck", Engine.ActiveScene);
+        NCMBSettings.StorePath = Path.Combine(Play.Dir, "ncmb.json");
+        Play.Do("click Save", "wait 1");
         Assert.Equal("DeckTop", Engine.ActiveScene);
         string id = DeckTop.nowDeckObj.ObjectId;
         Assert.Contains(id + ": Mine", Play.Output("look"));

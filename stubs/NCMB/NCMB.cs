@@ -1,5 +1,6 @@
 // Replaces the NCMB mobile backend and its C# client: NCMBObject and NCMBQuery keep their records in
-// a local JSON file (NCMBSettings.StorePath) instead of the cloud. Callbacks run at once.
+// a local JSON file (NCMBSettings.StorePath) instead of the cloud. Callbacks run at once; a store that
+// cannot be read or written comes to them as an NCMBException, as a network error does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,7 +26,7 @@ namespace NCMB
 
         internal static JsonData Load()
         {
-            var data = File.Exists(StorePath) ? JsonMapper.ToObject(File.ReadAllText(StorePath)) : new JsonData();
+            var data = Path.Exists(StorePath) ? JsonMapper.ToObject(File.ReadAllText(StorePath)) : new JsonData();
             data.SetJsonType(JsonType.Object);
             return data;
         }
@@ -46,6 +47,12 @@ namespace NCMB
             var writer = new JsonWriter { PrettyPrint = true };
             data.ToJson(writer);
             File.WriteAllText(StorePath, writer.ToString());
+        }
+
+        internal static NCMBException Fail(Action work)
+        {
+            try { work(); return null; }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) { return new NCMBException(e.Message); }
         }
 
         internal static void Call(Action callback)
@@ -105,8 +112,8 @@ namespace NCMB
 
         public void SaveAsync(NCMBCallback callback)
         {
-            Save();
-            NCMBSettings.Call(() => callback(null));
+            var error = NCMBSettings.Fail(Save);
+            NCMBSettings.Call(() => callback(error));
         }
 
         internal object Get(string key)
@@ -174,7 +181,13 @@ namespace NCMB
 
         public void FindAsync(NCMBQueryCallback<T> callback)
         {
-            var table = NCMBSettings.Table(NCMBSettings.Load(), className);
+            JsonData table = null;
+            var error = NCMBSettings.Fail(() => table = NCMBSettings.Table(NCMBSettings.Load(), className));
+            if (error != null)
+            {
+                NCMBSettings.Call(() => callback(null, error));
+                return;
+            }
             var list = new List<T>();
             for (int i = 0; i < table.Count && list.Count < Limit; i++)
             {
