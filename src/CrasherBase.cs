@@ -167,10 +167,10 @@ public class CrasherBase : CharaCont
     private int EncodeStatusCode()
     {
         return
-            (HP+8)                          //hp     | 6bit |      0
-            + ((ATK+8) << 6)                 //atk    | 6bit |      6
-            + ((Speed+8) << 12)              //speed  | 6bit |     12  
-            + ((mywork.maxhp+8) << 18)       //maxhp  | 6bit |     18
+            Mathf.Clamp(HP+8, 0, 63)        //hp     | 6bit |      0
+            + (Mathf.Clamp(ATK+8, 0, 63) << 6) //atk    | 6bit |      6
+            + (Mathf.Clamp(Speed+8, 0, 63) << 12) //speed  | 6bit |     12  
+            + (Mathf.Clamp(mywork.maxhp+8, 0, 63) << 18) //maxhp  | 6bit |     18
             + ((silenced?1:0) << 24)         //silence|    1 |     24
             + ((infected?1:0) << 25)         //infect |    1 |     25
             + ((shield?1:0) << 26)         //shield |    1 |     26 
@@ -959,7 +959,7 @@ public class CrasherBase : CharaCont
         RezCD("fire5");
         if(TotalManager.singleMode && !isBot)
         {
-            if (CBarriar)
+            if (PlayerManager.player2.CheckSuper(SuperField.Barriar))
             {
                 Debug.Log("barriar");
                 fact = Mathf.Min(1, fact);
@@ -1016,7 +1016,8 @@ public class CrasherBase : CharaCont
         {
             o.Damage(num);
         }
-        PlayerManager.WhichPlayer(!OtherSide).photonView.RPC("RiseTrapWork",RpcTarget.All);
+        if (!photonView.IsMine || TotalManager.singleMode)
+            PlayerManager.WhichPlayer(!OtherSide).photonView.RPC("RiseTrapWork",RpcTarget.All);
     }
 
     class GF

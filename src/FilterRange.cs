@@ -40,13 +40,13 @@ public class FilterRange : TargetBase
             case Morph.Circle:
                 return src.Calc(info).Where(t => (v - t.transform.localPosition).magnitude < range2 + t.R + info.R);
             case Morph.Forward:
-                return src.Calc(info).Where(t => Mathf.Abs(v.x - t.transform.localPosition.x) < range2 + t.R && v.y < t.transform.position.y ^ info.Otherside);
+                return src.Calc(info).Where(t => Mathf.Abs(v.x - t.transform.localPosition.x) < range2 + t.R && v.y < t.transform.localPosition.y ^ info.Otherside);
             case Morph.Vertical:
                 return src.Calc(info).Where(t => Mathf.Abs(v.x - t.transform.localPosition.x) < range2 + t.R);
             case Morph.Horizontal:
                 return src.Calc(info).Where(t => Mathf.Abs(v.y - t.transform.localPosition.y) < range2 + t.R);
                 case Morph.Cross:
-                return src.Calc(info).Where(t => (v - t.transform.localPosition).magnitude < range2 + t.R + info.R);
+                return src.Calc(info).Where(t => Mathf.Abs(v.x - t.transform.localPosition.x) < range2 + t.R || Mathf.Abs(v.y - t.transform.localPosition.y) < range2 + t.R);
             case Morph.HRect:
                 return src.Calc(info).Where(t => (Mathf.Abs(v.x - t.transform.localPosition.x) < t.R + 1) && (Mathf.Abs(v.y - t.transform.localPosition.y) < range2 + t.R));
             case Morph.VRect:

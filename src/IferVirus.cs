@@ -20,6 +20,6 @@ public class IferVirus : Ifer
 
     public override bool Task(ASS info)
     {
-        return CalcTarget(info).Where(t => t.Virus).Count() > 0;
+        return CalcTarget(info).Where(t => t.Virus).Count() > 0 ^ anti;
     }
 }

@@ -16,7 +16,7 @@ public class NumberMemory : NumberBase
 
     public override int Num(ASS info)
     {
-        PlayerManager pm = PlayerManager.WhichPlayer(info.Otherside);
+        PlayerManager pm = PlayerManager.WhichPlayer(info.Otherside ^ otherside);
         switch(psk)
         {
             case PlayerStateKind.Memory:

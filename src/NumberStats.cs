@@ -43,7 +43,7 @@ public class NumberStats : NumberBase
             case Calcer.Sum:
                 return values.Sum(t => t);
             case Calcer.Max:
-                return values.Max(t => t);
+                return values.DefaultIfEmpty().Max(t => t);
         }
         return 0;
 

@@ -267,7 +267,7 @@ public class TotalManager : MonoBehaviourPunCallbacks
         int tcount = -1;
         int turncount = -1;
         hashtable = new ExitGames.Client.Photon.Hashtable();
-        hashtable["oldTime"] = hashtable["startTime"];
+        hashtable["oldTime"] = PhotonNetwork.CurrentRoom.CustomProperties["startTime"];
         hashtable["starting"] = true;
         hashtable["startTime"] = PhotonNetwork.ServerTimestamp + 1000;
         PhotonNetwork.CurrentRoom.SetCustomProperties(hashtable);
@@ -292,7 +292,7 @@ public class TotalManager : MonoBehaviourPunCallbacks
                 {
                     if (PhotonNetwork.CurrentRoom.CustomProperties["startTime"] is int startTime)
                     {
-                        if (myobj.LibOut && enemyobj.LibOut)
+                        if (myobj.LibOut && enemyobj != null && enemyobj.LibOut)
                         {
                             photonView.RPC(nameof(DoubleOuted),RpcTarget.All);
                             break;
@@ -327,12 +327,12 @@ public class TotalManager : MonoBehaviourPunCallbacks
         PhotonNetwork.CurrentRoom.IsVisible = false;
         gameEnder = true;
         int shohai = 0;
-        if (!singleMode) ab_winner = CalcABS(myobj, enemyobj);
-        if (myobj.Life < enemyobj.Life)
+        if (!singleMode && enemyobj != null) ab_winner = CalcABS(myobj, enemyobj);
+        if (enemyobj != null && myobj.Life < enemyobj.Life)
         {
             shohai = -1;
         }
-        else if (myobj.Life > enemyobj.Life)
+        else if (enemyobj != null && myobj.Life > enemyobj.Life)
         {
             shohai = 1;
         }
@@ -355,7 +355,7 @@ public class TotalManager : MonoBehaviourPunCallbacks
             s1.Fire(me2p?7:-7);
         }
 
-        if(enemyobj.Life <= 0)
+        if(enemyobj != null && enemyobj.Life <= 0)
         {
             s2.Fire(me2p?-7:7);
         }
@@ -412,7 +412,7 @@ public class TotalManager : MonoBehaviourPunCallbacks
         }
         photonView.RPC(nameof(EndCall),RpcTarget.All);
         yield return new WaitForSeconds(2.5f);
-        if (singleMode)
+        if (singleMode || enemyobj == null)
         {
             FaderWork.Work(false);
             yield return new WaitForSeconds(1.0f);

@@ -66,6 +66,7 @@ public class TrapObje : CharaCont
             {
                 arised = true;
                 StartCoroutine(TrapWork(lin));
+                break;
             }
         }
     }

@@ -2,6 +2,7 @@
 // and its record, then the rules it rests on, played with typed commands where a player would. The
 // CPU's deck and hand are emptied, so that it plays nothing in the way.
 using System.Linq;
+using System.Reflection;
 using NCMB;
 using Photon.Pun;
 using UnityEngine;
@@ -116,6 +117,18 @@ public class BattleTests
         Play.Do("wait 1.5");
         Assert.Equal(16, Me.Life);
         Assert.Contains("MyLife: 16", Play.Output("look"));
+    }
+
+    [Fact]
+    public void StatesSentToTheOtherSideKeepEachFieldInItsRange()
+    {
+        Battle();
+        CrasherBase hurt = Put(Me, "ogre", -4, -3), copy = Put(Me, "ogre", 4, -3);
+        hurt.Damage(20);
+        object code = typeof(CrasherBase).GetMethod("EncodeStatusCode", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hurt, null);
+        copy.photonView.RPC("SyncStates", RpcTarget.All, code);
+        Assert.True(copy.HP <= 0);
+        Assert.Equal(4, copy.mywork.atk);
     }
 
     [Fact]

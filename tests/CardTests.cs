@@ -140,6 +140,15 @@ public class CardTests
         Assert.Equal(2, Count(false, "trex"));
 
         Clear();
+        a = Put(Bot, "ogre", 4, 4);
+        Put(Me, "trex", -4, -4);
+        Put(Me, "guadua", 0, 1);
+        Bot.Shot(new Vector3(-0.5f, 1, 0), Vector3.zero, CardLister.Demand("soul"));
+        Bot.Shot(new Vector3(0.5f, 1, 0), Vector3.zero, CardLister.Demand("soul"));
+        Play.Do("wait 1.5");
+        Assert.Equal(4, a.HP);
+
+        Clear();
         a = Put(Bot, "ogre", -4, 4); b = Put(Bot, "ogre", 4, 4);
         CrasherBase lord = Put(Me, "lord", 0, -3);
         Cast(Bot, "bishop", lord);
@@ -375,6 +384,12 @@ public class CardTests
         Cast(Me, "barrier");
         Cast(Bot, "flare", Put(Me, "ogre", -4, -3));
         Assert.Equal(4, CrashManager.CharaList.Single().HP);
+        Clear();
+        Put(Me, "ogre", -4, 3, 0, 8, 1.5f);
+        Assert.Equal(16, Bot.Life);
+        Cast(Bot, "barrier");
+        Put(Me, "ogre", 4, 3, 0, 8, 1.5f);
+        Assert.Equal(15, Bot.Life);
 
         Clear();
         Put(Me, "mute", -4, 1);
@@ -434,6 +449,30 @@ public class CardTests
         Assert.Equal("3/3/4", Stats(mourner));
         Cast(Me, "chorus");
         Assert.Equal("4/3/5", Stats(mourner));
+    }
+
+    [Fact]
+    public void ConditionsNumbersAndShapesFollowTheirSettings()
+    {
+        Boot();
+        var rules = new GameObject("Rules");
+        var power = rules.AddComponent<NumberStats>().Set("target", rules.AddComponent<TargetSrc>().Set("rangeType", RangeType.EnemyAll))
+            .Set("kind", StatsKind.Power).Set("calcer", Calcer.Max);
+        Assert.Equal(0, power.Num(new ASS { otherside = true }));
+
+        CrasherBase sick = Put(Bot, "knight", -4, 4), well = Put(Bot, "knight", 4, 4);
+        sick.Infected();
+        var virus = rules.AddComponent<IferVirus>().Set("anti", true);
+        Assert.Equal(new[] { false, true }, new[] { virus.Task(new ASS { opp = sick }), virus.Task(new ASS { opp = well }) });
+
+        Me.Memory = 2;
+        Bot.Memory = 5;
+        var theirs = rules.AddComponent<NumberMemory>().Set("psk", NumberMemory.PlayerStateKind.Memory).Set("otherside", true);
+        Assert.Equal(5, theirs.Num(new ASS()));
+
+        var cross = rules.AddComponent<FilterRange>().Set("morph", FilterRange.Morph.Cross).Set("range", 1f)
+            .Set("src", rules.AddComponent<TargetSrc>().Set("rangeType", RangeType.All));
+        Assert.Equal(new[] { sick }, cross.Calc(new ASS { pos = new Vector3(-4, 1, 0) }));
     }
 
     [Fact]

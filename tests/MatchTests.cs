@@ -40,6 +40,20 @@ public class MatchTests
     }
 
     [Fact]
+    public void TrainingWithNoEnemyEndsWhenTheLifeRunsOutAndGoesBackToTheTitle()
+    {
+        Play.Start();
+        Play.Do("type NameField Ann", "click SignUp", "wait 1");
+        Match();
+        Play.Do("key P", "wait 3");
+        TotalManager.myplayer.ChangeLife(-20);
+        Assert.Contains("TelopLeft: Draw!!", Play.Output("wait 1", "look"));
+        Play.Do("wait 5");
+        Assert.Equal("CrashTitle", Engine.ActiveScene);
+        Assert.False(PhotonNetwork.InRoom);
+    }
+
+    [Fact]
     public void AWatcherWithNoMatchRunningGoesBackToTheTitle()
     {
         Play.Start();
