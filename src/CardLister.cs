@@ -37,7 +37,7 @@ public class CardLister:MonoBehaviour
    foreach(var g in NCMBStatics.cardLib) { if(g["code"].ToString()==h.name){ card=g; break; } }
    if(card==null) { card=new NCMBObject("CardLib"); }
    card["name"]=h.myname; card["code"]=h.name; card["class"]=h.transform.parent.name; card["rarity"]=h.rarity.ToString();
-   card.SaveAsync((NCMBException e)=>{});
+   card.SaveAsync((NCMBException e)=>{ if(e!=null)Debug.Log(e.Message); });
    yield return new WaitForSeconds(0.25f);
   }
  }

@@ -341,7 +341,7 @@ public class CrasherBase : CharaCont
             return;
         if (NoFact)
             return;
-        if (CBarriar)
+        if (PlayerManager.MotherPlayer(this).CheckSuper(SuperField.Barriar))
             num = Mathf.Min(1, num);
         DamagerX.Demand(num.ToString(), Color.white, transform.position + Vector3.back * 0.01f,DamagerX.Style.Damage);
         if (this == null)
@@ -542,7 +542,7 @@ public class CrasherBase : CharaCont
         int damage = calcdamage;
         if (exer != null && !Silenced)
             damage = exer.DamageCalc(new ASS() { me = this, opp = b, isMine = MySide }, b.CalcATK);
-        if (CBarriar)
+        if (PlayerManager.MotherPlayer(this).CheckSuper(SuperField.Barriar))
             damage = Mathf.Min(1, damage);
         float face = Mathf.Atan2(bias.y, bias.x) * Mathf.Rad2Deg;
         

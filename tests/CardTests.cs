@@ -384,6 +384,8 @@ public class CardTests
         Cast(Me, "barrier");
         Cast(Bot, "flare", Put(Me, "ogre", -4, -3));
         Assert.Equal(4, CrashManager.CharaList.Single().HP);
+        Cast(Me, "flare", Put(Bot, "ogre", 4, 3));
+        Assert.Equal(1, CrashManager.CharaList.Single(c => c.OtherSide).HP);
         Clear();
         Put(Me, "ogre", -4, 3, 0, 8, 1.5f);
         Assert.Equal(16, Bot.Life);
