@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using NCMB;
 using UnityEngine;
-public class yateeeeeeeee : MonoBehaviour
+public class CardLibSync : MonoBehaviour
 {
     IEnumerator Start()
     {

@@ -21,15 +21,15 @@ public class CardLister:MonoBehaviour
  }
  void Start()
  {
-  DCDX();
+  FindCardLib();
  }
- void DCDX()
+ void FindCardLib()
  {
   var query=new NCMB.NCMBQuery<NCMBObject>("CardLib");
   query.Limit=1000;
   query.FindAsync((List<NCMBObject> r,NCMBException e2)=>{ });
  }
- IEnumerator NCMBMETHOD()
+ IEnumerator SyncCardLib()
  {
   foreach(var h in totallist)
   {

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 
 
 
-public class urururur : MonoBehaviour
+public class FrictionSetter : MonoBehaviour
 {
     [SerializeField]
     private PhysicMaterial kore;

@@ -79,7 +79,7 @@ public static class NCMBStatics
             kore.Invoke();
 		});
     }
-    public static void RES(){
+    public static void PickCpuDeck(){
         if(cpuDecks!=null){
             cpuobj=cpuDecks[UnityEngine.Random.Range(0,cpuDecks.Count)];
             return;

@@ -3,7 +3,7 @@
  * AudioSource and effects through clones of a template object. While logging, each effect played
  * is stored with its start time on a clock that advances 1/30 s per frame. EndLog mixes these and
  * an optional looping music clip into one stereo 44100 Hz clip. It then writes that clip as a
- * 16-bit PCM WAV file through MakeFile, as WriteClip and ASD also do.
+ * 16-bit PCM WAV file through MakeFile, as WriteClip and WriteTestTone also do.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -133,7 +133,7 @@ public sealed class Sound2 : MonoBehaviour {
         MakeFile("test.wav");
 	}
 
-	public static void ASD () {
+	public static void WriteTestTone () {
 		masterClip = AudioClip.Create ("tt", 44100*2, 2, 44100, false);
 		Kakidasi ();
 	}

@@ -184,7 +184,7 @@ public class TotalManager : MonoBehaviourPunCallbacks
         //そんちょ呼んどこ
         if (singleMode)
         {
-            NCMBStatics.RES();
+            NCMBStatics.PickCpuDeck();
             var spawnPos = new Vector3(0.0f, 0.0f, 8.0f);
             enemyobj = PhotonNetwork.Instantiate("Cannoner", spawnPos, Quaternion.identity).GetComponent<PlayerManager>();
             enemyobj.isBot = true;

@@ -1,7 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 
-public class adadadad : MonoBehaviour
+public class TriggerLogger : MonoBehaviour
 {
     void OnTriggerEnter()
     {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class asdsasad:MonoBehaviour
+public class UVScroller:MonoBehaviour
 {
 	[SerializeField] private MeshRenderer myrend;
     void Start()

@@ -66,11 +66,11 @@ public class StoreTests
         Assert.False(loaded);
 
         NCMBSettings.StorePath = Path.Combine(Play.Dir, "empty.json");
-        NCMBStatics.RES();
-        NCMBStatics.RES();
+        NCMBStatics.PickCpuDeck();
+        NCMBStatics.PickCpuDeck();
         Assert.Null(NCMBStatics.cpuobj);
         NCMBSettings.StorePath = Path.Combine(Play.Dir, "ncmb.json");
-        NCMBStatics.RES();
+        NCMBStatics.PickCpuDeck();
         Assert.NotNull(NCMBStatics.cpuobj);
     }
 

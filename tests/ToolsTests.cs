@@ -69,7 +69,7 @@ public class ToolsTests
     public void TestToneIsOnTheLeftChannelOnly()
     {
         Play.Start();
-        Play.Do("call Sound2.ASD");
+        Play.Do("call Sound2.WriteTestTone");
         short[] s = Samples(File.ReadAllBytes("test.wav"));
         Assert.Equal(2 * 2 * 44100, s.Length);
         Assert.All(s.Where((v, i) => i % 2 == 1), v => Assert.Equal(0, v));
@@ -102,12 +102,12 @@ public class ToolsTests
         a.myname = "One";
         b.myname = "Two";
         NCMBStatics.cardLib = null;
-        lib.AddComponent<yateeeeeeeee>();
+        lib.AddComponent<CardLibSync>();
         Play.Do("wait 1");
         Assert.Equal(seeded + 2, Records("CardLib").Count);
         a.myname = "Uno";
         NCMBStatics.cardLib = null;
-        lib.AddComponent<yateeeeeeeee>();
+        lib.AddComponent<CardLibSync>();
         Play.Do("wait 1");
         List<NCMBObject> r = Records("CardLib");
         Assert.Equal(seeded + 2, r.Count);
