@@ -83,28 +83,28 @@ public abstract class TexAnlBase : MonoBehaviour
 			boxCollider = _gm.AddComponent<BoxCollider>();
 		}
 		boxCollider.isTrigger = true;
-		boxCollider.center = Vector3.Scale(base.transform.lossyScale, Vector3.up * (upp * (float)src.height / 512f + CY));
-		boxCollider.size = Vector3.Scale(base.transform.lossyScale, new Vector3(VX, VY, VX * 0.5f) * 2f);
+		boxCollider.center = Vector3.Scale(transform.lossyScale, Vector3.up * (upp * src.height / 512f + CY));
+		boxCollider.size = Vector3.Scale(transform.lossyScale, new Vector3(VX, VY, VX * 0.5f) * 2f);
 		if (boxCollider.center.y > boxCollider.size.y / 2f && upp == 2f && !noFix)
 		{
-			float num = boxCollider.center.y - boxCollider.size.y / 2f;
-			boxCollider.center -= Vector3.up * num / 2f;
-			boxCollider.size += Vector3.up * num / 2f * 2f;
+			float overflow = boxCollider.center.y - boxCollider.size.y / 2f;
+			boxCollider.center -= Vector3.up * overflow / 2f;
+			boxCollider.size += Vector3.up * overflow / 2f * 2f;
 		}
-		base.transform.parent.localPosition = -Vector3.right * CX;
+		transform.parent.localPosition = -Vector3.right * CX;
 	}
 
-	protected float VX => (float)(xmax - xmin) / 256f;
+	protected float VX => (xmax - xmin) / basesize;
 
-	protected float VY => (float)(ymax - ymin) / 256f;
+	protected float VY => (ymax - ymin) / basesize;
 
-	protected float CX => (float)(xmax + xmin - src.width / Split) / 256f;
+	protected float CX => (xmax + xmin - src.width / Split) / basesize;
 
-	protected float CY => (float)(ymax + ymin - src.height) / 256f;
+	protected float CY => (ymax + ymin - src.height) / basesize;
 
 	protected virtual void CalcMesh()
 	{
-		base.transform.localEulerAngles = motherrot * Vector3.forward;
+		transform.localEulerAngles = motherrot * Vector3.forward;
 	}
 
 	protected int Split
@@ -121,7 +121,7 @@ public abstract class TexAnlBase : MonoBehaviour
 
 	public void MyUpdate()
 	{
-		if (setup && !(src == null))
+		if (setup && src != null)
 		{
 			CalcTransform();
 			CalcMesh();
@@ -130,7 +130,7 @@ public abstract class TexAnlBase : MonoBehaviour
 
 	public void CalcTransform()
 	{
-		if (!(cylCalcer == null) && calcready)
+		if (cylCalcer != null && calcready)
 		{
 			cylCalcer.CalcPos(this);
 		}
@@ -138,7 +138,7 @@ public abstract class TexAnlBase : MonoBehaviour
 
 	public void CylCalc()
 	{
-		if (!(cylCalcer == null))
+		if (cylCalcer != null)
 		{
 			myPos = cylCalcer.CalcChild(this);
 			calcready = true;
@@ -155,7 +155,7 @@ public abstract class TexAnlBase : MonoBehaviour
 		{
 			src = _src;
 		}
-		if (!(src == null))
+		if (src != null)
 		{
 			Calcs();
 		}
@@ -163,7 +163,7 @@ public abstract class TexAnlBase : MonoBehaviour
 
 	public void Calcs()
 	{
-		if (!(src == null))
+		if (src != null)
 		{
 			AnalyseTex();
 			InitMesh();
@@ -207,7 +207,7 @@ public abstract class TexAnlBase : MonoBehaviour
 		{
 			_block = new MaterialPropertyBlock();
 		}
-		_block.SetFloat("_Damage", (!a) ? 0 : 1);
+		_block.SetFloat("_Damage", a ? 1 : 0);
 		myRenderer.SetPropertyBlock(_block);
 	}
 
@@ -217,24 +217,24 @@ public abstract class TexAnlBase : MonoBehaviour
 		{
 			_block = new MaterialPropertyBlock();
 		}
-		_block.SetFloat("_Shine", (!a) ? 0 : 1);
+		_block.SetFloat("_Shine", a ? 1 : 0);
 		myRenderer.SetPropertyBlock(_block);
 	}
 
 	private void AnalyseTex()
 	{
-		int num = 1;
+		int split = 1;
 		_block = new MaterialPropertyBlock();
 		_block.SetTexture("_MainTex", src);
 		if (data != null)
 		{
 			_block.SetFloat("_Split", Split);
-			num = Split;
+			split = Split;
 		}
 		else
 		{
 			_block.SetFloat("_Split", Split);
-			num = Split;
+			split = Split;
 		}
 		myRenderer.SetPropertyBlock(_block);
 		if (anlib.ContainsKey(src))
@@ -247,12 +247,12 @@ public abstract class TexAnlBase : MonoBehaviour
 		}
 		xmax = 0;
 		ymax = 0;
-		xmin = src.width / num - 1;
+		xmin = src.width / split - 1;
 		ymin = src.height - 1;
 		Color32[] pixels = src.GetPixels32();
 		for (int i = 0; i < src.height; i++)
 		{
-			for (int j = 0; j < src.width / num; j++)
+			for (int j = 0; j < src.width / split; j++)
 			{
 				if (pixels[i * src.width + j].a > 0)
 				{

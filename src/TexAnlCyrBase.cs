@@ -20,7 +20,7 @@ public abstract class TexAnlCyrBase : TexAnlBase
 
 	private IIR1d lghiir = new(0.1f);
 
-	protected abstract float Lgs(int num);
+	protected abstract float Lgs(int index);
 
 	protected abstract void PillerInit();
 

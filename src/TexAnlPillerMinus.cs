@@ -4,59 +4,59 @@ public class TexAnlPillerMinus : TexAnlCyrBase
 {
 	public override Vector3 CalcChild(TexAnlBase kore)
 	{
-		Vector3 localPosition = kore.transform.localPosition - base.transform.localPosition;
-		localPosition.x /= VX;
-		localPosition.y /= VY * 2f;
-		return localPosition;
+		Vector3 offset = kore.transform.localPosition - transform.localPosition;
+		offset.x /= VX;
+		offset.y /= VY * 2f;
+		return offset;
 	}
 
 	public override void CalcPos(TexAnlBase kore)
 	{
-		Vector3 vector = Vector3.zero;
+		Vector3 joint = Vector3.zero;
 		for (int i = 0; i <= 6; i++)
 		{
-			float num = Adds(i) + motherrot;
+			float angle = Adds(i) + motherrot;
 			if (i == 6 || (kore.myPos.y >= Lgs(i) && kore.myPos.y < Lgs(i + 1)))
 			{
-				Vector3 vector2 = Quaternion.Euler(0f, 0f, num) * Vector3.up;
-				Vector3 localPosition = vector + vector2 * (kore.myPos.y - Lgs(i)) * VY + Quaternion.AngleAxis(-90f, Vector3.forward) * vector2 * kore.myPos.x * VX;
-				kore.transform.localPosition = base.transform.localPosition + localPosition;
-				kore.motherrot = num;
+				Vector3 dir = Quaternion.Euler(0f, 0f, angle) * Vector3.up;
+				Vector3 offset = joint + dir * (kore.myPos.y - Lgs(i)) * VY + Quaternion.AngleAxis(-90f, Vector3.forward) * dir * kore.myPos.x * VX;
+				kore.transform.localPosition = transform.localPosition + offset;
+				kore.motherrot = angle;
 				break;
 			}
-			vector += Quaternion.Euler(0f, 0f, num) * Vector3.up * (Lgs(i + 1) - Lgs(i)) * VY * 2f * Lglen(i);
+			joint += Quaternion.Euler(0f, 0f, angle) * Vector3.up * (Lgs(i + 1) - Lgs(i)) * VY * 2f * Lglen(i);
 		}
 	}
 
-	protected override float Lgs(int num)
+	protected override float Lgs(int index)
 	{
-		return new float[7] { 0f, 0.1f, 0.2f, 0.4f, 0.5f, 0.6f, 1f }[num];
+		return new float[7] { 0f, 0.1f, 0.2f, 0.4f, 0.5f, 0.6f, 1f }[index];
 	}
 
 	protected override void PillerInit()
 	{
 		for (int i = 0; i <= 6; i++)
 		{
-			float num = Lgs(i);
-			uv[i * 2 + 1] = new Vector2((float)xmin / (float)src.width, (float)Mathf.Lerp(ymax, ymin, 1f - num) / (float)src.height);
-			uv[i * 2] = new Vector2((float)xmax / (float)src.width, (float)Mathf.Lerp(ymax, ymin, 1f - num) / (float)src.height);
+			float t = Lgs(i);
+			uv[i * 2 + 1] = new Vector2((float)xmin / src.width, Mathf.Lerp(ymax, ymin, 1f - t) / src.height);
+			uv[i * 2] = new Vector2((float)xmax / src.width, Mathf.Lerp(ymax, ymin, 1f - t) / src.height);
 		}
-		base.transform.localPosition = new Vector3(((float)(xmax + xmin) - (float)src.width) * 1f / 256f, ((float)(ymin + ymax) - (float)src.height) / 256f - VY + (float)src.height * 1f / 256f, 0f);
+		transform.localPosition = new Vector3((xmax + xmin - src.width) * 1f / basesize, (ymin + ymax - src.height) / basesize - VY + src.height * 1f / basesize, 0f);
 	}
 
 	protected override void CalcMesh()
 	{
 		CalcIIR();
-		base.transform.localEulerAngles = (lg0r + motherrot) * Vector3.forward;
+		transform.localEulerAngles = (lg0r + motherrot) * Vector3.forward;
 		Vector3 pos = Vector3.zero;
 		for (int i = 0; i <= 6; i++)
 		{
-			float num = Adds(i);
-			vertices[i * 2] = pos - Quaternion.AngleAxis(90f, Vector3.forward) * Quaternion.Euler(0f, 0f, num) * Vector3.up * VX;
-			vertices[i * 2 + 1] = pos + Quaternion.AngleAxis(90f, Vector3.forward) * Quaternion.Euler(0f, 0f, num) * Vector3.up * VX;
+			float angle = Adds(i);
+			vertices[i * 2] = pos - Quaternion.AngleAxis(90f, Vector3.forward) * Quaternion.Euler(0f, 0f, angle) * Vector3.up * VX;
+			vertices[i * 2 + 1] = pos + Quaternion.AngleAxis(90f, Vector3.forward) * Quaternion.Euler(0f, 0f, angle) * Vector3.up * VX;
 			if (i != 6)
 			{
-				pos += Quaternion.Euler(0f, 0f, num) * Vector3.up * (Lgs(i + 1) - Lgs(i)) * VY * 2f;
+				pos += Quaternion.Euler(0f, 0f, angle) * Vector3.up * (Lgs(i + 1) - Lgs(i)) * VY * 2f;
 			}
 		}
 		m.vertices = vertices;
