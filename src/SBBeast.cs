@@ -65,57 +65,57 @@ public class SBBeast : SimpleBoneBase
   {
     // Speed 1 gives 0.3 s per pose and a 0.1 s update step; speed 2, used for run, gives 0.15 s
     // and 0.05 s. One loop is eight poses, which is 2.4 s at speed 1.
-    float sss = 0.3f / speed;
+    float poseTime = 0.3f / speed;
     uframe = 0.1f / speed;
     // Every first value in the cycle is shifted by 15.
-    int aaa = 15;
+    int shift = 15;
     body.Sets(0, 0);
     // This loop runs until SetMotion stops it.
     while (true)
     {
 
-      frontLeg.Sets(-42 + aaa, 10);
-      frontLeg2.Sets(9 + aaa, 6);
-      backLeg.Sets(-42 + aaa, 10);
-      backLeg2.Sets(9 + aaa, 6);
-      yield return new WaitForSeconds(sss);
-      frontLeg.Sets(-30 + aaa, 15);
-      frontLeg2.Sets(-6 + aaa, 60);
-      backLeg.Sets(-30 + aaa, 15);
-      backLeg2.Sets(-6 + aaa, 60);
-      yield return new WaitForSeconds(sss);
-      frontLeg.Sets(-15 + aaa, 0);
-      frontLeg2.Sets(-30 + aaa, 90);
-      backLeg.Sets(-15 + aaa, 0);
-      backLeg2.Sets(-30 + aaa, 90);
-      yield return new WaitForSeconds(sss);
-      frontLeg.Sets(-3 + aaa, 15);
-      frontLeg2.Sets(-36 + aaa, 20);
-      backLeg.Sets(-3 + aaa, 15);
-      backLeg2.Sets(-36 + aaa, 20);
-      yield return new WaitForSeconds(sss);
+      frontLeg.Sets(-42 + shift, 10);
+      frontLeg2.Sets(9 + shift, 6);
+      backLeg.Sets(-42 + shift, 10);
+      backLeg2.Sets(9 + shift, 6);
+      yield return new WaitForSeconds(poseTime);
+      frontLeg.Sets(-30 + shift, 15);
+      frontLeg2.Sets(-6 + shift, 60);
+      backLeg.Sets(-30 + shift, 15);
+      backLeg2.Sets(-6 + shift, 60);
+      yield return new WaitForSeconds(poseTime);
+      frontLeg.Sets(-15 + shift, 0);
+      frontLeg2.Sets(-30 + shift, 90);
+      backLeg.Sets(-15 + shift, 0);
+      backLeg2.Sets(-30 + shift, 90);
+      yield return new WaitForSeconds(poseTime);
+      frontLeg.Sets(-3 + shift, 15);
+      frontLeg2.Sets(-36 + shift, 20);
+      backLeg.Sets(-3 + shift, 15);
+      backLeg2.Sets(-36 + shift, 20);
+      yield return new WaitForSeconds(poseTime);
       // The last four poses repeat the first four with the paired legs swapped, so each pair
       // alternates.
-      frontLeg2.Sets(-42 + aaa, 10);
-      frontLeg.Sets(9 + aaa, 6);
-      backLeg2.Sets(-42 + aaa, 10);
-      backLeg.Sets(9 + aaa, 6);
-      yield return new WaitForSeconds(sss);
-      frontLeg2.Sets(-30 + aaa, 15);
-      frontLeg.Sets(-6 + aaa, 60);
-      backLeg2.Sets(-30 + aaa, 15);
-      backLeg.Sets(-6 + aaa, 60);
-      yield return new WaitForSeconds(sss);
-      frontLeg2.Sets(-15 + aaa, 0);
-      frontLeg.Sets(-30 + aaa, 90);
-      backLeg2.Sets(-15 + aaa, 0);
-      backLeg.Sets(-30 + aaa, 90);
-      yield return new WaitForSeconds(sss);
-      frontLeg2.Sets(-3 + aaa, 15);
-      frontLeg.Sets(-36 + aaa, 20);
-      backLeg2.Sets(-3 + aaa, 15);
-      backLeg.Sets(-36 + aaa, 20);
-      yield return new WaitForSeconds(sss);
+      frontLeg2.Sets(-42 + shift, 10);
+      frontLeg.Sets(9 + shift, 6);
+      backLeg2.Sets(-42 + shift, 10);
+      backLeg.Sets(9 + shift, 6);
+      yield return new WaitForSeconds(poseTime);
+      frontLeg2.Sets(-30 + shift, 15);
+      frontLeg.Sets(-6 + shift, 60);
+      backLeg2.Sets(-30 + shift, 15);
+      backLeg.Sets(-6 + shift, 60);
+      yield return new WaitForSeconds(poseTime);
+      frontLeg2.Sets(-15 + shift, 0);
+      frontLeg.Sets(-30 + shift, 90);
+      backLeg2.Sets(-15 + shift, 0);
+      backLeg.Sets(-30 + shift, 90);
+      yield return new WaitForSeconds(poseTime);
+      frontLeg2.Sets(-3 + shift, 15);
+      frontLeg.Sets(-36 + shift, 20);
+      backLeg2.Sets(-3 + shift, 15);
+      backLeg.Sets(-36 + shift, 20);
+      yield return new WaitForSeconds(poseTime);
     }
   }
 

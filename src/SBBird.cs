@@ -31,10 +31,9 @@ public class SBBird : SimpleBoneBase
 
   protected override void SwitchTex(CharaTex data, Texture2D tex)
   {
-    string ma = data.kind;
-    if (ma == "body") { body.Make(data, tex); }
-    else if (ma == "leftWing") { leftWing.Make(data, tex); }
-    else if (ma == "rightWing") { rightWing.Make(data, tex); }
+    if (data.kind == "body") { body.Make(data, tex); }
+    else if (data.kind == "leftWing") { leftWing.Make(data, tex); }
+    else if (data.kind == "rightWing") { rightWing.Make(data, tex); }
   }
 
   private void Update()

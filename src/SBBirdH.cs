@@ -32,10 +32,9 @@ public class SBBirdH : SimpleBoneBase
 
   protected override void SwitchTex(CharaTex data, Texture2D tex)
   {
-    string ma = data.kind;
-    if (ma == "body") { body.Make(data, tex); }
-    else if (ma == "frontWing") { frontWing.Make(data, tex); }
-    else if (ma == "backWing") { backWing.Make(data, tex); }
+    if (data.kind == "body") { body.Make(data, tex); }
+    else if (data.kind == "frontWing") { frontWing.Make(data, tex); }
+    else if (data.kind == "backWing") { backWing.Make(data, tex); }
   }
 
   private float next;
@@ -45,7 +44,7 @@ public class SBBirdH : SimpleBoneBase
   /// </summary>
   private IIR1d lg0iir = new IIR1d(0.1f);
 
-  private float lll = 0;
+  private float flap = 0;
 
   private void Update()
   {
@@ -54,9 +53,9 @@ public class SBBirdH : SimpleBoneBase
     // catching up in a burst.
     next = Mathf.Max(Time.time, next + 0.1f);
 
-    if (nw) { lll = 1; }
-    else { lll = Mathf.Sin(Time.time * Mathf.PI * 3f) * 2; }
-    float lg0 = lg0iir.Put(lll);
+    if (nw) { flap = 1; }
+    else { flap = Mathf.Sin(Time.time * Mathf.PI * 3f) * 2; }
+    float lg0 = lg0iir.Put(flap);
     // The filter damps the sine of amplitude 2, and the clamp limits it to ±1, so the wings swing
     // between upright and flipped. Damage eases them to full height.
     frontWing.transform.localScale = new Vector3(1, Mathf.Clamp(lg0, -1f, 1f), 1);

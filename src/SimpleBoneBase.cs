@@ -35,8 +35,8 @@ public abstract class SimpleBoneBase : MonoBehaviour {
 	void Start () {
 		if (autoRun) {
 			Run ();
-			foreach (var asd in rends) {
-				asd.Calcs ();
+			foreach (var rend in rends) {
+				rend.Calcs ();
 			}
 			CalcMothers ();
         }
@@ -53,56 +53,56 @@ public abstract class SimpleBoneBase : MonoBehaviour {
 	TexAnlBase[] rends;
 
 	public void DamageVis(bool a){
-		foreach (var asd in rends) {
-			asd.Damage (a);
+		foreach (var rend in rends) {
+			rend.Damage (a);
 		}
 	}
 	public void ShineVis(bool a){
-		foreach (var asd in rends) {
-			asd.Shine (a);
+		foreach (var rend in rends) {
+			rend.Shine (a);
 		}
 	}
 
 	public void EnderVis(float a){
-		foreach (var asd in rends) {
-			asd._Ender (a);
+		foreach (var rend in rends) {
+			rend._Ender (a);
 		}
 	}
 
 	public void PhaseVis(float a){
-		foreach (var asd in rends) {
-			asd._Phase (a);
+		foreach (var rend in rends) {
+			rend._Phase (a);
 		}
 	}
 
 	public IEnumerator SetTexes(string code,CharaTex[] texes){
-		foreach (var asd in texes) {
-			string path = ResManager.masterPath + "Actors/" + code + "/" + asd.file;
+		foreach (var charaTex in texes) {
+			string path = ResManager.masterPath + "Actors/" + code + "/" + charaTex.file;
 
 			// If the first lookup returns null, waits one frame and tries once more; the second
 			// result is passed on even if still null.
-			var fuga = ResManager.GetTex (path, true);
-			if (fuga == null) {
+			var tex = ResManager.GetTex (path, true);
+			if (tex == null) {
 				yield return null;
-				fuga = ResManager.GetTex (path, true);
+				tex = ResManager.GetTex (path, true);
 			}
-			SwitchTex (asd, fuga);
+			SwitchTex (charaTex, tex);
 		}
 	}
 
 	public IEnumerator SetTexesFromAB(AssetBundle ab,string code,CharaTex[] texes){
-		foreach (var asd in texes) {
+		foreach (var charaTex in texes) {
 			// The asset name is the file name minus its last four characters, so "body.png" loads
 			// "body".
-			var fuga = ab.LoadAsset<Texture2D> ( asd.file.Substring(0, asd.file.Length - 4));
-			SwitchTex (asd, fuga);
+			var tex = ab.LoadAsset<Texture2D> ( charaTex.file.Substring(0, charaTex.file.Length - 4));
+			SwitchTex (charaTex, tex);
 		}
 		yield break;
 	}
 
 	public void CalcMothers(){
-		foreach (var asd in rends) {
-			asd.CylCalc ();
+		foreach (var rend in rends) {
+			rend.CylCalc ();
 		}
 	}
 

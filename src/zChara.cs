@@ -24,8 +24,7 @@ public class SBFlow : SimpleBoneBase
 
 	protected override void SwitchTex(CharaTex data, Texture2D tex)
 	{
-		string kind = data.kind;
-		if (kind == "body")
+		if (data.kind == "body")
 		{
 			body.Make(data, tex);
 		}
@@ -59,8 +58,8 @@ public class SBFlow : SimpleBoneBase
 		var ppos = transform.localPosition;
 		for (float ratio = 0f; ratio < 1f; ratio += 0.1f)
 		{
-			var aa = (1 - 4 * (ratio - 0.5f) * (ratio - 0.5f));
-			transform.localPosition = ppos + Vector3.up * aa;
+			var height = (1 - 4 * (ratio - 0.5f) * (ratio - 0.5f));
+			transform.localPosition = ppos + Vector3.up * height;
 			body.phaser = Mathf.Clamp01(ratio * 1.1f);
 			yield return new WaitForSeconds(0.035f);
 		}
@@ -75,8 +74,8 @@ public class SBFlow : SimpleBoneBase
 		for (int i = 0; i < 2; ++i)
 			for (float ratio = 0f; ratio < 1f; ratio += 0.2f)
 			{
-				var aa = (1 - 4 * (ratio - 0.5f) * (ratio - 0.5f)) * 0.25f;
-				transform.localPosition = ppos + Vector3.up * aa;
+				var height = (1 - 4 * (ratio - 0.5f) * (ratio - 0.5f)) * 0.25f;
+				transform.localPosition = ppos + Vector3.up * height;
 				body.phaser = Mathf.Clamp01(ratio * 1.1f);
 				yield return new WaitForSeconds(0.035f);
 			}
@@ -226,9 +225,8 @@ public class SBHands : SimpleBoneBase
 
 	protected override void SwitchTex(CharaTex data, Texture2D tex)
 	{
-		string kind = data.kind;
 		//body frontHand backHand weapon
-		switch (kind)
+		switch (data.kind)
 		{
 			case "body":
 				body.Make(data, tex);
@@ -448,51 +446,51 @@ public class SBHumanoidBase : SimpleBoneBase
 	}
 	private IEnumerator Walk(float speed)
 	{
-		int aaa = 15;
-		float sss = 0.3f / speed;
+		int shift = 15;
+		float poseTime = 0.3f / speed;
 		uframe = 0.1f / speed;
 		while (true)
 		{
-			hand.Sets(aaa, 0, 1);
-			hand2.Sets(-20 + aaa, -10, 1);
-			leg.Sets(-42 + aaa, 10, 1);
-			leg2.Sets(9 + aaa, 6, 1);
-			yield return new WaitForSeconds(sss);
-			hand.Sets(-5 + aaa, 0, 1);
-			hand2.Sets(-40 + aaa, -10, 1);
-			leg.Sets(-30 + aaa, 15, 1);
-			leg2.Sets(-6 + aaa, 60, 1);
-			yield return new WaitForSeconds(sss);
-			hand.Sets(aaa, 0, 1);
-			hand2.Sets(-20 + aaa, -5, 1);
-			leg.Sets(-15 + aaa, 0, 1);
-			leg2.Sets(-30 + aaa, 90, 1);
-			yield return new WaitForSeconds(sss);
-			hand.Sets(10 + aaa, 5, 1);
-			hand2.Sets(-10 + aaa, 0, 1);
-			leg.Sets(-3 + aaa, 15, 1);
-			leg2.Sets(-36 + aaa, 20, 1);
-			yield return new WaitForSeconds(sss);
-			hand2.Sets(aaa, 0, 1);
-			hand.Sets(-20 + aaa, -10, 1);
-			leg2.Sets(-42 + aaa, 10, 1);
-			leg.Sets(9 + aaa, 6, 1);
-			yield return new WaitForSeconds(sss);
-			hand2.Sets(-5 + aaa, 0, 1);
-			hand.Sets(-40 + aaa, -10, 1);
-			leg2.Sets(-30 + aaa, 15, 1);
-			leg.Sets(-6 + aaa, 60, 1);
-			yield return new WaitForSeconds(sss);
-			hand2.Sets(aaa, 0, 1);
-			hand.Sets(-20 + aaa, -5, 1);
-			leg2.Sets(-15 + aaa, 0, 1);
-			leg.Sets(-30 + aaa, 90, 1);
-			yield return new WaitForSeconds(sss);
-			hand2.Sets(10 + aaa, 5, 1);
-			hand.Sets(-10 + aaa, 0, 1);
-			leg2.Sets(-3 + aaa, 15, 1);
-			leg.Sets(-36 + aaa, 20, 1);
-			yield return new WaitForSeconds(sss);
+			hand.Sets(shift, 0, 1);
+			hand2.Sets(-20 + shift, -10, 1);
+			leg.Sets(-42 + shift, 10, 1);
+			leg2.Sets(9 + shift, 6, 1);
+			yield return new WaitForSeconds(poseTime);
+			hand.Sets(-5 + shift, 0, 1);
+			hand2.Sets(-40 + shift, -10, 1);
+			leg.Sets(-30 + shift, 15, 1);
+			leg2.Sets(-6 + shift, 60, 1);
+			yield return new WaitForSeconds(poseTime);
+			hand.Sets(shift, 0, 1);
+			hand2.Sets(-20 + shift, -5, 1);
+			leg.Sets(-15 + shift, 0, 1);
+			leg2.Sets(-30 + shift, 90, 1);
+			yield return new WaitForSeconds(poseTime);
+			hand.Sets(10 + shift, 5, 1);
+			hand2.Sets(-10 + shift, 0, 1);
+			leg.Sets(-3 + shift, 15, 1);
+			leg2.Sets(-36 + shift, 20, 1);
+			yield return new WaitForSeconds(poseTime);
+			hand2.Sets(shift, 0, 1);
+			hand.Sets(-20 + shift, -10, 1);
+			leg2.Sets(-42 + shift, 10, 1);
+			leg.Sets(9 + shift, 6, 1);
+			yield return new WaitForSeconds(poseTime);
+			hand2.Sets(-5 + shift, 0, 1);
+			hand.Sets(-40 + shift, -10, 1);
+			leg2.Sets(-30 + shift, 15, 1);
+			leg.Sets(-6 + shift, 60, 1);
+			yield return new WaitForSeconds(poseTime);
+			hand2.Sets(shift, 0, 1);
+			hand.Sets(-20 + shift, -5, 1);
+			leg2.Sets(-15 + shift, 0, 1);
+			leg.Sets(-30 + shift, 90, 1);
+			yield return new WaitForSeconds(poseTime);
+			hand2.Sets(10 + shift, 5, 1);
+			hand.Sets(-10 + shift, 0, 1);
+			leg2.Sets(-3 + shift, 15, 1);
+			leg.Sets(-36 + shift, 20, 1);
+			yield return new WaitForSeconds(poseTime);
 		}
 	}
 	private void SetNeutral()
@@ -554,9 +552,8 @@ public class SBHumanoidBase : SimpleBoneBase
 	}
 	protected override void SwitchTex(CharaTex data, Texture2D tex)
 	{
-		string kind = data.kind;
         //body neck frontHand backHand frontLeg backLeg weapon
-        switch (kind)
+        switch (data.kind)
 		{
 			case "body":
 				body.Make(data, tex);
@@ -640,9 +637,8 @@ public class SBLizard : SimpleBoneBase
 
 	protected override void SwitchTex(CharaTex data, Texture2D tex)
 	{
-		string kind = data.kind;
 		//body neck frontLeg backLeg
-		switch (kind)
+		switch (data.kind)
 		{
 			case "body":
 				body.Make(data, tex);
@@ -660,39 +656,39 @@ public class SBLizard : SimpleBoneBase
 	}
 	private IEnumerator Walk(float speed)
 	{
-		int aaa = 15;
+		int shift = 15;
 		uframe = 0.1f / speed;
-		float sss = 0.3f / speed;
+		float poseTime = 0.3f / speed;
 		while (true)
 		{
-			leg.Sets(-42 + aaa, 10, 1);
-			leg2.Sets(9 + aaa, 6, 1);
-			yield return new WaitForSeconds(sss);
-			leg.Sets(-30 + aaa, 15, 1);
-			leg2.Sets(-6 + aaa, 60, 1);
+			leg.Sets(-42 + shift, 10, 1);
+			leg2.Sets(9 + shift, 6, 1);
+			yield return new WaitForSeconds(poseTime);
+			leg.Sets(-30 + shift, 15, 1);
+			leg2.Sets(-6 + shift, 60, 1);
 			tolop = Vector3.up * 0.1f;
-			yield return new WaitForSeconds(sss);
-			leg.Sets(-15 + aaa, 0, 1);
-			leg2.Sets(-30 + aaa, 90, 1);
-			yield return new WaitForSeconds(sss);
-			leg.Sets(-3 + aaa, 15, 1);
-			leg2.Sets(-36 + aaa, 20, 1);
+			yield return new WaitForSeconds(poseTime);
+			leg.Sets(-15 + shift, 0, 1);
+			leg2.Sets(-30 + shift, 90, 1);
+			yield return new WaitForSeconds(poseTime);
+			leg.Sets(-3 + shift, 15, 1);
+			leg2.Sets(-36 + shift, 20, 1);
 			tolop = Vector3.up * 0f;
-			yield return new WaitForSeconds(sss);
-			leg2.Sets(-42 + aaa, 10, 1);
-			leg.Sets(9 + aaa, 6, 1);
-			yield return new WaitForSeconds(sss);
-			leg2.Sets(-30 + aaa, 15, 1);
-			leg.Sets(-6 + aaa, 60, 1);
+			yield return new WaitForSeconds(poseTime);
+			leg2.Sets(-42 + shift, 10, 1);
+			leg.Sets(9 + shift, 6, 1);
+			yield return new WaitForSeconds(poseTime);
+			leg2.Sets(-30 + shift, 15, 1);
+			leg.Sets(-6 + shift, 60, 1);
 			tolop = Vector3.up * 0.1f;
-			yield return new WaitForSeconds(sss);
-			leg2.Sets(-15 + aaa, 0, 1);
-			leg.Sets(-30 + aaa, 90, 1);
-			yield return new WaitForSeconds(sss);
-			leg2.Sets(-3 + aaa, 15, 1);
-			leg.Sets(-36 + aaa, 20, 1);
+			yield return new WaitForSeconds(poseTime);
+			leg2.Sets(-15 + shift, 0, 1);
+			leg.Sets(-30 + shift, 90, 1);
+			yield return new WaitForSeconds(poseTime);
+			leg2.Sets(-3 + shift, 15, 1);
+			leg.Sets(-36 + shift, 20, 1);
 			tolop = Vector3.up * 0f;
-			yield return new WaitForSeconds(sss);
+			yield return new WaitForSeconds(poseTime);
 		}
 	}
 	private void SetNeutral()
