@@ -40,18 +40,18 @@ public class BloodyWork : MonoBehaviour
         myspriter.color = mycolor;
         // A random offset in the xy plane; the constants multiply to 3.375, so with the 2 to 3
         // range its length stays under 10.125 times ms.
-        Vector3 stw=UnityEngine.Random.insideUnitSphere*UnityEngine.Random.Range(2f,3f)*0.5f*6f*24f/2f/16f*ms*1.5f;
-        float mxxx = UnityEngine.Random.Range(0.2f, 1.5f);
-        stw.z = 0f;
+        Vector3 offset=UnityEngine.Random.insideUnitSphere*UnityEngine.Random.Range(2f,3f)*0.5f*6f*24f/2f/16f*ms*1.5f;
+        float sizeRatio = UnityEngine.Random.Range(0.2f, 1.5f);
+        offset.z = 0f;
         Vector3 fpos = transform.localPosition;
-        Vector3 to = fpos + stw;
+        Vector3 to = fpos + offset;
         float ratio=0f;
         // Ratio takes 0, 0.48 and 0.96, so the drop grows in three steps from zero size and stops
         // at 96 percent of the offset; each step waits for Rez.GetPulse(32) and then one more
         // frame.
         while (ratio < 1f)
         {
-            transform.localScale =Vector3.one*ratio*mxxx*ms;
+            transform.localScale =Vector3.one*ratio*sizeRatio*ms;
             transform.localPosition = Vector3.Lerp(fpos, to,ratio);
             yield return new WaitUntil(()=>Rez.GetPulse(32));
             yield return null;

@@ -46,7 +46,7 @@ public class Breath : MonoBehaviour
     {
         // Starts moving right at 3.5 units per second plus a random part of up to 1.5; the Lerp
         // below damps this toward zero at about five times per second.
-        Vector3 vv = Vector3.right * 3.5f + (Vector3)UnityEngine.Random.insideUnitCircle * 1.5f;
+        Vector3 velocity = Vector3.right * 3.5f + (Vector3)UnityEngine.Random.insideUnitCircle * 1.5f;
         Mesh mesh=kore.GetComponent<MeshFilter> ().mesh;
         // Four colors require mine's mesh to have four vertices; only the first gets white, with
         // alpha held at 1 until halfway through the one-second life and then falling to 0.
@@ -56,8 +56,8 @@ public class Breath : MonoBehaviour
         kore.GetComponent<MeshRenderer>().sortingOrder = 900;
         for (float ratio = 0;ratio<1;ratio+=Time.deltaTime)
         {
-            kore.transform.localPosition += vv * Time.deltaTime;
-            vv = Vector3.Lerp(vv, Vector3.zero, Time.deltaTime * 5f);
+            kore.transform.localPosition += velocity * Time.deltaTime;
+            velocity = Vector3.Lerp(velocity, Vector3.zero, Time.deltaTime * 5f);
             cols[0]= new Color(1, 1, 1, Mathf.Clamp01((1-ratio)*2));
             mesh.colors = cols;
             yield return null;

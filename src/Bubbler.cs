@@ -32,12 +32,11 @@ public class Bubbler : MonoBehaviour
         }
         // Up to 0.065 of jitter, so _Aki runs from 0.285 to 0.35 on the first step and from 0.545
         // to 0.61 on the fifth.
-        float randama = UnityEngine.Random.Range(0f, 0.065f);
-        Vector3 mscale = transform.localScale;
+        float jitter = UnityEngine.Random.Range(0f, 0.065f);
         transform.localEulerAngles=Vector3.forward*UnityEngine.Random.Range(0,360);
         for (int i = 1; i < 6; i++)
         {
-            myrend.material.SetFloat("_Aki", 0.25f+i*0.065f+randama-0.03f);
+            myrend.material.SetFloat("_Aki", 0.25f+i*0.065f+jitter-0.03f);
             // Compounds on the current scale, so after five steps the bubble is about 4.48 times
             // its spawn size.
             transform.localScale = transform.localScale * 1.35f;

@@ -16,25 +16,25 @@ public class Duster : MonoBehaviour
     private GameObject myChild;
     public float step;
     static Duster src;
-    public static GameObject Demand(Vector3 point, int kibo, float mt,float haba, bool mini = false)
+    public static GameObject Demand(Vector3 point, int kibo, float angle,float haba, bool mini = false)
     {
         // "kibo" means large when set value is higher
         GameObject primalObject = new GameObject();
         primalObject.transform.position = point;
         for (int i = 0; i < kibo; i++)
         {
-            var iarr = Instantiate(src);
-            iarr.org = false;
-            iarr.transform.position = point;
-            iarr.gameObject.hideFlags = HideFlags.HideInHierarchy;
+            var streak = Instantiate(src);
+            streak.org = false;
+            streak.transform.position = point;
+            streak.gameObject.hideFlags = HideFlags.HideInHierarchy;
             // Integer ranges give widths of 0.4 to 1.0 and heights of 0.4 to 1.4, halved, and
             // halved again when mini.
-            iarr.transform.localScale = new Vector3(Random.Range(2, 6) / 5f, Random.Range(2, 8) / 5f, 1f) * (mini ? 0.5f : 1f) * 0.5f;
-            iarr.step = Random.Range(0.05f, 0.15f) * 1.5f;
-            // Each streak points at mt plus a random spread of up to haba degrees either way.
-            iarr.transform.localEulerAngles = Vector3.forward * (Random.Range(-haba, haba) + mt);
-            iarr.gameObject.SetActive(true);
-            iarr.transform.SetParent(primalObject.transform);
+            streak.transform.localScale = new Vector3(Random.Range(2, 6) / 5f, Random.Range(2, 8) / 5f, 1f) * (mini ? 0.5f : 1f) * 0.5f;
+            streak.step = Random.Range(0.05f, 0.15f) * 1.5f;
+            // Each streak points at angle plus a random spread of up to haba degrees either way.
+            streak.transform.localEulerAngles = Vector3.forward * (Random.Range(-haba, haba) + angle);
+            streak.gameObject.SetActive(true);
+            streak.transform.SetParent(primalObject.transform);
         }
         Destroy(primalObject.gameObject, 1f);
         return primalObject;

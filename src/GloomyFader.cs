@@ -50,10 +50,10 @@ public class GloomyFader : MonoBehaviour
         }
         GetComponent<Renderer>().material.SetColor("_Color", toColor);
     }
-    public void FadeWork(bool oo)
+    public void FadeWork(bool fadeIn)
     {
         gameObject.SetActive(true);
-        if (oo)
+        if (fadeIn)
         {
             StartCoroutine(FadeInWork());
             return;
@@ -111,16 +111,16 @@ public class GloomyFader : MonoBehaviour
         do
         {
             ratio += 0.075f;
-            // Eases out: at ratio 0.5, mm is 0.75.
-            float mm = 1 - (1 - ratio) * (1 - ratio);
+            // Eases out: at ratio 0.5, ease is 0.75.
+            float ease = 1 - (1 - ratio) * (1 - ratio);
             for (int i = 0; i <= 128; i++)
             {
-                // Squared Perlin noise along x gives each column an extra drop of up to mm times
+                // Squared Perlin noise along x gives each column an extra drop of up to ease times
                 // 128, making the edge ragged.
-                float k = Mathf.PerlinNoise(i / 6.7f, 0.5f) * Mathf.PerlinNoise(i / 6.7f, 0.5f) * mm * 128;
-                // Without noise, the lower edge at mm = 1 reaches (68 - 136)/128, about -0.53,
+                float drop = Mathf.PerlinNoise(i / 6.7f, 0.5f) * Mathf.PerlinNoise(i / 6.7f, 0.5f) * ease * 128;
+                // Without noise, the lower edge at ease = 1 reaches (68 - 136)/128, about -0.53,
                 // mirroring the upper edge at +0.53.
-                vertices[i * 2 + 1] = new Vector3(i - 128 / 2, upp - k - mm * 136, 0) / 128;
+                vertices[i * 2 + 1] = new Vector3(i - 128 / 2, upp - drop - ease * 136, 0) / 128;
             }
             m.vertices = vertices;
             m.RecalculateBounds();
@@ -160,11 +160,11 @@ public class GloomyFader : MonoBehaviour
         do
         {
             ratio -= 0.075f;
-            float mm = 1-(1 - ratio) * (1 - ratio);
+            float ease = 1-(1 - ratio) * (1 - ratio);
             for (int i = 0; i <= 128; i++)
             {
-                float k = Mathf.PerlinNoise(i / 6.7f, 0.5f) * Mathf.PerlinNoise(i / 6.7f, 0.5f) * mm * 128;
-                vertices[i * 2 + 1] = new Vector3(i - 128 / 2, upp - k - mm * 136, 0) / 128;
+                float drop = Mathf.PerlinNoise(i / 6.7f, 0.5f) * Mathf.PerlinNoise(i / 6.7f, 0.5f) * ease * 128;
+                vertices[i * 2 + 1] = new Vector3(i - 128 / 2, upp - drop - ease * 136, 0) / 128;
             }
             m.vertices = vertices;
             m.RecalculateBounds();

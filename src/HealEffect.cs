@@ -14,20 +14,20 @@ public class HealEffect : MonoBehaviour
     private GameObject mine;
     static HealEffect org;
     Vector3 hani;
-    float hatter;
+    float halfSize;
     public static HealEffect Demand(Vector3 _hani)
     {
-        HealEffect autohaiter=Instantiate(org);
-        autohaiter.isSrc = false;
-        autohaiter.gameObject.SetActive(true);
-        autohaiter.hani = _hani;
-        return autohaiter;
+        HealEffect effect=Instantiate(org);
+        effect.isSrc = false;
+        effect.gameObject.SetActive(true);
+        effect.hani = _hani;
+        return effect;
     }
     IEnumerator PtWork(GameObject kore)
     {
-        // hatter is half of hani's length; with hani (1, 1, 0) it is about 0.71, so base sizes run
+        // halfSize is half of hani's length; with hani (1, 1, 0) it is about 0.71, so base sizes run
         // from about 0.18 to 0.71 before the 1.5 factor.
-        float kiso = Random.Range(0.25f, 1f) *hatter;
+        float kiso = Random.Range(0.25f, 1f) *halfSize;
         kore.transform.localRotation = Quaternion.identity;
         for (int i = 0; i < 6; i++)
         {
@@ -48,7 +48,7 @@ public class HealEffect : MonoBehaviour
     }
     IEnumerator Start()
     {
-        hatter = hani.magnitude / 2f;
+        halfSize = hani.magnitude / 2f;
         for (int j = 0; j < 8; j++)
         {
             for (int i = 0; i < 3; i++)

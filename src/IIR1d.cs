@@ -37,8 +37,7 @@ public class IIR1d
 
   public void SetHz(float hz)
   {
-    float PI = Mathf.PI;
-    float w0 = 2.0f * PI * hz;
+    float w0 = 2.0f * Mathf.PI * hz;
     float w2 = Mathf.Pow(w0, 2);
 
     float w1 = Mathf.Sqrt(2.0f) * w0;

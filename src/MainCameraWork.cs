@@ -12,16 +12,16 @@ public class MainCameraWork : MonoBehaviour
 		self = this;
 	}
 
-	public static void Quake(float asd)
+	public static void Quake(float power)
 	{
-		self.quake = Mathf.Max(asd, self.quake);
+		self.quake = Mathf.Max(power, self.quake);
 	}
 
 	void Update()
 	{
 		aiir.SetHz(Time.deltaTime * 1.5f);
-		var czl = aiir.Put(PlayerManager.COT);
+		var cot = aiir.Put(PlayerManager.COT);
 		quake = Mathf.Max(0, quake - Time.deltaTime);
-		transform.localPosition = Vector3.right * 4.5f * 0 - Vector3.up * czl * -0 +Vector3.back * 20+ Vector3.Scale(new Vector3(1, 1, 0),Random.insideUnitSphere * quake * 0.5f);
+		transform.localPosition = Vector3.right * 4.5f * 0 - Vector3.up * cot * -0 +Vector3.back * 20+ Vector3.Scale(new Vector3(1, 1, 0),Random.insideUnitSphere * quake * 0.5f);
 	}
 }

@@ -28,8 +28,8 @@ public class Mold : MonoBehaviour
 		fire2.transform.eulerAngles	=Camera.main.transform.eulerAngles.y*Vector3.up+Vector3.forward*90;
 		fire3.transform.eulerAngles	=Camera.main.transform.eulerAngles.y*Vector3.up+Vector3.forward*90;
 	}
-    public void SetMDir(int dd)
+    public void SetMDir(int angle)
     {
-        vis.transform.localEulerAngles = Vector3.up * dd;
+        vis.transform.localEulerAngles = Vector3.up * angle;
     }
 }

@@ -52,29 +52,29 @@ public class Sibuki : MonoBehaviour
         Color c3=c2;
         GameObject p = Instantiate(para);
         p.SetActive(true);
-        MeshRenderer pp=p.GetComponentInChildren<MeshRenderer>();
-        pp.material.SetColor("_ColorI", c1);
-        pp.material.SetColor("_ColorO", c3);
+        MeshRenderer rend=p.GetComponentInChildren<MeshRenderer>();
+        rend.material.SetColor("_ColorI", c1);
+        rend.material.SetColor("_ColorO", c3);
         p.transform.SetParent(transform);
         // Integer Random.Range gives a whole-degree spread from -60 to 59 around rot.
-        float myvec = rot +Random.Range(-60, 60);
-        float ss = Random.Range(0.25f, 1f);
+        float angle = rot +Random.Range(-60, 60);
+        float size = Random.Range(0.25f, 1f);
         p.transform.localPosition = Vector3.zero;
-        p.transform.eulerAngles = Vector3.forward*(myvec+90);
+        p.transform.eulerAngles = Vector3.forward*(angle+90);
         p.transform.localScale = Vector3.zero;
-        float cs = c3.a;
-        // Over 0.2 seconds the streak travels about 1.2 times ss units and grows to (0.1, 1, 0.1)
-        // times ss.
+        float startAlpha = c3.a;
+        // Over 0.2 seconds the streak travels about 1.2 times size units and grows to (0.1, 1, 0.1)
+        // times size.
         for (float ratio = 0; ratio < 1; ratio += Time.deltaTime / 0.2f)
         {
-            p.transform.localPosition += Quaternion.AngleAxis(myvec, Vector3.forward) * Vector3.right * Time.deltaTime*ss*6f;
+            p.transform.localPosition += Quaternion.AngleAxis(angle, Vector3.forward) * Vector3.right * Time.deltaTime*size*6f;
             // Outer alpha stays at its starting value until halfway, then falls to zero.
-            c3.a = cs * Mathf.Clamp01((1-ratio)*2);
-            pp.material.SetColor("_ColorO", c3);
-            p.transform.localScale =new Vector3(0.1f,1f,0.1f)*ratio*ss;
+            c3.a = startAlpha * Mathf.Clamp01((1-ratio)*2);
+            rend.material.SetColor("_ColorO", c3);
+            p.transform.localScale =new Vector3(0.1f,1f,0.1f)*ratio*size;
             yield return null;
         }
-        Destroy(pp.material);
+        Destroy(rend.material);
         Destroy(p);
     }
 

@@ -34,15 +34,14 @@ public class Squariser : MonoBehaviour
             gameObject.SetActive(false);
             yield break;
         }
-        Vector3 mscale = transform.localScale;
-        float ss = 1f;
+        float shrink = 1f;
         for (float ratio = 0; ratio < 1; ratio += Time.deltaTime / 0.25f)
         {
-            ss = (1f - ratio) * (1f - ratio) * (1f - ratio) * (1f - ratio);
+            shrink = (1f - ratio) * (1f - ratio) * (1f - ratio) * (1f - ratio);
             // Width is (1 - ratio)^4 and height is its inverse capped at 6, both times twice osc;
             // the cap takes over past ratio 0.36, so at ratio 0.5 the size is 0.125 by 12 times
             // osc.
-            transform.localScale =new Vector3(ss,Mathf.Min(6f,1/ss),0)*osc*2f;
+            transform.localScale =new Vector3(shrink,Mathf.Min(6f,1/shrink),0)*osc*2f;
             yield return null;
         }
         Destroy(gameObject);

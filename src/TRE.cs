@@ -74,31 +74,31 @@ public class TRE : MonoBehaviour
 
 		for (int i = 0; i < 30; i++)	
 		{
-			Vector3 aa	=mp.Put(Vector3.up*(Mathf.Sin(Time.time*Mathf.PI*8)*0.05f+0.5f));
+			Vector3 offset	=mp.Put(Vector3.up*(Mathf.Sin(Time.time*Mathf.PI*8)*0.05f+0.5f));
 			if (pt)
 			{
-				masterRot.parent.localPosition	=mpos+Quaternion.AngleAxis(60, Vector3.forward)*aa;
+				masterRot.parent.localPosition	=mpos+Quaternion.AngleAxis(60, Vector3.forward)*offset;
 			}
 			else
 			{
-				masterRot.parent.localPosition	=mpos+aa;
+				masterRot.parent.localPosition	=mpos+offset;
 			}
-            uwaago.localPosition = spos - uwaago.localRotation * aa;
+            uwaago.localPosition = spos - uwaago.localRotation * offset;
             yield return new WaitForSeconds(0.05f);
 		}
 		nooo			=0;
 		for (int i = 0; i < 5; i++)	
 		{
-			Vector3 aa	=mp.Put(Vector3.up*(0f));
+			Vector3 offset	=mp.Put(Vector3.up*(0f));
 			if (pt)
 			{
-				masterRot.parent.localPosition	=mpos+Quaternion.AngleAxis(60, Vector3.forward)*aa;
+				masterRot.parent.localPosition	=mpos+Quaternion.AngleAxis(60, Vector3.forward)*offset;
 			}
 			else
 			{
-				masterRot.parent.localPosition	=mpos+aa;
+				masterRot.parent.localPosition	=mpos+offset;
 			}
-            uwaago.localPosition = spos - uwaago.localRotation * aa;
+            uwaago.localPosition = spos - uwaago.localRotation * offset;
             yield return new WaitForSeconds(0.05f);
 		}
 
@@ -148,7 +148,7 @@ public class TRE : MonoBehaviour
 	}
 	private IEnumerator MainMethod2()
 	{
-		Quaternion	qqqq	=Quaternion.identity;
+		Quaternion	upperRot	=Quaternion.identity;
 		yield return new WaitForSeconds(0.1f);
 		for (;;)
 		{
@@ -167,8 +167,8 @@ public class TRE : MonoBehaviour
 			masterRot.localPosition			=new Vector3(eulerMaster*0.002f, -0.45f, 0);
 			sitaago.localRotation			=Quaternion.Lerp(sitaago.localRotation, Quaternion.AngleAxis(eulerSita, Vector3.forward), hanana*0.1f);
 
-			qqqq				=Quaternion.Lerp(qqqq, Quaternion.AngleAxis(eulerUe, Vector3.forward), 0.1f);
-			uwaago.localRotation			=Quaternion.Euler(nooores*Vector3.forward)*qqqq;
+			upperRot				=Quaternion.Lerp(upperRot, Quaternion.AngleAxis(eulerUe, Vector3.forward), 0.1f);
+			uwaago.localRotation			=Quaternion.Euler(nooores*Vector3.forward)*upperRot;
 
 			yield return new WaitForSeconds(0.1f);
 		}

@@ -34,9 +34,9 @@ public sealed class TelopWork : MonoBehaviour {
             yield return null;
 
             if(task.Count > 0) {
-                string fuga = task.Dequeue();
+                string caption = task.Dequeue();
                 // Waiting on Cor here keeps captions from overlapping and keeps their order.
-                yield return StartCoroutine(Cor(fuga));
+                yield return StartCoroutine(Cor(caption));
             }
         }
     }

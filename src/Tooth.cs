@@ -10,7 +10,7 @@ public class Tooth : MonoBehaviour
 
 	private void Start()
 	{
-		Vector3	brrrr	=transform.eulerAngles;
+		Vector3	savedAngles	=transform.eulerAngles;
 		Mesh		m		=new Mesh();
 		Vector3[]	v		=new Vector3[13*13];
 		Vector2[]	uv		=new Vector2[13*13];
@@ -20,32 +20,32 @@ public class Tooth : MonoBehaviour
 		{
 			for (int j = 0; j <= 12; j++)
 			{
-				int	hito	=j*13+i;
+				int	index	=j*13+i;
 
-				Vector3	vv	=Vector3.up*Mathf.Sqrt(3)/2;
-				vv	=Quaternion.AngleAxis((i-6)*9.5f, new Vector3(1,0,1))*vv;
-				vv	=Quaternion.AngleAxis((j-6)*6*(Mathf.Sin(i*15*Mathf.Deg2Rad)*0.9f+0.1f), new Vector3(1,0,-1))*vv;
+				Vector3	point	=Vector3.up*Mathf.Sqrt(3)/2;
+				point	=Quaternion.AngleAxis((i-6)*9.5f, new Vector3(1,0,1))*point;
+				point	=Quaternion.AngleAxis((j-6)*6*(Mathf.Sin(i*15*Mathf.Deg2Rad)*0.9f+0.1f), new Vector3(1,0,-1))*point;
 
-				float	kiiiii	=(j-6)/6f*Mathf.Sin(i*15*Mathf.Deg2Rad);
-				vv	*=1-kiiiii*kiiiii*kiiiii*kiiiii*0.25f;
+				float	edge	=(j-6)/6f*Mathf.Sin(i*15*Mathf.Deg2Rad);
+				point	*=1-edge*edge*edge*edge*0.25f;
 
-				v[hito]	=vv;
-				uv[hito]	=new Vector2(i/12f, (j-6)/12f*Mathf.Sin(i*15*Mathf.Deg2Rad)*0.8f+0.5f);
+				v[index]	=point;
+				uv[index]	=new Vector2(i/12f, (j-6)/12f*Mathf.Sin(i*15*Mathf.Deg2Rad)*0.8f+0.5f);
 			}
 		}
 		for (int i = 0; i <	12;	i++)
 		{
 			for (int j = 0; j <	12;	j++)
 			{
-				int	hito	=(i*12+j)*6;
+				int	index	=(i*12+j)*6;
 
-				t[hito+0]	=i*13+j;
-				t[hito+1]	=i*13+j+1;
-				t[hito+2]	=i*13+j+13;
+				t[index+0]	=i*13+j;
+				t[index+1]	=i*13+j+1;
+				t[index+2]	=i*13+j+13;
 
-				t[hito+3]	=i*13+j+13;
-				t[hito+4]	=i*13+j+1;
-				t[hito+5]	=i*13+j+14;
+				t[index+3]	=i*13+j+13;
+				t[index+4]	=i*13+j+1;
+				t[index+5]	=i*13+j+14;
 			}
 		}
 
@@ -56,6 +56,6 @@ public class Tooth : MonoBehaviour
 
 		GetComponent<MeshFilter>().mesh	=m;
 
-		transform.eulerAngles	=brrrr;
+		transform.eulerAngles	=savedAngles;
 	}
 }

@@ -95,20 +95,20 @@ public class ZunuAnime : MonoBehaviour
     }
     IEnumerator SuperJoyWork()
     {
-        int spp = 7;
-        int pll = 0;
+        int speed = 7;
+        int height = 0;
         var spos = vis.transform.localPosition;
-        int cc = 0;
-        // spp counts 7, 6, 5 down to −7, so pll runs 7, 13, 18 … 28, 28 … 7, 0 over 15 steps,
-        // peaking 1.4 units up. On the fifteenth step cc * 12 reaches 180°, so the cosine term
-        // completes a full 360° turn just as pll returns to zero and the loop ends.
+        int step = 0;
+        // speed counts 7, 6, 5 down to −7, so height runs 7, 13, 18 … 28, 28 … 7, 0 over 15 steps,
+        // peaking 1.4 units up. On the fifteenth step, step * 12 reaches 180°, so the cosine term
+        // completes a full 360° turn just as height returns to zero and the loop ends.
         do
         {
-            rott.localEulerAngles = Vector3.forward* (1f - Mathf.Cos(++cc * 12 * Mathf.Deg2Rad)) * 180;
-            pll += spp--;
-            vis.localPosition = spos + Vector3.up * pll * 0.05f;
+            rott.localEulerAngles = Vector3.forward* (1f - Mathf.Cos(++step * 12 * Mathf.Deg2Rad)) * 180;
+            height += speed--;
+            vis.localPosition = spos + Vector3.up * height * 0.05f;
             yield return new WaitForSeconds(0.05f);
-        } while (pll != 0);
+        } while (height != 0);
         rott.localEulerAngles = Vector3.zero;
     }
     bool bodyto, legto, antilegto;

@@ -34,14 +34,14 @@ public class clocker : MonoBehaviour
             return;
         }
         float p = adts.Sum(t => t);
-        Vector2 cc = Quaternion.AngleAxis(transform.localEulerAngles.z, Vector3.forward) * Vector3.down * ii * p * 5f * 1.5f;
-        vs = myrigid.velocity * 0f + cc * 1.5f;
+        Vector2 force = Quaternion.AngleAxis(transform.localEulerAngles.z, Vector3.forward) * Vector3.down * ii * p * 5f * 1.5f;
+        vs = myrigid.velocity * 0f + force * 1.5f;
         sf = false;
         myrigid.velocity = Vector3.zero;
-        hs = 0.01f * cc.magnitude;
+        hs = 0.01f * force.magnitude;
         slp = true;
         Sound2.PlaySE("metal");
-        quake = 0.01f * cc.magnitude;
+        quake = 0.01f * force.magnitude;
         PlayerPrefs.SetFloat("yy", transform.position.y);
         PlayerPrefs.SetFloat("xx", transform.position.x);
     }

@@ -79,9 +79,9 @@ public class superfilter : MonoBehaviour
 			for(int j=0;j<3;j++){
 				curverts[j]=vertices_[triangles_[i*3+j]];
 			}
-			Vector3 kokomade=(curverts[0]+curverts[1]+curverts[2])/3f;
+			Vector3 center=(curverts[0]+curverts[1]+curverts[2])/3f;
 			for(int j=0;j<3;j++){
-				curverts[j]=curverts[j]-kokomade;
+				curverts[j]=curverts[j]-center;
 			}
 			submesh.vertices=curverts;
 			submesh.colors=curcolors;
@@ -91,7 +91,7 @@ public class superfilter : MonoBehaviour
 			magon.transform.SetParent(transform);
 			magon.gameObject.hideFlags=HideFlags.HideInHierarchy;
 			magon.transform.localScale=Vector3.one;
-			magon.transform.localPosition=kokomade;
+			magon.transform.localPosition=center;
 		}
 	}
 }
