@@ -50,11 +50,11 @@ public static class NCMBStatics
         if(myobj!=null){
             return;
         }
-        NCMBQuery<NCMBObject> query2 = new NCMBQuery<NCMBObject>("Names");
-        query2.Limit=1000;
-        query2.WhereEqualTo("objectId",myid);
-        query2.FindAsync((List<NCMBObject> r, NCMBException e2) => {
-			if(e2!=null || r.Count<1)return;
+        NCMBQuery<NCMBObject> query = new NCMBQuery<NCMBObject>("Names");
+        query.Limit=1000;
+        query.WhereEqualTo("objectId",myid);
+        query.FindAsync((List<NCMBObject> r, NCMBException e) => {
+			if(e!=null || r.Count<1)return;
 			myobj=r[0];
 		});
     }
@@ -64,17 +64,17 @@ public static class NCMBStatics
         }
         var query = new NCMBQuery<NCMBObject>("CardLib");
         query.Limit=1000;
-        query.FindAsync((List<NCMBObject> r, NCMBException e2) => {
+        query.FindAsync((List<NCMBObject> r, NCMBException e) => {
 			cardLib=r;
 		});
     }
     public static void LoadDeck(string mykey,UnityAction kore){
-        NCMBQuery<NCMBObject> query2 = new NCMBQuery<NCMBObject>("Deck");
-        query2.Limit=1000;
-        query2.WhereContainedIn("ownerId",new string[]{mykey,"common"});
-        query2.WhereNotEqualTo("deleted",true);
-        query2.FindAsync((List<NCMBObject> r, NCMBException e2) => {
-            if(e2!=null)return;
+        NCMBQuery<NCMBObject> query = new NCMBQuery<NCMBObject>("Deck");
+        query.Limit=1000;
+        query.WhereContainedIn("ownerId",new string[]{mykey,"common"});
+        query.WhereNotEqualTo("deleted",true);
+        query.FindAsync((List<NCMBObject> r, NCMBException e) => {
+            if(e!=null)return;
             deckList=r;
             kore.Invoke();
 		});
@@ -85,14 +85,14 @@ public static class NCMBStatics
             return;
         }
         string mykey=UserNameUtil.MyKey;
-        NCMBQuery<NCMBObject> query2 = new NCMBQuery<NCMBObject>("Deck");
-        query2.Limit=1000;
-        query2.WhereNotEqualTo("deleted",true);
+        NCMBQuery<NCMBObject> query = new NCMBQuery<NCMBObject>("Deck");
+        query.Limit=1000;
+        query.WhereNotEqualTo("deleted",true);
         if(CZMenu.myobj==null || GetInt(CZMenu.myobj,"rating",0)<1000){
-            query2.WhereContainedIn("ownerId",new string[]{"common","common_cpu"});
+            query.WhereContainedIn("ownerId",new string[]{"common","common_cpu"});
         }
-        query2.FindAsync((List<NCMBObject> r, NCMBException e2) => {
-            if(e2!=null || !r.Any(t=>t["data"].ToString().Length>4))return;
+        query.FindAsync((List<NCMBObject> r, NCMBException e) => {
+            if(e!=null || !r.Any(t=>t["data"].ToString().Length>4))return;
             cpuDecks=r.Where(t=>t["data"].ToString().Length>4).ToList();
             cpuobj=cpuDecks[UnityEngine.Random.Range(0,cpuDecks.Count)];
         });

@@ -43,13 +43,13 @@ public static class ResManager
     AddSprs(masterPath + "Gadgets/");
     AddSprs(masterPath + "Actors/" + actorPath + "/Gadgets/");
 
-    string ccc = masterPath + "Actors/" + actorPath + "/Gadgets/" + code;
+    string key = masterPath + "Actors/" + actorPath + "/Gadgets/" + code;
 
-    if (asprs.ContainsKey(ccc)) { return asprs[ccc]; }
+    if (asprs.ContainsKey(key)) { return asprs[key]; }
 
-    ccc = masterPath + "Gadgets/" + code;
+    key = masterPath + "Gadgets/" + code;
 
-    if (asprs.ContainsKey(ccc)) { return asprs[ccc]; }
+    if (asprs.ContainsKey(key)) { return asprs[key]; }
     if (asprs.ContainsKey(code)) { return asprs[code]; }
 
     asprs.Add(code, new AnimedSprite() { name = code });
@@ -76,10 +76,10 @@ public static class ResManager
 
   public static void AllInFromAssetBundle(AssetBundle kore)
   {
-    var jsonn = kore.LoadAsset<TextAsset>("info");
+    var info = kore.LoadAsset<TextAsset>("info");
 
     asprs = new Dictionary<string, AnimedSprite>();
-    foreach (var k in JsonMapper.ToObject<AnimedSprite[]>(jsonn.text))
+    foreach (var k in JsonMapper.ToObject<AnimedSprite[]>(info.text))
     {
       asprs.Add(k.name, k);
     }
@@ -89,10 +89,10 @@ public static class ResManager
       if (f == "info") { continue; }
       // Textures are keyed by the part after the last slash, so two assets with the same file name
       // in different folders make Add throw.
-      var ff = f.Substring(f.LastIndexOf('/') + 1);
+      var fileName = f.Substring(f.LastIndexOf('/') + 1);
       var snd = kore.LoadAsset<AudioClip>(f);
-      if (snd != null) { sndLib.Add(ff, snd); continue; }
-      texLib.Add(ff, kore.LoadAsset<Texture2D>(f));
+      if (snd != null) { sndLib.Add(fileName, snd); continue; }
+      texLib.Add(fileName, kore.LoadAsset<Texture2D>(f));
     }
   }
 

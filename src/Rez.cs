@@ -53,16 +53,16 @@ public sealed class Rez : MonoBehaviour
   public static void LoadJson(string kore)
   {
     self.motherPath = kore;
-    TextAsset jjj = Resources.Load(self.motherPath + "/main") as TextAsset;
-    self.data = JsonMapper.ToObject<RezData>(jjj.text);
+    TextAsset json = Resources.Load(self.motherPath + "/main") as TextAsset;
+    self.data = JsonMapper.ToObject<RezData>(json.text);
     self.LoadClips();
   }
 
   public static void LoadJsonFromAssetBundle(AssetBundle kore)
   {
     self.localKore = kore;
-    TextAsset jjj = kore.LoadAsset<TextAsset>("main");
-    self.data = JsonMapper.ToObject<RezData>(jjj.text);
+    TextAsset json = kore.LoadAsset<TextAsset>("main");
+    self.data = JsonMapper.ToObject<RezData>(json.text);
     self.LoadClipsFromAssetBundle();
   }
 
@@ -168,20 +168,20 @@ public sealed class Rez : MonoBehaviour
   {
     // One bar is 240/BPM seconds, split into seq steps. At BPM 120 and seq 4 a step is 0.5 s, so
     // nowTime 3.2 gives step 6, minus offsetSeq.
-    float tm_ = (240f / (float)data.BPM) / seq;
-    return Mathf.FloorToInt(nowTime / tm_) - offsetSeq;
+    float stepTime = (240f / (float)data.BPM) / seq;
+    return Mathf.FloorToInt(nowTime / stepTime) - offsetSeq;
   }
 
   private int CalcOldPhase(float seq)
   {
-    float tm_ = (240f / (float)data.BPM) / seq;
-    return Mathf.FloorToInt(oldTime / tm_) - offsetSeq;
+    float stepTime = (240f / (float)data.BPM) / seq;
+    return Mathf.FloorToInt(oldTime / stepTime) - offsetSeq;
   }
 
   private float _GetPhase()
   {
-    float tm_ = (240f / (float)data.BPM);
-    return nowTime / tm_;
+    float barTime = (240f / (float)data.BPM);
+    return nowTime / barTime;
   }
 
   private bool _GetPulse(float seq)
@@ -257,15 +257,15 @@ public sealed class Rez : MonoBehaviour
 
     foreach (var k in rezList)
     {
-      var ki = k.Value;
-      if (ki.count > 0)
+      var task = k.Value;
+      if (task.count > 0)
       {
-        if (GetPulse(ki.seq))
+        if (GetPulse(task.seq))
         {
           // Keys that are not loaded tags are passed to Sound2 by name.
           if (clips.ContainsKey(k.Key)) { Sound2.PlaySE(clips[k.Key], true); }
           else { Sound2.PlaySE(k.Key, true); }
-          ki.count--;
+          task.count--;
         }
       }
     }

@@ -64,42 +64,41 @@ public sealed class Sound2 : MonoBehaviour {
 
     public static void EndLog(AudioClip addBGM,float volume) {
         logging = false;
-        float llll = mytime;
         // Length is the logged time in samples: 10 s gives 441000 frames, with twice as many
         // floats in datal for the interleaved channels.
-        masterClip = AudioClip.Create ("tt", (int)(llll * 44100), 2, 44100, false);
+        masterClip = AudioClip.Create ("tt", (int)(mytime * 44100), 2, 44100, false);
 
-		float[] datal = new float[(int)(llll * 44100 * 2)];
+		float[] datal = new float[(int)(mytime * 44100 * 2)];
 
-		foreach (var asd in alog) {
+		foreach (var log in alog) {
 
-			var hoge4 = asd.audio;
-			float delay = asd.time;
+			var clip = log.audio;
+			float delay = log.time;
 
 			// Source sample i fills the output frames from i*t up to (i+1)*t, t = 44100 / its rate;
 			// a 22050 Hz clip gives t = 2, so sample i fills frames 2i and 2i+1, and a 48000 Hz
 			// clip skips a sample now and then.
-			float t = 44100f / hoge4.frequency;
+			float t = 44100f / clip.frequency;
 
-			var data = new float[hoge4.samples*hoge4.channels];
-			hoge4.GetData(data,0);
-			int chan = hoge4.channels;
+			var data = new float[clip.samples*clip.channels];
+			clip.GetData(data,0);
+			int chan = clip.channels;
 
-            for (int i = 0; i < hoge4.samples; i++) {
+            for (int i = 0; i < clip.samples; i++) {
                 for (int j = (int)(i * t); j < (int)((i + 1) * t); j++) {
                     // Index into the interleaved output: a clip logged at 1.5 s starts at
                     // (int)(1.5*44100)*2 = 132300, always on a whole stereo frame.
-                    int mymy = (int)(delay * 44100) * 2 + j * 2;
-                    if (mymy + 1 >= datal.Length || (i * chan) >= data.Length) {
+                    int index = (int)(delay * 44100) * 2 + j * 2;
+                    if (index + 1 >= datal.Length || (i * chan) >= data.Length) {
                         break;
                     }
                     if (chan == 1) {
-                        datal[mymy] += data[i];
-                        datal[mymy + 1] += data[i];
+                        datal[index] += data[i];
+                        datal[index + 1] += data[i];
                     }
                     if (chan == 2) {
-                        datal[mymy] += data[i * 2];
-                        datal[mymy + 1] += data[i * 2 + 1];
+                        datal[index] += data[i * 2];
+                        datal[index + 1] += data[i * 2 + 1];
                     }
                 }
             }
@@ -172,7 +171,7 @@ public sealed class Sound2 : MonoBehaviour {
 
 	static void HeaderWrite(System.IO.FileStream stream){
 		int size = masterClip.samples;
-		int f1 = masterClip.frequency;
+		int freq = masterClip.frequency;
 		int ch = masterClip.channels;
 		int bit = 16;
 		// Byte count of the sample data: samples × channels × 2 bytes, so 441000 stereo frames
@@ -213,14 +212,14 @@ public sealed class Sound2 : MonoBehaviour {
 
 		//FREQUENCY
 		for (int i = 0; i < 4; i++) {
-			stream.WriteByte ((byte)(((f1)>>(i*8)) % 0x100));
+			stream.WriteByte ((byte)(((freq)>>(i*8)) % 0x100));
 		}
 
 		//BYTEPERSEC
 		for (int i = 0; i < 4; i++) {
 			// Bytes per second: 44100 × 16 × 2 / 8 = 176400 for stereo; the next field, bytes per
 			// frame, is 4.
-			stream.WriteByte ((byte)((( (f1 * bit * ch / 8)>>(i*8))) % 0x100));
+			stream.WriteByte ((byte)((( (freq * bit * ch / 8)>>(i*8))) % 0x100));
 		}
 
 		stream.WriteByte ((byte)(bit*ch/8));
@@ -247,17 +246,17 @@ public sealed class Sound2 : MonoBehaviour {
 			// Converts a float to 16-bit: -0.5 gives -16384, clamped to ±32767, then offset by
 			// 65536 to 49152, so the bytes written, low first, are 0x00 and 0xC0, its two's
 			// complement form.
-			int aaaaa = (int)(datal [i] * 65536 / 2.0f);
-			if (aaaaa > 32767) {
-				aaaaa = 32767;
+			int sample = (int)(datal [i] * 65536 / 2.0f);
+			if (sample > 32767) {
+				sample = 32767;
 			} 
-			if (aaaaa < -32767) {
-				aaaaa = -32767;
+			if (sample < -32767) {
+				sample = -32767;
 			}
-			if (aaaaa < 0)
-				aaaaa += 65536;
-			stream.WriteByte ((byte)(aaaaa % 0x100));
-			stream.WriteByte ((byte)((aaaaa >> 8) % 0x100));
+			if (sample < 0)
+				sample += 65536;
+			stream.WriteByte ((byte)(sample % 0x100));
+			stream.WriteByte ((byte)((sample >> 8) % 0x100));
 		}
 	}
 
@@ -348,13 +347,13 @@ public sealed class Sound2 : MonoBehaviour {
 	/// its first AudioSource is kept for music.
 	/// </summary>
 	static void MakeMe() {
-		var acao = new GameObject ();
-		acao.name = "Sound";
-		acao.AddComponent<Sound2> ();
-		self = acao.GetComponent<Sound2> ();
-		DontDestroyOnLoad (acao);
+		var soundObj = new GameObject ();
+		soundObj.name = "Sound";
+		soundObj.AddComponent<Sound2> ();
+		self = soundObj.GetComponent<Sound2> ();
+		DontDestroyOnLoad (soundObj);
 
-		self.bgmSource = acao.AddComponent<AudioSource> ();
+		self.bgmSource = soundObj.AddComponent<AudioSource> ();
         if (self.audioObj == null) {
 			self.LoadPrefab ();
         }
@@ -398,21 +397,21 @@ public sealed class Sound2 : MonoBehaviour {
 		if (!seList.ContainsKey (seName)) {
 			return null;
 		}
-		GameObject hoge = Instantiate<GameObject>(audioObj, pos, Quaternion.identity);
-		hoge.hideFlags = HideFlags.HideInHierarchy;
-		if(beyond)DontDestroyOnLoad(hoge);
+		GameObject oneShot = Instantiate<GameObject>(audioObj, pos, Quaternion.identity);
+		oneShot.hideFlags = HideFlags.HideInHierarchy;
+		if(beyond)DontDestroyOnLoad(oneShot);
 		AddLog (seList [seName]);
-		hoge.GetComponent<OneShotSrc2>().PlaySE(seList[seName],is3d,SEVolume * volume,bgmed);
-		return hoge;
+		oneShot.GetComponent<OneShotSrc2>().PlaySE(seList[seName],is3d,SEVolume * volume,bgmed);
+		return oneShot;
 	}
 
 	GameObject _PlaySE(AudioClip kore,bool is3d, Vector3 pos,bool beyond,float volume = 1f,bool bgmed = false) {
-		GameObject hoge = Instantiate<GameObject>(audioObj, pos, Quaternion.identity);
-		if (beyond) DontDestroyOnLoad(hoge);
-		hoge.hideFlags = HideFlags.HideInHierarchy;
+		GameObject oneShot = Instantiate<GameObject>(audioObj, pos, Quaternion.identity);
+		if (beyond) DontDestroyOnLoad(oneShot);
+		oneShot.hideFlags = HideFlags.HideInHierarchy;
 		AddLog(kore);
-        hoge.GetComponent<OneShotSrc2>().PlaySE(kore,is3d, SEVolume * volume, bgmed);
-        return hoge;
+        oneShot.GetComponent<OneShotSrc2>().PlaySE(kore,is3d, SEVolume * volume, bgmed);
+        return oneShot;
 	}
 
 
@@ -457,12 +456,12 @@ public sealed class Sound2 : MonoBehaviour {
 		if (nowBGM == bgmName) {
 			return;
 		}
-		var asd = Resources.Load<AudioClip> ("Sounds/BGM/" + bgmName);
-		if (asd == null) {
+		var clip = Resources.Load<AudioClip> ("Sounds/BGM/" + bgmName);
+		if (clip == null) {
 			Debug.Log ("cannot find BGM:" + bgmName);
 			return;
 		}
-		_PlayBGM (asd,fadein,db);
+		_PlayBGM (clip,fadein,db);
 	}
 
 	/// <summary>
