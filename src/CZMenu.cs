@@ -115,20 +115,20 @@ public class CZMenu : MonoBehaviourPunCallbacks
 	{
 		Shine=false;
 		foreach(RoomInfo info in roomList){
-			bool refull=false;
+			bool running=false;
 			if(info!=null && info.CustomProperties.ContainsKey("starting")){
 				if(info.CustomProperties["starting"].ToString()=="True"){
-					refull=true;
+					running=true;
 				}else{
 					Shine=true;
 				}
 			}
 			if(roomkanri.Contains(info.Name)){
-				if(!refull){
+				if(!running){
 					roomkanri.Remove(info.Name);
 				}
 			}else{
-				if(refull){
+				if(running){
 					roomkanri.Add(info.Name);
 				}
 			}
@@ -170,7 +170,7 @@ public class CZMenu : MonoBehaviourPunCallbacks
 		}else{
 			myid=key;
 			myname=UserNameUtil.MyNamer;
-			Start2();
+			EnterTitle();
 		}
 		StartCoroutine(CommonLoginMethod());
 	}
@@ -179,10 +179,10 @@ public class CZMenu : MonoBehaviourPunCallbacks
 		Explainer.TextS="マダー";
 	}
 	
-	private void Start2() {
+	private void EnterTitle() {
 		initLayer.gameObject.SetActive(false);
 		titleLayer.gameObject.SetActive(true);
-		Start3();
+		LoadDeckButtons();
 		NCMBStatics.GetNames(myid);
 		if(!firstdone){
 			firstdone=true;
@@ -193,9 +193,7 @@ public class CZMenu : MonoBehaviourPunCallbacks
 	private void MakeDeckBtns(){
 		List<NCMBObject> rs=NCMBStatics.deckList;
 		result = rs;
-		int count = 0;
-		int counter=0;
-		int counter2=0;
+		int count=0;
 		deckbtns=new Button[rs.Where(t=>t["data"].ToString().Length>4).Count()];
 		foreach(NCMBObject kore in rs.Where(t=>t["data"].ToString().Length>4).OrderBy(t=>t["ownerId"].ToString()=="common"?0:1)){
 			Button deckb=null;
@@ -203,24 +201,22 @@ public class CZMenu : MonoBehaviourPunCallbacks
 				deckb = Instantiate(deckerSrcCm);
 				deckb.transform.SetParent(deckerSrc.transform.parent);
 				deckb.transform.localScale = Vector3.one;
-				deckb.transform.localPosition = new Vector3((counter2/8)%2* 256, ((-counter2%8) *80), 0);
-				count++;
+				deckb.transform.localPosition = new Vector3((count/8)%2* 256, ((-count%8) *80), 0);
 			}else{
 				deckb = Instantiate(deckerSrc);
 				deckb.transform.SetParent(deckerSrc.transform.parent);
 				deckb.transform.localScale = Vector3.one;
-				deckb.transform.localPosition = new Vector3((counter2/8)%2* 256, ((-counter2%8) *80), 0);
-				counter++;
+				deckb.transform.localPosition = new Vector3((count/8)%2* 256, ((-count%8) *80), 0);
 			}
 			deckb.gameObject.SetActive(true);
 			deckb.GetComponentInChildren<Text>().text=kore["deckName"].ToString();
-			deckbtns[counter2++]=deckb;
+			deckbtns[count++]=deckb;
 		}
-		pagemax=1+(counter2-1)/16;
+		pagemax=1+(count-1)/16;
 		deckerSrc.gameObject.SetActive(false);
 		RePage();
 	}
-	private void Start3() {
+	private void LoadDeckButtons() {
 		if(NCMBStatics.deckList==null){
 			NCMBStatics.LoadDeck(UserNameUtil.MyKey,MakeDeckBtns);
 		}else{
@@ -278,7 +274,7 @@ public class CZMenu : MonoBehaviourPunCallbacks
 				NCMBStatics.myobj=myData;
 				UserNameUtil.MyNamer=myname;
 				UserNameUtil.MyKey=objid;
-				Start2();
+				EnterTitle();
 			}
 		});
 	}

@@ -14,10 +14,10 @@ public class CardLister:MonoBehaviour
  }
  public List<CardBase> DemandAll(int i)
  {
-  var aa=new List<CardBase>();
-  if(i!=-1){ aa.AddRange(cardlist); }
-  switch(i){ case -1: aa.AddRange(totallist);break;case 0: aa.AddRange(stigmalist);break; case 1: aa.AddRange(nISqlist);break;case 2: aa.AddRange(zunuList);break;case 3:aa.AddRange(lycoritaList);break;case 4: aa.AddRange(treList);break;case 5: aa.AddRange(moldList);break; }
-  return aa;
+  var cards=new List<CardBase>();
+  if(i!=-1){ cards.AddRange(cardlist); }
+  switch(i){ case -1: cards.AddRange(totallist);break;case 0: cards.AddRange(stigmalist);break; case 1: cards.AddRange(nISqlist);break;case 2: cards.AddRange(zunuList);break;case 3:cards.AddRange(lycoritaList);break;case 4: cards.AddRange(treList);break;case 5: cards.AddRange(moldList);break; }
+  return cards;
  }
  void Start()
  {
@@ -42,21 +42,21 @@ public class CardLister:MonoBehaviour
   }
  }
  public static CardObjer MakeCard(string code)=>MakeCard(Demand(code));
- public static CardObjer MakeCard(CardBase obje) { var aa=Instantiate(self.objer); aa.gameObject.SetActive(true); aa.SetStatus(obje); return aa; }
+ public static CardObjer MakeCard(CardBase obje) { var card=Instantiate(self.objer); card.gameObject.SetActive(true); card.SetStatus(obje); return card; }
  public static CardBase Demand(string code)=>self.totallist.Where(t=>t.name==code).First();
  public static CardBase RandomDemand(int classnum)
  {
-  int[]l={0,3,4,4,3,2,2,1,1};
-  var ll=new List<CardBase>();
-  foreach(var g in self.cardlist.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<l[g.cost];i++) { ll.Add(g); } }
+  int[]weights={0,3,4,4,3,2,2,1,1};
+  var pool=new List<CardBase>();
+  foreach(var g in self.cardlist.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<weights[g.cost];i++) { pool.Add(g); } }
   switch(classnum) {
-   case 0:foreach(var g in self.stigmalist.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<l[g.cost]*2;i++) { ll.Add(g); } }break;
-   case 1:foreach(var g in self.nISqlist.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<l[g.cost]*2;i++) { ll.Add(g); } }break;
-   case 2:foreach(var g in self.zunuList.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<l[g.cost]*2;i++) { ll.Add(g); } }break;
-   case 3:foreach(var g in self.lycoritaList.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<l[g.cost]*2;i++) { ll.Add(g); } }break;
-   case 4:foreach(var g in self.treList.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<l[g.cost]*2;i++) { ll.Add(g); } }break;
-   case 5:foreach(var g in self.moldList.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<l[g.cost]*2;i++) { ll.Add(g); } }break;
+   case 0:foreach(var g in self.stigmalist.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<weights[g.cost]*2;i++) { pool.Add(g); } }break;
+   case 1:foreach(var g in self.nISqlist.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<weights[g.cost]*2;i++) { pool.Add(g); } }break;
+   case 2:foreach(var g in self.zunuList.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<weights[g.cost]*2;i++) { pool.Add(g); } }break;
+   case 3:foreach(var g in self.lycoritaList.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<weights[g.cost]*2;i++) { pool.Add(g); } }break;
+   case 4:foreach(var g in self.treList.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<weights[g.cost]*2;i++) { pool.Add(g); } }break;
+   case 5:foreach(var g in self.moldList.Where(t=>!t.kari&&t.rarity!=Rarity.Token)) { for(int i=0;i<weights[g.cost]*2;i++) { pool.Add(g); } }break;
   }
-  return ll[Random.Range(0,ll.Count)];
+  return pool[Random.Range(0,pool.Count)];
  }
 }

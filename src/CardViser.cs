@@ -8,7 +8,7 @@ public class CardViser:MonoBehaviour
  [HideInInspector]public CardBase myinfo;
  void Start() { if(origin) { } }
  bool origin=true;
- public static CardViser DemandMe() { var aa=Instantiate(self); aa.gameObject.SetActive(true); aa.origin=false; return aa; }
+ public static CardViser DemandMe() { var viser=Instantiate(self); viser.gameObject.SetActive(true); viser.origin=false; return viser; }
  public void TotalWork(bool otherside) { gameObject.SetActive(true); transform.position=Vector3.up*7*(otherside?1:-1); transform.rotation=Camera.main.transform.rotation; StartCoroutine(FadeWorkCor(otherside)); }
  IEnumerator FadeWorkCor(bool otherside)
  {

@@ -20,10 +20,10 @@ public class CommentWork : MonoBehaviour
         public bool info;
     }
     private Queue<ComData> queue=new Queue<ComData>();
-    public static void Task(string kore,string kare,bool isinfo,string gus=""){
+    public static void Task(string kore,string kare,bool isinfo,string guid=""){
 
-        if(moulist.Contains(gus))return;
-        if(gus!="")moulist.Add(gus);
+        if(moulist.Contains(guid))return;
+        if(guid!="")moulist.Add(guid);
         self.queue.Enqueue(new ComData(){
             info=isinfo,
             tx=kore+" : "+kare
@@ -68,10 +68,10 @@ public class CommentWork : MonoBehaviour
         coms.RemoveAll(t=>t.deader);
     }
     void Deq(){
-        var te=queue.Dequeue();
+        var data=queue.Dequeue();
         
-        bool isinfo=te.info;
-        string kore=te.tx;
+        bool isinfo=data.info;
+        string kore=data.tx;
         
         GameObject go;
         if(isinfo){

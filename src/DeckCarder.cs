@@ -15,12 +15,12 @@ public class DeckCarder : MonoBehaviour
     Vector3 truepos;
     private void Update()
     {
-        Update2();
+        DispWork();
         phase=Mathf.Lerp(phase,selected?1:0,Time.deltaTime*10);
-        float le=Mathf.Min(1,10f/DeckManager.ofs[myinfo.cost]);
-        var v=transform.parent.TransformPoint(basepos);
-        truepos=Vector3.Lerp(truepos,new Vector3(-4+knum*le,11.5f-myinfo.cost*1.75f-1,-knum*0.01f),Time.deltaTime*10);
-        transform.position=Vector3.Lerp(v,truepos,phase);
+        float spacing=Mathf.Min(1,10f/DeckManager.ofs[myinfo.cost]);
+        var basePoint=transform.parent.TransformPoint(basepos);
+        truepos=Vector3.Lerp(truepos,new Vector3(-4+knum*spacing,11.5f-myinfo.cost*1.75f-1,-knum*0.01f),Time.deltaTime*10);
+        transform.position=Vector3.Lerp(basePoint,truepos,phase);
         transform.localScale=Vector3.one*Mathf.Lerp(0.8f,0.6f,phase);
     }
     private void OnMouseUp(){
@@ -37,7 +37,7 @@ public class DeckCarder : MonoBehaviour
         CardForm.DemandBigCard(myinfo);
         flagger=true;
     }
-    private void Update2(){
+    private void DispWork(){
         if(!Input.GetMouseButton(0))dispcharge=0;
         if(flagger){
             if(Input.GetMouseButton(0)){

@@ -16,12 +16,12 @@ public class DeckManager : MonoBehaviour
     List<DeckCarder> deck=new List<DeckCarder>();
     [SerializeField]private TextMesh maisu;
     public static int[] ofs=new int[9];
-    float fxx;
-    float xx;
+    float pressScrollX;
+    float scrollX;
     public void JumpCost(TextMesh kore){
         Sound2.PlaySE("decide",true);
-        int cs =int.Parse(kore.text);
-        xx=costerx[cs];
+        int cost =int.Parse(kore.text);
+        scrollX=costerx[cost];
     }
     bool deleter;
     public void Deleter(){
@@ -62,11 +62,11 @@ public class DeckManager : MonoBehaviour
             Sound2.PlaySE("back",true);
             return;
         }
-        var crrentDeckObj=DeckTop.nowDeckObj;
-        crrentDeckObj["data"]=jsons;
+        var currentDeckObj=DeckTop.nowDeckObj;
+        currentDeckObj["data"]=jsons;
         Sound2.PlaySE("gc3",true);
         NCMBStatics.deckList=null;
-        crrentDeckObj.SaveAsync((NCMB.NCMBException e) => {
+        currentDeckObj.SaveAsync((NCMB.NCMBException e) => {
             if(e!=null){
                 Sound2.PlaySE("back",true);
                 return;
@@ -130,7 +130,7 @@ public class DeckManager : MonoBehaviour
             c.basepos=c.transform.localPosition;
             n++;
         }
-        maxx=-((n+1)/2)*2.25f*0.8f+8f+3.5f;
+        scrollMin=-((n+1)/2)*2.25f*0.8f+8f+3.5f;
         foreach(var em in JsonMapper.ToObject<string[]>(json)){
             foreach(var c in deck){
                 if(!c.selected && c.libId==em){
@@ -140,9 +140,9 @@ public class DeckManager : MonoBehaviour
             }
         }
     }
-    bool lg;
+    bool dragging;
     private void Update(){
-        if(lg)xx=fxx+(Input.mousePosition-fpos).x/25;
+        if(dragging)scrollX=pressScrollX+(Input.mousePosition-pressPos).x/25;
         for(int i=0;i<9;i++){
             ofs[i]=0;
         }
@@ -159,21 +159,21 @@ public class DeckManager : MonoBehaviour
         if(count<40)maisu.color=new Color(0.5f,0.5f,1f);
         else if(count==40)maisu.color=new Color(1f,1f,1f);
         else maisu.color=new Color(1f,0.5f,0.5f);
-        xx=Mathf.Clamp(xx,maxx,0);
-        tefudaBase.localPosition=Vector3.Lerp(tefudaBase.localPosition,Vector3.right*xx,Time.deltaTime*5);
+        scrollX=Mathf.Clamp(scrollX,scrollMin,0);
+        tefudaBase.localPosition=Vector3.Lerp(tefudaBase.localPosition,Vector3.right*scrollX,Time.deltaTime*5);
     }
     
     int nowcount;
     private void OnMouseUp(){
-        lg=false;
+        dragging=false;
     }
-    Vector3 fpos;
+    Vector3 pressPos;
     private void OnMouseDown(){
-        fpos=Input.mousePosition;
-        lg=true;
-        fxx=xx;
+        pressPos=Input.mousePosition;
+        dragging=true;
+        pressScrollX=scrollX;
     }
-    float maxx;
+    float scrollMin;
     public DeckCarder MakeCard(CardBase obje){
         DeckCarder go=Instantiate(objer);
         go.gameObject.SetActive(true);

@@ -28,21 +28,21 @@ public class DeckTop : MonoBehaviour
     }
     Button[] deckbtns;
     private void MakeDeckBtns(){
-        var hogedecklist=NCMBStatics.deckList.Where(t=>t["ownerId"].ToString()!="common").ToList();
-        result=hogedecklist;
-        deckbtns=new Button[hogedecklist.Count];
+        var myDecks=NCMBStatics.deckList.Where(t=>t["ownerId"].ToString()!="common").ToList();
+        result=myDecks;
+        deckbtns=new Button[myDecks.Count];
 
-        for(int j=0;j<hogedecklist.Count;j++){
+        for(int j=0;j<myDecks.Count;j++){
             var go=Instantiate(deckerSrc);
             go.transform.SetParent(deckerSrc.transform.parent);
             go.transform.localScale=Vector3.one;
             go.transform.localPosition=new Vector3(j/8%2*256,-(j%8)*80,0);
             go.gameObject.SetActive(true);
-            go.name=hogedecklist[j].ObjectId.ToString();
-            go.GetComponentInChildren<Text>().text=hogedecklist[j]["deckName"].ToString();
+            go.name=myDecks[j].ObjectId.ToString();
+            go.GetComponentInChildren<Text>().text=myDecks[j]["deckName"].ToString();
             deckbtns[j]=go;
         }
-        pagemax=1+(hogedecklist.Count-1)/16;
+        pagemax=1+(myDecks.Count-1)/16;
         deckerSrc.gameObject.SetActive(false);
         RePage();
     }

@@ -13,9 +13,9 @@ public class FrictionSetter : MonoBehaviour
     private PhysicMaterial kore;
     public void aStart()
     {
-        float jaki = 0.2f;
-        kore.dynamicFriction = jaki;
-        kore.staticFriction = jaki;
+        float friction = 0.2f;
+        kore.dynamicFriction = friction;
+        kore.staticFriction = friction;
         Debug.Log(kore.dynamicFriction);
     }
 

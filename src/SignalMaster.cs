@@ -12,10 +12,10 @@ public class SignalMaster : MonoBehaviour
     {
         get
         { 
-            CrasherBase bce = transform.parent.GetComponent<CrasherBase>();
-            if(bce==null)
+            CrasherBase crasher = transform.parent.GetComponent<CrasherBase>();
+            if(crasher==null)
             { return false; }
-            return bce.Tgs == CrasherBase.CrashState.Stand && !bce.Silenced;
+            return crasher.Tgs == CrasherBase.CrashState.Stand && !crasher.Silenced;
         }
     }
     private void LateUpdate()

@@ -57,15 +57,14 @@ public class TrapObje : CharaCont
         }
         else
         {
-            var hoge = CrashManager.CharaList;
-            list = hoge;
+            list = CrashManager.CharaList;
         }
-        foreach (var lin in list)
+        foreach (var crasher in list)
         {
-            if ((transform.position - lin.transform.position).magnitude < lin.R+0.5f)
+            if ((transform.position - crasher.transform.position).magnitude < crasher.R+0.5f)
             {
                 arised = true;
-                StartCoroutine(TrapWork(lin));
+                StartCoroutine(TrapWork(crasher));
                 break;
             }
         }

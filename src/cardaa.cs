@@ -20,10 +20,10 @@ public class cardaa:MonoBehaviour
   }
 
   public CardViser MakeCard(CardBase obje){
-    CardViser cus=Instantiate(objer);
-    cus.gameObject.SetActive(true);
-    cus.SetStatus(obje);
-    return cus;
+    CardViser viser=Instantiate(objer);
+    viser.gameObject.SetActive(true);
+    viser.SetStatus(obje);
+    return viser;
   }
 
 }
