@@ -1,6 +1,6 @@
 using System.Collections; using System.Collections.Generic; using System.Linq; using UnityEngine; public class Back1:MonoBehaviour
 {
- class DD { public int a,c; } public static float pulse=1,speed=1; [SerializeField]BackChip2 b2;static Back1 self; int pulsenum,cc; List<DD> counts=new List<DD>();
+ class Pulse { public int a,c; } public static float pulse=1,speed=1; [SerializeField]BackChip2 b2;static Back1 self; int pulsenum,cc; List<Pulse> pulses=new List<Pulse>();
  public static void PhaseWork() { self.StartCoroutine(self.PhaseWorkCor()); }
  IEnumerator PhaseWorkCor()
  {
@@ -15,11 +15,11 @@ using System.Collections; using System.Collections.Generic; using System.Linq; u
   transform.position+=Time.deltaTime*(Vector3.right*Mathf.Sin(Speed*Time.time*Mathf.PI/3)*1.5f+Vector3.up*Mathf.Sin(Speed*Time.time*Mathf.PI/4)*1.5f+Vector3.forward*Mathf.Sin(Speed*Time.time*Mathf.PI/5)*1.5f);
   transform.localEulerAngles+=Vector3.forward*Time.deltaTime*(Mathf.Sin(Speed*Time.time*Mathf.PI/8)*10+Mathf.Sin(Speed*Time.time*Mathf.PI/6)*10);
  }
- public static bool Check(int m)=>self.counts.Count(t=>t.a==m)>0;
+ public static bool Check(int m)=>self.pulses.Count(t=>t.a==m)>0;
  public static int CN=>self.pulsenum;
  public static void Pulser()
- { self.counts.Add(new DD{a=self.cc-40,c=180}); }
- IEnumerator SubWar() { while(true) { counts.ForEach(t=>{ t.a++; t.c--; if(speed==8){t.a++;} }); counts.RemoveAll(t=>t.a>cc); yield return new WaitForSeconds(0.1f/(Speed+3)); } }
+ { self.pulses.Add(new Pulse{a=self.cc-40,c=180}); }
+ IEnumerator SubWar() { while(true) { pulses.ForEach(t=>{ t.a++; t.c--; if(speed==8){t.a++;} }); pulses.RemoveAll(t=>t.a>cc); yield return new WaitForSeconds(0.1f/(Speed+3)); } }
  IEnumerator Start()
  { self=this; StartCoroutine(SubWar());
   int co = 0;

@@ -20,29 +20,29 @@ public class BlessTask : CardSingleTask
         {
             info.me.Ariser();
         }
-        CalcTarget(info).ForEach(delegate (CrasherBase t2)
+        CalcTarget(info).ForEach(delegate (CrasherBase target)
         {
-            if (t2 == null)
+            if (target == null)
             {
                 return;
             }
 
-            CrasherBase[] arrayOfsc = CrashManager.CharaList.Where(t => t.OtherSide == t2.OtherSide).ToArray();
-            if (arrayOfsc.Count(t => t.Pos.x < t2.Pos.x) > 0)
+            CrasherBase[] allies = CrashManager.CharaList.Where(t => t.OtherSide == target.OtherSide).ToArray();
+            if (allies.Count(t => t.Pos.x < target.Pos.x) > 0)
             {
-                t2.ChangeState(new ChangeState { style = ChangeStyle.Add, power = 2 });
+                target.ChangeState(new ChangeState { style = ChangeStyle.Add, power = 2 });
             }
-            if (arrayOfsc.Count(t => t.Pos.x > t2.Pos.x) > 0)
+            if (allies.Count(t => t.Pos.x > target.Pos.x) > 0)
             {
-                t2.ChangeState(new ChangeState { style = ChangeStyle.Add, life = 2 });
+                target.ChangeState(new ChangeState { style = ChangeStyle.Add, life = 2 });
             }
-            if (arrayOfsc.Count(t => t.Pos.y < t2.Pos.y) > 0)
+            if (allies.Count(t => t.Pos.y < target.Pos.y) > 0)
             {
-                t2.ChangeState(new ChangeState { style = ChangeStyle.Add, speed = 2 });
+                target.ChangeState(new ChangeState { style = ChangeStyle.Add, speed = 2 });
             }
-            if (arrayOfsc.Count(t => t.Pos.y > t2.Pos.y) > 0)
+            if (allies.Count(t => t.Pos.y > target.Pos.y) > 0)
             {
-                t2.Shield(true);
+                target.Shield(true);
             }
         });
         yield return null;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class CrashManager : MonoBehaviour
 {	
-	private struct TP
+	private struct HitPair
 	{
 		public CrasherBase a;
 		public CrasherBase c;
@@ -47,7 +47,7 @@ public class CrashManager : MonoBehaviour
 
     void LateUpdate()
 	{
-		List<TP> lasts = new List<TP>();
+		List<HitPair> lasts = new List<HitPair>();
 		for (int i = 0; i < playerList.Count; i++)
 		{
 			var left = playerList[i];
@@ -66,28 +66,28 @@ public class CrashManager : MonoBehaviour
 					{
 						if (Vector3.Dot((right.V - left.V).normalized, (left.Pos - right.Pos).normalized) > -0.5f)
 						{
-							lasts.Add(new TP() { a = left, c = right});
+							lasts.Add(new HitPair() { a = left, c = right});
 						}
 					}
 				}
 			}
 		}
-		foreach (var kore in lasts)
+		foreach (var pair in lasts)
 		{
-			bool aw = kore.a.WithinWork(kore.c);
-			bool cw = kore.c.WithinWork(kore.a);
+			bool aw = pair.a.WithinWork(pair.c);
+			bool cw = pair.c.WithinWork(pair.a);
 			bool aout = false;
 			bool cout = false;
-			int catk = kore.c.CalcATK;
-			int aatk = kore.a.CalcATK;
-			if (aw) aout = kore.a.DoubleWork(kore.c, catk);
-			if (cw) cout = kore.c.DoubleWork(kore.a, aatk);
-			if (kore.a.Virus) kore.c.Infected();
-			if (kore.c.Virus) kore.a.Infected();
-			if (kore.a.antidote) kore.c.Antidote();
-			if (kore.c.antidote) kore.a.Antidote();
-			if (cout) kore.a.StartCoroutine(kore.a.mywork.AllTask(new ASS { me = kore.a, opp = kore.c, isMine = kore.a.MySide }, TaskTrigger.Defeat));
-			if (aout) kore.c.StartCoroutine(kore.c.mywork.AllTask(new ASS { me = kore.c, opp = kore.a, isMine = kore.c.MySide }, TaskTrigger.Defeat));
+			int catk = pair.c.CalcATK;
+			int aatk = pair.a.CalcATK;
+			if (aw) aout = pair.a.DoubleWork(pair.c, catk);
+			if (cw) cout = pair.c.DoubleWork(pair.a, aatk);
+			if (pair.a.Virus) pair.c.Infected();
+			if (pair.c.Virus) pair.a.Infected();
+			if (pair.a.antidote) pair.c.Antidote();
+			if (pair.c.antidote) pair.a.Antidote();
+			if (cout) pair.a.StartCoroutine(pair.a.mywork.AllTask(new ASS { me = pair.a, opp = pair.c, isMine = pair.a.MySide }, TaskTrigger.Defeat));
+			if (aout) pair.c.StartCoroutine(pair.c.mywork.AllTask(new ASS { me = pair.c, opp = pair.a, isMine = pair.c.MySide }, TaskTrigger.Defeat));
 		}
     }
 }

@@ -38,7 +38,7 @@ public class CrasherBase : CharaCont
     public bool shield = false;
     public bool antidote = false;
 
-    private List<GF> localHitWait = new List<GF>();
+    private List<HitWait> localHitWait = new List<HitWait>();
     [SerializeField]
     private CalcExer exer;
     private List<CrasherBase> ins = new List<CrasherBase>();
@@ -459,20 +459,14 @@ public class CrasherBase : CharaCont
             resp = epos;
             return;
         }
-        float o;
-        float z = 1;
+        float decay = 1;
         for (int i = 0; i < 60; i++)
-            z = Mathf.Lerp(z, 0, 1 - Mathf.Pow(1 - 5f / (SemiSpeed * 60f), 1));
-        o = z;
-        var A = Mathf.Pow(o, etime) / Mathf.Log(o);
-        var B = Mathf.Pow(o, 0) / Mathf.Log(o);
+            decay = Mathf.Lerp(decay, 0, 1 - Mathf.Pow(1 - 5f / (SemiSpeed * 60f), 1));
+        var A = Mathf.Pow(decay, etime) / Mathf.Log(decay);
+        var B = Mathf.Pow(decay, 0) / Mathf.Log(decay);
         var C = A - B;
-        Vector3 respos = epos + evec * C / Sein.Wi;
-        
-        Vector3 resvec = evec * Mathf.Pow(1f - 5f / (SemiSpeed * 60f), etime * 60f);
-
-        resv = resvec;
-        resp = respos;
+        resp = epos + evec * C / Sein.Wi;
+        resv = evec * Mathf.Pow(1f - 5f / (SemiSpeed * 60f), etime * 60f);
     }
 
     [PunRPC]
@@ -485,9 +479,9 @@ public class CrasherBase : CharaCont
     
 
     [PunRPC]
-    void SyncVec(Vector3 koko)
+    void SyncVec(Vector3 position)
     {
-        pos = koko;
+        pos = position;
         v = Vector3.zero;
     }
 
@@ -537,7 +531,7 @@ public class CrasherBase : CharaCont
     public bool DoubleWork(CrasherBase b, int calcdamage)
     {
         int p = 5;
-        bool kor = false;
+        bool defeated = false;
         Vector3 bias = b.pos - pos;
         int damage = calcdamage;
         if (exer != null && !Silenced)
@@ -581,28 +575,28 @@ public class CrasherBase : CharaCont
             photonView.RPC("ImportDD", RpcTarget.All, 200,
                 -bias.normalized * Mathf.Clamp(damage, 2, 6) * p / 4 * 2 / mywork.Size / Sein.Wi, pos);
         if (HP <= 0 && b.gameObject != null && b.gameObject.activeSelf)
-            kor = true;
-        return kor;
+            defeated = true;
+        return defeated;
     }
 
     public bool WithinWork(CrasherBase b)
     {
-        bool kor = false;
+        bool hit = false;
         int p = 5;
         Vector3 bias = b.pos - pos;
         
 
         if(localHitWait.Where(t=>t.obj == b).Count() > 0)
         {
-            return kor;
+            return hit;
         }
-        localHitWait.Add(new GF() { obj = b, wait = 0.35f });
+        localHitWait.Add(new HitWait() { obj = b, wait = 0.35f });
         
         if (OtherSide != b.OtherSide)
         {
             if (b.gameObject != null && b.gameObject.activeSelf)
             {
-                kor = true;
+                hit = true;
                 b.mywork.AllTaskS(new ASS() { me = b, opp = this, isMine = b.MySide }, TaskTrigger.Attack);
             }
         }
@@ -635,7 +629,7 @@ public class CrasherBase : CharaCont
                 }
             }
         }
-        return kor;
+        return hit;
     }
 
     public void OtherChange()
@@ -713,20 +707,20 @@ public class CrasherBase : CharaCont
     }
 
     [PunRPC]
-    void DashTask(Vector3 ko, PhotonMessageInfo info)
+    void DashTask(Vector3 velocity, PhotonMessageInfo info)
     {
-        StartCoroutine(DashTaskCor(ko, info.SentServerTimestamp + 300));
+        StartCoroutine(DashTaskCor(velocity, info.SentServerTimestamp + 300));
     }
 
-    IEnumerator DashTaskCor(Vector3 ko, int tmm)
+    IEnumerator DashTaskCor(Vector3 velocity, int startTime)
     {
         while (true)
         {
-            float elatime = Mathf.Max(-1, (PhotonNetwork.ServerTimestamp - tmm) / 1000f);
-            if (elatime >= 0)
+            float elapsed = Mathf.Max(-1, (PhotonNetwork.ServerTimestamp - startTime) / 1000f);
+            if (elapsed >= 0)
             {
                 RezCD("turn");
-                V = ko;
+                V = velocity;
                 break;
             }
             yield return null;
@@ -754,9 +748,9 @@ public class CrasherBase : CharaCont
 
         if (HP <= 0 && Tgs != CrashState.Dead)
             tgs = CrashState.Death;
-        foreach(var net in localHitWait)
+        foreach(var hit in localHitWait)
         {
-            net.wait -= Time.deltaTime;
+            hit.wait -= Time.deltaTime;
         }
         localHitWait.RemoveAll(t => t.wait <= 0);
         DispState();
@@ -802,10 +796,10 @@ public class CrasherBase : CharaCont
                         ins.Add(o);
                         if (Tgs == CrashState.Stand)
                         {
-                            Vector3 tmp;
-                            Vector3 tmpv;
-                            o.CalcDD(o.v, o.pos, 0.5f, out tmp, out tmpv);
-                            StartCoroutine(mywork.AllTask(new ASS() { me = this, opp = o,pos = tmp,isMine = MySide },
+                            Vector3 aimPos;
+                            Vector3 aimV;
+                            o.CalcDD(o.v, o.pos, 0.5f, out aimPos, out aimV);
+                            StartCoroutine(mywork.AllTask(new ASS() { me = this, opp = o,pos = aimPos,isMine = MySide },
                                 TaskTrigger.Assault));
                         }
                     }
@@ -971,27 +965,25 @@ public class CrasherBase : CharaCont
             fact = Mathf.Min(1, fact);
         }
         MainCameraWork.Quake(fact * 0.1f + 0.5f);
-        Vector3 wiew = transform.position;
-        wiew.y = (OtherSide ? -6 : 6);
-        DamagerX.Demand(fact.ToString(), Color.white, wiew + Vector3.back * 0.01f, DamagerX.Style.Damage);
+        Vector3 hitPos = transform.position;
+        hitPos.y = (OtherSide ? -6 : 6);
+        DamagerX.Demand(fact.ToString(), Color.white, hitPos + Vector3.back * 0.01f, DamagerX.Style.Damage);
 
-        Squariser.Demand(wiew, 2, UnityEngine.Random.Range(-45, 45) + 90);
+        Squariser.Demand(hitPos, 2, UnityEngine.Random.Range(-45, 45) + 90);
 
-        int mul = 0;
-        float face = 0 + mul * 90;
         Sibuki s = null;
         if (!IsMine)
         {
             s = Sibuki.DemandSibuki(null, new Color(0.7529412f, 0f, 0f, 0f),
-            new Color(0.7529412f, 0.627451f, 0.2509804f, 0.7529412f), 270 + face);
+            new Color(0.7529412f, 0.627451f, 0.2509804f, 0.7529412f), 270);
         }
         else
         {
             s = Sibuki.DemandSibuki(null, new Color(0f, 0.627451f, 0.7529412f, 0f),
-            new Color(0.2509804f, 0.627451f, 0.7529412f, 0.7529412f), 90 + face);
+            new Color(0.2509804f, 0.627451f, 0.7529412f, 0.7529412f), 90);
         }
 
-        s.transform.position = wiew;
+        s.transform.position = hitPos;
 
 
 
@@ -1020,7 +1012,7 @@ public class CrasherBase : CharaCont
             PlayerManager.WhichPlayer(!OtherSide).photonView.RPC("RiseTrapWork",RpcTarget.All);
     }
 
-    class GF
+    class HitWait
     {
         public CrasherBase obj;
         public float wait;

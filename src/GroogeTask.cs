@@ -7,16 +7,16 @@ public class GroogeTask : CardSingleTask
     public override IEnumerator Task(ASS info)
     {
 
-        int a = info.me.mywork.hp;
-        int b = info.me.mywork.atk;
-        int c = info.me.mywork.speed;
+        int myLife = info.me.mywork.hp;
+        int myPower = info.me.mywork.atk;
+        int mySpeed = info.me.mywork.speed;
 
-        int a1 = info.opp.mywork.hp;
-        int b1= info.opp.mywork.atk;
-        int c1= info.opp.mywork.speed;
+        int oppLife = info.opp.mywork.hp;
+        int oppPower= info.opp.mywork.atk;
+        int oppSpeed= info.opp.mywork.speed;
 
-        info.me.ChangeState(new ChangeState { style = ChangeStyle.Fix, life = a1, power = b1, speed = c1 });
-        info.opp.ChangeState(new ChangeState { style = ChangeStyle.Fix, life = a, power = b, speed = c });
+        info.me.ChangeState(new ChangeState { style = ChangeStyle.Fix, life = oppLife, power = oppPower, speed = oppSpeed });
+        info.opp.ChangeState(new ChangeState { style = ChangeStyle.Fix, life = myLife, power = myPower, speed = mySpeed });
         yield return null;
     }
 }

@@ -18,10 +18,10 @@ public class PhenomenaTask : CardSingleTask
             if(info.Otherside)
             { player = PlayerManager.player2; }
         }
-        CardBase a = player.SearchDeck(t => t.cost == 3 && !t.IsMethod);
-        if (a == null)
+        CardBase card = player.SearchDeck(t => t.cost == 3 && !t.IsMethod);
+        if (card == null)
         { yield break; }
-        player.Shot(info.me.transform.position, Vector3.right * 0.1f, a);
+        player.Shot(info.me.transform.position, Vector3.right * 0.1f, card);
         yield return null;
     }
 }

@@ -6,10 +6,7 @@ public class TaskCopy : CardSingleTask
 {
     public override IEnumerator Task(ASS info)
     {
-        int a = info.opp.mywork.hp;
-        int b = info.opp.mywork.atk;
-        int c = info.opp.mywork.speed;
-        info.me.ChangeState(new ChangeState() { style = ChangeStyle.Fix, life = a, power = b, speed = c });
+        info.me.ChangeState(new ChangeState() { style = ChangeStyle.Fix, life = info.opp.mywork.hp, power = info.opp.mywork.atk, speed = info.opp.mywork.speed });
         yield return null;
     }
 }

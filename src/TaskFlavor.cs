@@ -35,29 +35,29 @@ public class TaskFlavor : CardSingleTask
         }
         if (targets == null)
         {
-            GameObject gameObject = Object.Instantiate(kore);
-            gameObject.transform.position = info.CPos;
-            gameObject.transform.localEulerAngles = angler;
+            GameObject effect = Object.Instantiate(kore);
+            effect.transform.position = info.CPos;
+            effect.transform.localEulerAngles = angler;
             if (zeropos)
             {
-                gameObject.transform.position = Vector3.zero;
+                effect.transform.position = Vector3.zero;
             }
-            gameObject.gameObject.SetActive(value: true);
+            effect.SetActive(true);
         }
         else
         {
             CalcTarget(info).ForEach(delegate (CrasherBase t)
             {
-                GameObject gameObject2 = Object.Instantiate(kore);
-                gameObject2.gameObject.SetActive(value: true);
-                float num = nscaler ? 1f : (t.R * 2f / 1.5f);
-                gameObject2.transform.localEulerAngles = angler;
-                gameObject2.transform.position = t.transform.position;
-                gameObject2.transform.localScale = Vector3.one * gameObject2.transform.localScale.x * num;
-                if (gameObject2.GetComponent<EffectObj>() != null)
+                GameObject effect = Object.Instantiate(kore);
+                effect.SetActive(true);
+                float scale = nscaler ? 1f : (t.R * 2f / 1.5f);
+                effect.transform.localEulerAngles = angler;
+                effect.transform.position = t.transform.position;
+                effect.transform.localScale = Vector3.one * effect.transform.localScale.x * scale;
+                if (effect.GetComponent<EffectObj>() != null)
                 {
-                    gameObject2.GetComponent<EffectObj>().target = t.transform;
-                    gameObject2.GetComponent<EffectObj>().fpos = info.CPos;
+                    effect.GetComponent<EffectObj>().target = t.transform;
+                    effect.GetComponent<EffectObj>().fpos = info.CPos;
                 }
             });
         }

@@ -39,7 +39,7 @@ public class TaskRush : CardSingleTask
         }
         CalcTarget(info).ForEach(delegate (CrasherBase t)
         {
-            if (!(t == null) && !(t.gameObject == null))
+            if (t != null && t.gameObject != null)
             {
                 Vector3 forceVec = vec;
                 if(superTarget!=null)

@@ -29,10 +29,7 @@ public class TaskStateCopy : CardSingleTask
         }
         CalcTarget(info).ForEach(t =>
         {
-            int crash = srcs.mywork.hp;
-            int crash2 = srcs.mywork.atk;
-            int crash3 = srcs.mywork.speed;
-            t.ChangeState(new ChangeState { style = ChangeStyle.Fix, life = crash, power = crash2, speed = crash3 });
+            t.ChangeState(new ChangeState { style = ChangeStyle.Fix, life = srcs.mywork.hp, power = srcs.mywork.atk, speed = srcs.mywork.speed });
         }
         );
         yield return null;

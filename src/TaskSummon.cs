@@ -31,20 +31,20 @@ public class TaskSummon : CardSingleTask
     public override IEnumerator Task(ASS info)
     {
         CrasherBase.RezCD("minishot");
-        Vector3 a = Quaternion.AngleAxis(info.Otherside ? 180 : 0, Vector3.forward) * offset;
-        Vector3 b = Quaternion.AngleAxis(info.Otherside ? 180 : 0, Vector3.forward) * v;
+        Vector3 sideOffset = Quaternion.AngleAxis(info.Otherside ? 180 : 0, Vector3.forward) * offset;
+        Vector3 sideV = Quaternion.AngleAxis(info.Otherside ? 180 : 0, Vector3.forward) * v;
         if (info.me != null)
         {
             info.me.Ariser();
         }
         if (info.isMine)
         {
-            Vector3 position = info.CPos + a;
+            Vector3 position = info.CPos + sideOffset;
             if (tpos)
             {
-                position = info.opp.Pos + a;
+                position = info.opp.Pos + sideOffset;
             }else if(absolute)
-            { position = Quaternion.AngleAxis(info.Otherside ? 180 : 0, Vector3.forward) * Vector3.up*-7 + a; }
+            { position = Quaternion.AngleAxis(info.Otherside ? 180 : 0, Vector3.forward) * Vector3.up*-7 + sideOffset; }
             if(superDest!=null)
             {
                 kore =  superDest.Calc(info).First().mywork;
@@ -53,7 +53,7 @@ public class TaskSummon : CardSingleTask
             {
                 position += (Vector3)Random.insideUnitCircle*0.05f;
             }
-            PlayerManager.WhichPlayer(info.Otherside).Shot(position, b, kore);
+            PlayerManager.WhichPlayer(info.Otherside).Shot(position, sideV, kore);
         }
         yield return null;
     }

@@ -22,13 +22,13 @@ public class TaskTake : CardSingleTask
         CrasherBase.RezCD("minishot");
         CalcTarget(info).ForEach(delegate (CrasherBase t)
         {
-            if (!(t == null) && !(t.gameObject == null))
+            if (t != null && t.gameObject != null)
             {
-                GameObject gameObject = Object.Instantiate(kore.gameObject);
-                gameObject.transform.SetParent(t.mywork.transform);
-                gameObject.SetActive(value: true);
-                gameObject.transform.localPosition = Vector3.zero;
-                t.GetComponentInChildren<CrashWorks>().AddTask(gameObject.GetComponents<CardTask>());
+                GameObject copy = Object.Instantiate(kore.gameObject);
+                copy.transform.SetParent(t.mywork.transform);
+                copy.SetActive(true);
+                copy.transform.localPosition = Vector3.zero;
+                t.GetComponentInChildren<CrashWorks>().AddTask(copy.GetComponents<CardTask>());
             }
         });
         yield return null;

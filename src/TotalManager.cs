@@ -52,10 +52,9 @@ public class TotalManager : MonoBehaviourPunCallbacks
         koitu.DeckName = srcobj["deckName"].ToString();
 
         List<string> rets = new List<string>();
-        List<NCMBObject> temp = NCMBStatics.cardLib;
         foreach (var t in JsonMapper.ToObject<string[]>(deck))
         {
-            foreach (var n in temp)
+            foreach (var n in NCMBStatics.cardLib)
             {
                 if (n.ObjectId == t)
                 {
@@ -171,15 +170,14 @@ public class TotalManager : MonoBehaviourPunCallbacks
         Back1.speed = 0.0f;
         //諸々のおせっち
         ExitGames.Client.Photon.Hashtable hashtable = new ExitGames.Client.Photon.Hashtable();
-        string tr = "";
-        hashtable[tr + "decide"] = false;//両方がOKでなければ発動しない
-        hashtable[tr + "init"] = false;
-        hashtable[tr + "memory"] = 0;
-        hashtable[tr + "mm"] = 0;//移動のしすぎチェッカー
-        hashtable[tr + "life"] = 20;
-        hashtable[tr + "libout"] = false;
+        hashtable["decide"] = false;//両方がOKでなければ発動しない
+        hashtable["init"] = false;
+        hashtable["memory"] = 0;
+        hashtable["mm"] = 0;//移動のしすぎチェッカー
+        hashtable["life"] = 20;
+        hashtable["libout"] = false;
         if (CZMenu.myobj != null)
-            hashtable[tr + "rating"] = int.Parse(CZMenu.myobj["rating"].ToString());
+            hashtable["rating"] = int.Parse(CZMenu.myobj["rating"].ToString());
         PhotonNetwork.LocalPlayer.SetCustomProperties(hashtable);
         //そんちょ呼んどこ
         if (singleMode)
@@ -367,14 +365,14 @@ public class TotalManager : MonoBehaviourPunCallbacks
         {
             if (!TotalLobby.isCPU && shohai != 0 && enemyobj != null && CZMenu.myobj != null)
             {
-                int ratelechange = CalcRatio(myobj.Rating, enemyobj.Rating, shohai == 1, true);
+                int ratingChange = CalcRatio(myobj.Rating, enemyobj.Rating, shohai == 1, true);
                 int exp = CalcRatio(myobj.Rating, enemyobj.Rating, true, false);
                 if (shohai == 1)
                 {
                     exp *= 4;
                 }
-                int newrats = myobj.Rating + ratelechange;
-                CZMenu.myobj["rating"] = newrats;
+                int newRating = myobj.Rating + ratingChange;
+                CZMenu.myobj["rating"] = newRating;
                 CZMenu.myobj["exp"] = exp + int.Parse(CZMenu.myobj["exp"].ToString());
                 if (shohai == 1)
                 {
@@ -634,17 +632,16 @@ public class TotalManager : MonoBehaviourPunCallbacks
 
     void ResulterWork(PlayerManager p1,PlayerManager p2)
     {
-        var akku = ab_winner;
         chattest.Vis = true;
         Sound2.PlaySE("text++");
         int my1 = 0;
         int my2 = 0;
-        if (akku == 1)
+        if (ab_winner == 1)
         {
             my1 = CalcRatio(p1.Rating, p2.Rating, true, true);
             my2 = CalcRatio(p2.Rating, p1.Rating, false, true);
         }
-        else if (akku == 2)
+        else if (ab_winner == 2)
         {
             my1 = CalcRatio(p1.Rating, p2.Rating, false, true);
             my2 = CalcRatio(p2.Rating, p1.Rating, true, true);
