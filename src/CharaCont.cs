@@ -14,29 +14,29 @@ public class CharaCont : MonoBehaviourPunCallbacks
 
     protected object IDTag(string tag)
     {
-        if (this.IsNPC)
+        if (IsNPC)
         {
-            return PhotonNetwork.CurrentRoom.CustomProperties[base.photonView.ViewID.ToString() + tag];
+            return PhotonNetwork.CurrentRoom.CustomProperties[photonView.ViewID.ToString() + tag];
         }
-        return base.photonView.Owner.CustomProperties[tag];
+        return photonView.Owner.CustomProperties[tag];
     }
 
     protected void IDSet(string tag, object obj)
     {
         ExitGames.Client.Photon.Hashtable hashtable = new ExitGames.Client.Photon.Hashtable();
-        if (this.IsNPC)
+        if (IsNPC)
         {
-            hashtable[base.photonView.ViewID.ToString() + tag] = obj;
+            hashtable[photonView.ViewID.ToString() + tag] = obj;
             PhotonNetwork.CurrentRoom.SetCustomProperties(hashtable, null, null);
             return;
         }
         hashtable[tag] = obj;
-        base.photonView.Owner.SetCustomProperties(hashtable, null, null);
+        photonView.Owner.SetCustomProperties(hashtable, null, null);
     }
 
     protected int CustomInt(string tag, int defvalue = 0)
     {
-        object obj = this.IDTag(tag);
+        object obj = IDTag(tag);
         if (obj is int)
         {
             return (int)obj;
@@ -46,7 +46,7 @@ public class CharaCont : MonoBehaviourPunCallbacks
 
     protected bool CustomBool(string tag, bool defvalue = false)
     {
-        object obj = this.IDTag(tag);
+        object obj = IDTag(tag);
         if (obj is bool)
         {
             return (bool)obj;
@@ -56,7 +56,7 @@ public class CharaCont : MonoBehaviourPunCallbacks
 
     protected float CustomFloat(string tag, float defvalue = 0f)
     {
-        object obj = this.IDTag(tag);
+        object obj = IDTag(tag);
         if (obj is float)
         {
             return (float)obj;
@@ -67,7 +67,7 @@ public class CharaCont : MonoBehaviourPunCallbacks
     protected string CustomString(string tag, string defvalue = "")
     {
         string text;
-        if ((text = (this.IDTag(tag) as string)) == null)
+        if ((text = (IDTag(tag) as string)) == null)
         {
             return defvalue;
         }
@@ -76,37 +76,37 @@ public class CharaCont : MonoBehaviourPunCallbacks
 
     protected void SetFloat(string tag, float value)
     {
-        if (this.CustomFloat(tag, 0f) == value)
+        if (CustomFloat(tag, 0f) == value)
         {
             return;
         }
-        this.IDSet(tag, value);
+        IDSet(tag, value);
     }
 
     protected void SetInt(string tag, int value)
     {
-        if (this.CustomInt(tag, 0) == value)
+        if (CustomInt(tag, 0) == value)
         {
             return;
         }
-        this.IDSet(tag, value);
+        IDSet(tag, value);
     }
 
     protected void SetBool(string tag, bool value)
     {
-        if (this.CustomBool(tag, false) == value)
+        if (CustomBool(tag, false) == value)
         {
             return;
         }
-        this.IDSet(tag, value);
+        IDSet(tag, value);
     }
 
     protected void SetString(string tag, string value)
     {
-        if (this.CustomString(tag, "") == value)
+        if (CustomString(tag, "") == value)
         {
             return;
         }
-        this.IDSet(tag, value);
+        IDSet(tag, value);
     }
 }
