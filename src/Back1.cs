@@ -19,9 +19,9 @@ using System.Collections; using System.Collections.Generic; using System.Linq; u
  public static int CN=>self.pulsenum;
  public static void Pulser()
  { self.pulses.Add(new Pulse{a=self.cc-40,c=180}); }
- IEnumerator SubWar() { while(true) { pulses.ForEach(t=>{ t.a++; t.c--; if(speed==8){t.a++;} }); pulses.RemoveAll(t=>t.a>cc); yield return new WaitForSeconds(0.1f/(Speed+3)); } }
+ IEnumerator MovePulses() { while(true) { pulses.ForEach(t=>{ t.a++; t.c--; if(speed==8){t.a++;} }); pulses.RemoveAll(t=>t.a>cc); yield return new WaitForSeconds(0.1f/(Speed+3)); } }
  IEnumerator Start()
- { self=this; StartCoroutine(SubWar());
+ { self=this; StartCoroutine(MovePulses());
   int co = 0;
   while(true)
   { var a = Instantiate(kore); a.SetActive(true); a.transform.localEulerAngles=Vector3.forward*co; a.transform.localPosition=Vector3.forward*100; a.transform.SetParent(transform); a.GetComponent<BackChip>().mynum=cc; a.hideFlags=HideFlags.HideInHierarchy;

@@ -86,10 +86,10 @@ public class ComicSpriter : MonoBehaviour
     {
         // Copies only the camera's pitch and yaw, keeping the mark's own roll; Run repeats this
         // every frame.
-        Vector3 v3 = transform.eulerAngles;
-        v3.x = Camera.main.transform.eulerAngles.x;
-        v3.y = Camera.main.transform.eulerAngles.y;
-        transform.eulerAngles = v3;
+        Vector3 angles = transform.eulerAngles;
+        angles.x = Camera.main.transform.eulerAngles.x;
+        angles.y = Camera.main.transform.eulerAngles.y;
+        transform.eulerAngles = angles;
     }
     Vector3 KScale
     {
@@ -134,10 +134,10 @@ public class ComicSpriter : MonoBehaviour
             {
                 _block.SetFloat("_Phase", ratio*2f-1f);
             }
-            Vector3 v3 = transform.eulerAngles;
-            v3.x = Camera.main.transform.eulerAngles.x;
-            v3.y = Camera.main.transform.eulerAngles.y;
-            transform.eulerAngles = v3;
+            Vector3 angles = transform.eulerAngles;
+            angles.x = Camera.main.transform.eulerAngles.x;
+            angles.y = Camera.main.transform.eulerAngles.y;
+            transform.eulerAngles = angles;
             myRenderer.SetPropertyBlock(_block);
             yield return null;
             // One full sweep takes total seconds; a total of zero makes the ratio infinite after

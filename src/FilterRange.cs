@@ -32,25 +32,25 @@ public class FilterRange : TargetBase
     {
         //範囲はscalerを自動取得する。
         var v = info.CPos;
-        var range2 = range / Sein.Wi;
+        var scaledRange = range / Sein.Wi;
         switch(morph)
         {
             case Morph.OppCircle:
-                return src.Calc(info).Where(t => (info.opp.Pos - t.transform.localPosition).magnitude < range2 + t.R + info.R);
+                return src.Calc(info).Where(t => (info.opp.Pos - t.transform.localPosition).magnitude < scaledRange + t.R + info.R);
             case Morph.Circle:
-                return src.Calc(info).Where(t => (v - t.transform.localPosition).magnitude < range2 + t.R + info.R);
+                return src.Calc(info).Where(t => (v - t.transform.localPosition).magnitude < scaledRange + t.R + info.R);
             case Morph.Forward:
-                return src.Calc(info).Where(t => Mathf.Abs(v.x - t.transform.localPosition.x) < range2 + t.R && v.y < t.transform.localPosition.y ^ info.Otherside);
+                return src.Calc(info).Where(t => Mathf.Abs(v.x - t.transform.localPosition.x) < scaledRange + t.R && v.y < t.transform.localPosition.y ^ info.Otherside);
             case Morph.Vertical:
-                return src.Calc(info).Where(t => Mathf.Abs(v.x - t.transform.localPosition.x) < range2 + t.R);
+                return src.Calc(info).Where(t => Mathf.Abs(v.x - t.transform.localPosition.x) < scaledRange + t.R);
             case Morph.Horizontal:
-                return src.Calc(info).Where(t => Mathf.Abs(v.y - t.transform.localPosition.y) < range2 + t.R);
+                return src.Calc(info).Where(t => Mathf.Abs(v.y - t.transform.localPosition.y) < scaledRange + t.R);
                 case Morph.Cross:
-                return src.Calc(info).Where(t => Mathf.Abs(v.x - t.transform.localPosition.x) < range2 + t.R || Mathf.Abs(v.y - t.transform.localPosition.y) < range2 + t.R);
+                return src.Calc(info).Where(t => Mathf.Abs(v.x - t.transform.localPosition.x) < scaledRange + t.R || Mathf.Abs(v.y - t.transform.localPosition.y) < scaledRange + t.R);
             case Morph.HRect:
-                return src.Calc(info).Where(t => (Mathf.Abs(v.x - t.transform.localPosition.x) < t.R + 1) && (Mathf.Abs(v.y - t.transform.localPosition.y) < range2 + t.R));
+                return src.Calc(info).Where(t => (Mathf.Abs(v.x - t.transform.localPosition.x) < t.R + 1) && (Mathf.Abs(v.y - t.transform.localPosition.y) < scaledRange + t.R));
             case Morph.VRect:
-                return src.Calc(info).Where(t => (Mathf.Abs(v.x - t.transform.localPosition.x) < range2 + t.R) && (Mathf.Abs(v.y - t.transform.localPosition.y) < 1 + t.R));
+                return src.Calc(info).Where(t => (Mathf.Abs(v.x - t.transform.localPosition.x) < scaledRange + t.R) && (Mathf.Abs(v.y - t.transform.localPosition.y) < 1 + t.R));
         }
         return null;
 

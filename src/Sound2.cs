@@ -110,13 +110,13 @@ public sealed class Sound2 : MonoBehaviour {
 		}
 
         if (addBGM != null) {
-            float[] data0 = new float[addBGM.samples * addBGM.channels];
-            addBGM.GetData(data0,0);
+            float[] bgmData = new float[addBGM.samples * addBGM.channels];
+            addBGM.GetData(bgmData,0);
             // The music is read by index modulo its length, so it loops over the whole mix; volume
             // scales only the music.
             for (int loop = 0 ; loop < datal.Length - 2 ; loop+=2 ) {
-                datal[loop] += volume * data0[loop%data0.Length];
-                datal[loop+1] += volume * data0[(loop + 1)%data0.Length];
+                datal[loop] += volume * bgmData[loop%bgmData.Length];
+                datal[loop+1] += volume * bgmData[(loop + 1)%bgmData.Length];
             }
 		}
 

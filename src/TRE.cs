@@ -30,7 +30,7 @@ public class TRE : MonoBehaviour
 	{
 		uwaagoPos	=uwaago.localPosition;
 		StartCoroutine(AnimeMethod());
-		StartCoroutine(MainMethod2());
+		StartCoroutine(MainMethod());
 	}
 	public string MotionWork {set {
 		hanana	=1;
@@ -146,7 +146,7 @@ public class TRE : MonoBehaviour
 			yield return null;
 		}
 	}
-	private IEnumerator MainMethod2()
+	private IEnumerator MainMethod()
 	{
 		Quaternion	upperRot	=Quaternion.identity;
 		yield return new WaitForSeconds(0.1f);

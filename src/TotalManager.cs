@@ -325,7 +325,7 @@ public class TotalManager : MonoBehaviourPunCallbacks
         PhotonNetwork.CurrentRoom.IsVisible = false;
         gameEnder = true;
         int shohai = 0;
-        if (!singleMode && enemyobj != null) ab_winner = CalcABS(myobj, enemyobj);
+        if (!singleMode && enemyobj != null) ab_winner = CalcWinner(myobj, enemyobj);
         if (enemyobj != null && myobj.Life < enemyobj.Life)
         {
             shohai = -1;
@@ -480,7 +480,7 @@ public class TotalManager : MonoBehaviourPunCallbacks
         });
     }
 
-    int CalcABS(PlayerManager p1, PlayerManager p2)
+    int CalcWinner(PlayerManager p1, PlayerManager p2)
     {
 
         if (p1.Life < p2.Life)
@@ -526,7 +526,7 @@ public class TotalManager : MonoBehaviourPunCallbacks
         }
         Sound2.PlaySE("shieldbreak");
         TelopWork.Work("Game Set!!");
-        if (!singleMode) ab_winner = CalcABS(PlayerManager.player1, PlayerManager.player2);
+        if (!singleMode) ab_winner = CalcWinner(PlayerManager.player1, PlayerManager.player2);
         yield return new WaitForSeconds(2.5f);
         ResulterWork(PlayerManager.player1, PlayerManager.player2);
     }
@@ -634,24 +634,24 @@ public class TotalManager : MonoBehaviourPunCallbacks
     {
         chattest.Vis = true;
         Sound2.PlaySE("text++");
-        int my1 = 0;
-        int my2 = 0;
+        int change1 = 0;
+        int change2 = 0;
         if (ab_winner == 1)
         {
-            my1 = CalcRatio(p1.Rating, p2.Rating, true, true);
-            my2 = CalcRatio(p2.Rating, p1.Rating, false, true);
+            change1 = CalcRatio(p1.Rating, p2.Rating, true, true);
+            change2 = CalcRatio(p2.Rating, p1.Rating, false, true);
         }
         else if (ab_winner == 2)
         {
-            my1 = CalcRatio(p1.Rating, p2.Rating, false, true);
-            my2 = CalcRatio(p2.Rating, p1.Rating, true, true);
+            change1 = CalcRatio(p1.Rating, p2.Rating, false, true);
+            change2 = CalcRatio(p2.Rating, p1.Rating, true, true);
         }
         resulter.Task(new string[] { p1.photonView.Owner.NickName, p2.photonView.Owner.NickName,
                 p1.Rating.ToString(),p2.Rating.ToString(),
-                "(" + (my1 > 0 ? "+" : "")+my1.ToString() + ")",
-                "(" + (my2 > 0 ? "+" : "")+my2.ToString() + ")",
-                (p1.Rating+my1).ToString(),(p2.Rating+my2).ToString()
-        },my1,my2);
+                "(" + (change1 > 0 ? "+" : "")+change1.ToString() + ")",
+                "(" + (change2 > 0 ? "+" : "")+change2.ToString() + ")",
+                (p1.Rating+change1).ToString(),(p2.Rating+change2).ToString()
+        },change1,change2);
     }
 
     

@@ -16,7 +16,7 @@ public class nISq : MonoBehaviour
 	private void Start()
 	{
 		StartCoroutine(BlinkMethod());
-		StartCoroutine(MainMethod2());
+		StartCoroutine(MainMethod());
 	}
 
 
@@ -81,7 +81,7 @@ public class nISq : MonoBehaviour
 	{
 		visual.transform.eulerAngles	=Camera.main.transform.eulerAngles;
 	}
-	private IEnumerator MainMethod2()
+	private IEnumerator MainMethod()
 	{
 		for (;;)
 		{
