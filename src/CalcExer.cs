@@ -5,7 +5,7 @@ public class CalcExer : MonoBehaviour
     [SerializeField]
     protected CrashWorks mywork;
 
-    public virtual int DamageCalc(ASS info, int num)
+    public virtual int DamageCalc(TaskInfo info, int num)
     {
         return num;
     }

@@ -16,7 +16,7 @@ public class CardTask : MonoBehaviour
     [SerializeField]
     public int assaultRange;
 
-    public virtual IEnumerator Task(ASS info)
+    public virtual IEnumerator Task(TaskInfo info)
     {
         yield break;
     }
@@ -29,7 +29,7 @@ public class CardTaskFor : CardTask
     [SerializeField]
     CardTask to;
 
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         for(int i=0, count=num.Num(info);i<count;i++)
         {
@@ -50,7 +50,7 @@ public class CardTaskIf : CardTask
     [SerializeField]
     CardTask elseto;
 
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         if(ifer.Checker(info))
         {
@@ -70,7 +70,7 @@ public class CardTaskTuple : CardTask
     [SerializeField]
     CardTask[] tasks;
 
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         foreach(CardTask t in tasks)
         {
@@ -86,7 +86,7 @@ public class TaskOncer : CardTask
     CardTask to;
 
     bool done;
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         if(done)
         { yield break; }
@@ -104,11 +104,11 @@ public class TaskSrcRiser : CardTask
 
     [SerializeField]
     CardTask to;
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         foreach (var t in src.Calc(info))
         {
-            StartCoroutine(to.Task(new ASS { me = info.me, opp = t, pos = t.Pos, otherside = t.OtherSide, isMine = info.isMine }));
+            StartCoroutine(to.Task(new TaskInfo { me = info.me, opp = t, pos = t.Pos, otherside = t.OtherSide, isMine = info.isMine }));
         }
         yield return null;
     }

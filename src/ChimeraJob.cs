@@ -1,7 +1,7 @@
 using UnityEngine;
 public class ChimeraJob : CalcExer
 {
-    public override int DamageCalc(ASS info, int num)
+    public override int DamageCalc(TaskInfo info, int num)
     {
         if (Mathf.Abs(info.opp.V.y) < 0.1)
         {

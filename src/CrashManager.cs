@@ -86,12 +86,12 @@ public class CrashManager : MonoBehaviour
 			if (pair.c.Virus) pair.a.Infected();
 			if (pair.a.antidote) pair.c.Antidote();
 			if (pair.c.antidote) pair.a.Antidote();
-			if (cout) pair.a.StartCoroutine(pair.a.mywork.AllTask(new ASS { me = pair.a, opp = pair.c, isMine = pair.a.MySide }, TaskTrigger.Defeat));
-			if (aout) pair.c.StartCoroutine(pair.c.mywork.AllTask(new ASS { me = pair.c, opp = pair.a, isMine = pair.c.MySide }, TaskTrigger.Defeat));
+			if (cout) pair.a.StartCoroutine(pair.a.mywork.AllTask(new TaskInfo { me = pair.a, opp = pair.c, isMine = pair.a.MySide }, TaskTrigger.Defeat));
+			if (aout) pair.c.StartCoroutine(pair.c.mywork.AllTask(new TaskInfo { me = pair.c, opp = pair.a, isMine = pair.c.MySide }, TaskTrigger.Defeat));
 		}
     }
 }
-public struct ASS
+public struct TaskInfo
 {
 	public CrasherBase me;
 	public CrasherBase opp;

@@ -51,7 +51,7 @@ public class CrashWorks : CardBase
 		tasks.AddRange(korera);
 	}
 
-	public IEnumerator TaskWork(TaskTrigger kore, ASS info)
+	public IEnumerator TaskWork(TaskTrigger kore, TaskInfo info)
 	{
 		if (info.me.Silenced) yield break;
 		List<Coroutine> coroutines = new List<Coroutine>();
@@ -63,12 +63,12 @@ public class CrashWorks : CardBase
 		foreach (var co in coroutines) yield return co;
 	}
 
-	public void AllTaskS (ASS info, TaskTrigger kore)
+	public void AllTaskS (TaskInfo info, TaskTrigger kore)
 	{
 		StartCoroutine(TaskWork(kore, info));
 	}
 	
-	public virtual IEnumerator AllTask(ASS info,TaskTrigger kore)
+	public virtual IEnumerator AllTask(TaskInfo info,TaskTrigger kore)
 	{
 		yield return StartCoroutine(TaskWork(kore, info));
 	}

@@ -535,7 +535,7 @@ public class CrasherBase : CharaCont
         Vector3 bias = b.pos - pos;
         int damage = calcdamage;
         if (exer != null && !Silenced)
-            damage = exer.DamageCalc(new ASS() { me = this, opp = b, isMine = MySide }, b.CalcATK);
+            damage = exer.DamageCalc(new TaskInfo() { me = this, opp = b, isMine = MySide }, b.CalcATK);
         if (PlayerManager.MotherPlayer(this).CheckSuper(SuperField.Barriar))
             damage = Mathf.Min(1, damage);
         float face = Mathf.Atan2(bias.y, bias.x) * Mathf.Rad2Deg;
@@ -597,7 +597,7 @@ public class CrasherBase : CharaCont
             if (b.gameObject != null && b.gameObject.activeSelf)
             {
                 hit = true;
-                b.mywork.AllTaskS(new ASS() { me = b, opp = this, isMine = b.MySide }, TaskTrigger.Attack);
+                b.mywork.AllTaskS(new TaskInfo() { me = b, opp = this, isMine = b.MySide }, TaskTrigger.Attack);
             }
         }
         else
@@ -605,7 +605,7 @@ public class CrasherBase : CharaCont
             if (!b.NoWithin && !NoWithin)
             {
                 if (b.gameObject.activeSelf)
-                    b.mywork.AllTaskS(new ASS() { me = b, opp = this, isMine = MySide }, TaskTrigger.SyncPlus);
+                    b.mywork.AllTaskS(new TaskInfo() { me = b, opp = this, isMine = MySide }, TaskTrigger.SyncPlus);
                 
                 float face = Mathf.Atan2(bias.y, bias.x) * Mathf.Rad2Deg;
                 Squariser.Demand(Vector3.Lerp(pos, b.pos, R / (b.R + R)), 2, face);
@@ -614,7 +614,7 @@ public class CrasherBase : CharaCont
                     && (b.v.magnitude > v.magnitude || Vector3.Dot(b.v, v) < 0))
                 {
                     if (b.gameObject.activeSelf)
-                        b.StartCoroutine(b.mywork.AllTask(new ASS() { me = b, opp = this, isMine = MySide }, TaskTrigger.Sync));
+                        b.StartCoroutine(b.mywork.AllTask(new TaskInfo() { me = b, opp = this, isMine = MySide }, TaskTrigger.Sync));
                     RezCD("saint");
                     v = Vector3.zero;
                     if (photonView.IsMine)
@@ -667,11 +667,11 @@ public class CrasherBase : CharaCont
         if (this == null || gameObject == null || !gameObject.activeSelf)
             return;
         
-        StartCoroutine(mywork.AllTask(new ASS() { me = this, opp = aite,isMine = MySide }, kore));
+        StartCoroutine(mywork.AllTask(new TaskInfo() { me = this, opp = aite,isMine = MySide }, kore));
     }
     IEnumerator DeathTaskCor()
     {
-        yield return StartCoroutine(mywork.AllTask(new ASS() { me = this, isMine = MySide }, TaskTrigger.Death));
+        yield return StartCoroutine(mywork.AllTask(new TaskInfo() { me = this, isMine = MySide }, TaskTrigger.Death));
         CrashManager.CharaList.ForEach(t => t.DoTask(TaskTrigger.DeadBoth,this));
         CrashManager.CharaList.Where(t => t.OtherSide == OtherSide).ToList()
             .ForEach(t => t.DoTask(TaskTrigger.DeadAllay, this));
@@ -799,7 +799,7 @@ public class CrasherBase : CharaCont
                             Vector3 aimPos;
                             Vector3 aimV;
                             o.CalcDD(o.v, o.pos, 0.5f, out aimPos, out aimV);
-                            StartCoroutine(mywork.AllTask(new ASS() { me = this, opp = o,pos = aimPos,isMine = MySide },
+                            StartCoroutine(mywork.AllTask(new TaskInfo() { me = this, opp = o,pos = aimPos,isMine = MySide },
                                 TaskTrigger.Assault));
                         }
                     }
@@ -828,7 +828,7 @@ public class CrasherBase : CharaCont
             {
                 photonView.RPC("SyncVec", RpcTarget.All, pos);
             }
-            StartCoroutine(mywork.AllTask(new ASS() { me = this, isMine = MySide }, TaskTrigger.Stand));
+            StartCoroutine(mywork.AllTask(new TaskInfo() { me = this, isMine = MySide }, TaskTrigger.Stand));
             Tgs = CrashState.Stand;
         }
 
@@ -852,7 +852,7 @@ public class CrasherBase : CharaCont
                 }
                 else
                 {
-                    StartCoroutine(mywork.AllTask(new ASS() { me = this, isMine = MySide }, TaskTrigger.Bound));
+                    StartCoroutine(mywork.AllTask(new TaskInfo() { me = this, isMine = MySide }, TaskTrigger.Bound));
                     v.x = Mathf.Abs(v.x);
                     pos.x = -(6 - R) * 2f - pos.x;
                 }
@@ -867,7 +867,7 @@ public class CrasherBase : CharaCont
                 }
                 else
                 {
-                    StartCoroutine(mywork.AllTask(new ASS() { me = this, isMine = MySide }, TaskTrigger.Bound));
+                    StartCoroutine(mywork.AllTask(new TaskInfo() { me = this, isMine = MySide }, TaskTrigger.Bound));
                     v.x = -Mathf.Abs(v.x);
                     pos.x = (6 - R) * 2f - pos.x;
                 }
@@ -889,7 +889,7 @@ public class CrasherBase : CharaCont
                 if (OtherSide)
                 {
                     Damaging();
-                    StartCoroutine(mywork.AllTask(new ASS() { me = this, isMine = MySide }, TaskTrigger.Bound));
+                    StartCoroutine(mywork.AllTask(new TaskInfo() { me = this, isMine = MySide }, TaskTrigger.Bound));
                     v.y += 12f/SemiSpeed;
                 }
             }
@@ -903,7 +903,7 @@ public class CrasherBase : CharaCont
                 if (!OtherSide)
                 {
                     Damaging();
-                    StartCoroutine(mywork.AllTask(new ASS() { me = this, isMine = MySide }, TaskTrigger.Bound));
+                    StartCoroutine(mywork.AllTask(new TaskInfo() { me = this, isMine = MySide }, TaskTrigger.Bound));
                     v.y -= 12f / SemiSpeed;
                 }
             }

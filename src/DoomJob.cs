@@ -1,7 +1,7 @@
 using UnityEngine;
 public class DoomJob : CalcExer
 {
-    public override int DamageCalc(ASS info, int num)
+    public override int DamageCalc(TaskInfo info, int num)
     {
         return PlayerManager.WhichPlayer(!info.Otherside).Memory;
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Linq;
 public class FLyingJob : CalcExer
 {
-    public override int DamageCalc(ASS info, int num)
+    public override int DamageCalc(TaskInfo info, int num)
     {
         if (info.me.Virus) return Mathf.Max(0, num - 2);
         return num;

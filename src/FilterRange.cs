@@ -28,7 +28,7 @@ public class FilterRange : TargetBase
 
     [SerializeField]
     bool pointed;
-    public override IEnumerable<CrasherBase> Calc(ASS info)
+    public override IEnumerable<CrasherBase> Calc(TaskInfo info)
     {
         //範囲はscalerを自動取得する。
         var v = info.CPos;

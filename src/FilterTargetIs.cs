@@ -12,7 +12,7 @@ public class FilterTargetIs : TargetBase
     
     [SerializeField]
     TargetBase superDest;
-    public override IEnumerable<CrasherBase> Calc(ASS info)
+    public override IEnumerable<CrasherBase> Calc(TaskInfo info)
     {
         if (superDest != null)
         {

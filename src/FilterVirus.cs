@@ -7,7 +7,7 @@ public class FilterVirus : TargetBase
     [SerializeField]
     TargetBase src = null;
 
-    public override IEnumerable<CrasherBase> Calc(ASS info)
+    public override IEnumerable<CrasherBase> Calc(TaskInfo info)
     {
         return src.Calc(info).Where(t => t.Virus);
     }

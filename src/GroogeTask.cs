@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class GroogeTask : CardSingleTask
 {
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
 
         int myLife = info.me.mywork.hp;

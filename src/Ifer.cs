@@ -1,11 +1,11 @@
 using UnityEngine;
 public class Ifer : MonoBehaviour
 {
-    public bool Checker(ASS info)
+    public bool Checker(TaskInfo info)
     {
         return Task(info);
     }
-    public virtual bool Task(ASS info)
+    public virtual bool Task(TaskInfo info)
     {
         return true;
     }

@@ -4,7 +4,7 @@ public class IferField : Ifer
 {
     [SerializeField]
     bool anti;
-    public override bool Task(ASS info)
+    public override bool Task(TaskInfo info)
     {
         return info.me.InMyField ^ anti;
     }

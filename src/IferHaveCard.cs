@@ -6,7 +6,7 @@ public class IferHaveCard : Ifer
     [SerializeField]
     CrashWorks kore;
 
-    public override bool Task(ASS info)
+    public override bool Task(TaskInfo info)
     {
         if (info.me.isBot)
         {

@@ -16,7 +16,7 @@ public class IferHikaku : Ifer
     [SerializeField]
     Operator opr;
 
-    public override bool Task(ASS info)
+    public override bool Task(TaskInfo info)
     {
         
         int A = a1.Num(info);

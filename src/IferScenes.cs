@@ -5,7 +5,7 @@ public class IferScenes : Ifer
     [SerializeField]
     ScenesSub sub;
 
-    public override bool Task(ASS info)
+    public override bool Task(TaskInfo info)
     {
         CrasherBase[] allies = CrashManager.CharaList.Where(t => t.OtherSide == info.Otherside).ToArray();
         switch (sub)

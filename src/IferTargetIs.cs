@@ -5,7 +5,7 @@ public class IferTargetIs : Ifer
    [SerializeField]
     CrashWorks kore;
 
-    public override bool Task(ASS info)
+    public override bool Task(TaskInfo info)
     {
         return info.opp.mywork.myname == kore.myname;
     }

@@ -9,7 +9,7 @@ public class IferVirus : Ifer
     [SerializeField]
     TargetBase targets;
 
-    List<CrasherBase> CalcTarget(ASS info)
+    List<CrasherBase> CalcTarget(TaskInfo info)
     {
         if (targets != null)
         {
@@ -18,7 +18,7 @@ public class IferVirus : Ifer
         return new CrasherBase[] { info.opp }.ToList();
     }
 
-    public override bool Task(ASS info)
+    public override bool Task(TaskInfo info)
     {
         return CalcTarget(info).Where(t => t.Virus).Count() > 0 ^ anti;
     }

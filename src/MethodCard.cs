@@ -15,7 +15,7 @@ public class MethodCard : CardBase
 	public override float ShotRange { get { return 4; } }
     public override bool IsMethod { get { return true; } }
 
-    public IEnumerator TaskWork(TaskTrigger kore, ASS info)
+    public IEnumerator TaskWork(TaskTrigger kore, TaskInfo info)
     {
 		tasks = GetComponents<CardTask>();
 		foreach (var work in tasks.Where(t => t.trigger == kore))StartCoroutine(work.Task(info));

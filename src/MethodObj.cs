@@ -58,7 +58,7 @@ public class MethodObj : CharaCont
             if (Mathf.Max(-1, (Photon.Pun.PhotonNetwork.ServerTimestamp - (waketime + 300)) / 1000f) >= 0) break;
             yield return null;
         }
-        StartCoroutine(mywork.TaskWork(TaskTrigger.FastMethod,new ASS { otherside = OtherSide, opp = mtarget, pos = to, isMine = photonView.IsMine}));
+        StartCoroutine(mywork.TaskWork(TaskTrigger.FastMethod,new TaskInfo { otherside = OtherSide, opp = mtarget, pos = to, isMine = photonView.IsMine}));
         CrashManager.CharaList.Where(t => t.OtherSide == OtherSide).ToList().ForEach(t => t.DoTask(TaskTrigger.MyMethod,null));
         CrashManager.CharaList.Where(t => t.OtherSide != OtherSide).ToList().ForEach(t => t.DoTask(TaskTrigger.EnemyMethod, null));
         while (true)//フェーズ3:メソッド発動
@@ -66,7 +66,7 @@ public class MethodObj : CharaCont
             if (Mathf.Max(-1, (Photon.Pun.PhotonNetwork.ServerTimestamp - (waketime + 600)) / 1000f) >= 0) break;
             yield return null;
         }
-		yield return StartCoroutine(mywork.TaskWork(TaskTrigger.Method, new ASS { otherside = OtherSide, opp = mtarget,pos=to, isMine = photonView.IsMine }));
+		yield return StartCoroutine(mywork.TaskWork(TaskTrigger.Method, new TaskInfo { otherside = OtherSide, opp = mtarget,pos=to, isMine = photonView.IsMine }));
         Destroy(gameObject);
 	}
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MonoJob : CalcExer
 {
-    public override int DamageCalc(ASS info, int num)
+    public override int DamageCalc(TaskInfo info, int num)
     {
         return 0;
     }

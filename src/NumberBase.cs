@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class NumberBase : MonoBehaviour
 {
-    public virtual int Num(ASS info)
+    public virtual int Num(TaskInfo info)
     {
         return 0;
     }

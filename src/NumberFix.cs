@@ -5,7 +5,7 @@ public class NumberFix : NumberBase
     [SerializeField]
     int num;
 
-    public override int Num(ASS info)
+    public override int Num(TaskInfo info)
     {
         return num;
     }

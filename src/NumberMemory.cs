@@ -14,7 +14,7 @@ public class NumberMemory : NumberBase
         Life
     }
 
-    public override int Num(ASS info)
+    public override int Num(TaskInfo info)
     {
         PlayerManager pm = PlayerManager.WhichPlayer(info.Otherside ^ otherside);
         switch(psk)

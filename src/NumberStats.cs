@@ -11,7 +11,7 @@ public class NumberStats : NumberBase
     StatsKind kind;
     [SerializeField]
     Calcer calcer;
-    public override int Num(ASS info)
+    public override int Num(TaskInfo info)
     {
         IEnumerable<int> values = null;
         switch (kind)

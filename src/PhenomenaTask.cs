@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class PhenomenaTask : CardSingleTask
 {
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
 
         Sound2.PlaySE("minishot", true, 1);

@@ -1,7 +1,7 @@
 using UnityEngine;
 public class StigmaJob : CalcExer
 {
-    public override int DamageCalc(ASS info, int num)
+    public override int DamageCalc(TaskInfo info, int num)
     {
         if (info.me.Tgs == CrasherBase.CrashState.Move) return 0;
         return num;

@@ -5,12 +5,12 @@ using UnityEngine;
 
 public class TargetBase : MonoBehaviour
 {
-    public virtual IEnumerable<CrasherBase> Calc(ASS info)
+    public virtual IEnumerable<CrasherBase> Calc(TaskInfo info)
     {
         return null;
     }
 
-    public CrasherBase[] Put(ASS info)
+    public CrasherBase[] Put(TaskInfo info)
     {
         return Calc(info).ToArray();
     }

@@ -7,7 +7,7 @@ public class TargetSrc : TargetBase
     [SerializeField]
     public RangeType rangeType;
 
-    public override IEnumerable<CrasherBase> Calc(ASS info)
+    public override IEnumerable<CrasherBase> Calc(TaskInfo info)
     {
         List<CrasherBase> target = new List<CrasherBase>();//空のリストを作る
 

@@ -9,7 +9,7 @@ public class TaskAntiDote : CardSingleTask
     [SerializeField]
     TargetBase targets;
 
-    List<CrasherBase> CalcTarget(ASS info)
+    List<CrasherBase> CalcTarget(TaskInfo info)
     {
         if (targets != null)
         {
@@ -18,7 +18,7 @@ public class TaskAntiDote : CardSingleTask
         return new CrasherBase[] { info.opp }.ToList();
     }
 
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         CrasherBase.RezCD("minishot");
         if (info.me != null)

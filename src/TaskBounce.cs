@@ -10,7 +10,7 @@ public class TaskBounce : CardSingleTask
     [SerializeField]
     TargetBase targets;
 
-    List<CrasherBase> CalcTarget(ASS info)
+    List<CrasherBase> CalcTarget(TaskInfo info)
     {
         if (targets != null)
         {
@@ -19,7 +19,7 @@ public class TaskBounce : CardSingleTask
         return new CrasherBase[] { info.opp }.ToList();
     }
 
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         CrasherBase.RezCD("minishot");
         if (info.me != null)

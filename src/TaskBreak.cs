@@ -8,7 +8,7 @@ public class TaskBreak : CardSingleTask
     [SerializeField]
     TargetBase targets;
 
-    List<CrasherBase> CalcTarget(ASS info)
+    List<CrasherBase> CalcTarget(TaskInfo info)
     {
         if (targets != null)
         {
@@ -17,7 +17,7 @@ public class TaskBreak : CardSingleTask
         return new CrasherBase[] { info.opp }.ToList();
     }
 
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         CrasherBase.RezCD("minishot");
         CalcTarget(info).ForEach(t => { if (t != null) { t.Destroy(); } }

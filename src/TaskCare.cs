@@ -11,14 +11,14 @@ public class TaskCare : CardSingleTask
     [SerializeField]
     public NumberBase num;
 
-    List<CrasherBase> CalcTarget(ASS info)
+    List<CrasherBase> CalcTarget(TaskInfo info)
     {
         if (targets != null)
         { return targets.Calc(info).ToList(); }
         return new CrasherBase[] { info.me }.ToList();
     }
 
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         CrasherBase.RezCD("minishot");
         if (info.me != null)

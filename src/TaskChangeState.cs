@@ -21,13 +21,13 @@ public class TaskChangeState : CardSingleTask
     [SerializeField]
     private TargetBase targets;
     public ChangeState states;
-    List<CrasherBase> CalcTarget(ASS info)
+    List<CrasherBase> CalcTarget(TaskInfo info)
     {
         if (targets != null)
         { return targets.Calc(info).ToList(); }
         return new CrasherBase[] { info.me }.ToList();
     }
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         if (info.me != null)
         {

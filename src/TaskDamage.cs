@@ -12,14 +12,14 @@ public class TaskDamage : CardSingleTask
     [SerializeField]
     public NumberBase num;
 
-    List<CrasherBase> CalcTarget(ASS info)
+    List<CrasherBase> CalcTarget(TaskInfo info)
     {
         if (targets != null)
         { return targets.Calc(info).ToList(); }
         return new CrasherBase[] { info.opp }.ToList();
     }
 
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         if (info.me != null)
         {

@@ -10,7 +10,7 @@ public class TaskDraw : CardSingleTask
 
     [SerializeField]
     TargetSrc superBase;
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         CrasherBase.RezCD("minishot");
 

@@ -19,13 +19,13 @@ public class TaskFlavor : CardSingleTask
     [SerializeField]
     bool nscaler;
 
-    List<CrasherBase> CalcTarget(ASS info)
+    List<CrasherBase> CalcTarget(TaskInfo info)
     {
         if (targets != null)
         { return targets.Calc(info).ToList(); }
         return new CrasherBase[] { info.me }.ToList();
     }
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         CrasherBase.RezCD("minishot");
         Vector3 angler = Camera.main.transform.localEulerAngles;

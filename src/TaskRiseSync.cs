@@ -7,7 +7,7 @@ public class TaskRiseSync : CardSingleTask
     [SerializeField]
     TargetBase targets;
 
-    List<CrasherBase> CalcTarget(ASS info)
+    List<CrasherBase> CalcTarget(TaskInfo info)
     {
         if (targets != null)
         {
@@ -15,7 +15,7 @@ public class TaskRiseSync : CardSingleTask
         }
         return new CrasherBase[] { info.me }.ToList();
     }
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         CrasherBase.RezCD("minishot");
         CalcTarget(info).ForEach(t =>

@@ -14,7 +14,7 @@ public class TaskSetField : CardSingleTask
     [SerializeField]
     private SuperField fieldkind;
 
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         bool trueT = false;
         if (!TotalManager.singleMode)

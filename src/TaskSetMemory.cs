@@ -11,7 +11,7 @@ public class TaskSetMemory : CardSingleTask
     [SerializeField]
     private NumberBase memory;
 
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         CrasherBase.RezCD("minishot");
         if (TotalManager.singleMode)

@@ -8,13 +8,13 @@ public class TaskSilence : CardSingleTask
     [SerializeField]
     private TargetBase targets;
 
-    List<CrasherBase> CalcTarget(ASS info)
+    List<CrasherBase> CalcTarget(TaskInfo info)
     {
         if (targets != null)
         { return targets.Calc(info).ToList(); }
         return new CrasherBase[] { info.opp }.ToList();
     }
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         CrasherBase.RezCD("minishot");
         {

@@ -9,7 +9,7 @@ public class TaskStateCopy : CardSingleTask
     [SerializeField]
     TargetBase targets;
 
-    List<CrasherBase> CalcTarget(ASS info)
+    List<CrasherBase> CalcTarget(TaskInfo info)
     {
         if (targets != null)
         {
@@ -18,7 +18,7 @@ public class TaskStateCopy : CardSingleTask
         return new CrasherBase[] { info.me }.ToList();
     }
 
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         CrasherBase.RezCD("minishot");
 

@@ -28,7 +28,7 @@ public class TaskSummon : CardSingleTask
 
     [SerializeField]
     bool lag;
-    public override IEnumerator Task(ASS info)
+    public override IEnumerator Task(TaskInfo info)
     {
         CrasherBase.RezCD("minishot");
         Vector3 sideOffset = Quaternion.AngleAxis(info.Otherside ? 180 : 0, Vector3.forward) * offset;

@@ -90,7 +90,7 @@ public class TrapObje : CharaCont
             }
         });
         Vector3 vpos = transform.position;
-        yield return StartCoroutine(mywork.TaskWork(TaskTrigger.Method, new ASS() { otherside=OtherSide,opp=t,pos=vpos,isMine=photonView.IsMine}));
+        yield return StartCoroutine(mywork.TaskWork(TaskTrigger.Method, new TaskInfo() { otherside=OtherSide,opp=t,pos=vpos,isMine=photonView.IsMine}));
         photonView.RPC(nameof(DeadCall), RpcTarget.All);//これで消える
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 public class VulgerJob : CalcExer
 {
-    public override int DamageCalc(ASS info, int num)
+    public override int DamageCalc(TaskInfo info, int num)
     {
         if (TotalManager.PhasingTime <= 0.5f) return 0;
         return num;

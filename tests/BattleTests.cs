@@ -158,7 +158,7 @@ public class BattleTests
         CrasherBase Take(RangeType r)
         {
             src.rangeType = r;
-            return src.Calc(new ASS { me = mine }).Single();
+            return src.Calc(new TaskInfo { me = mine }).Single();
         }
         Assert.Equal(new[] { low, far, near }, new[] { Take(RangeType.LowEnemy), Take(RangeType.HighEnemy), Take(RangeType.NearEnemy) });
     }

@@ -460,21 +460,21 @@ public class CardTests
         var rules = new GameObject("Rules");
         var power = rules.AddComponent<NumberStats>().Set("target", rules.AddComponent<TargetSrc>().Set("rangeType", RangeType.EnemyAll))
             .Set("kind", StatsKind.Power).Set("calcer", Calcer.Max);
-        Assert.Equal(0, power.Num(new ASS { otherside = true }));
+        Assert.Equal(0, power.Num(new TaskInfo { otherside = true }));
 
         CrasherBase sick = Put(Bot, "knight", -4, 4), well = Put(Bot, "knight", 4, 4);
         sick.Infected();
         var virus = rules.AddComponent<IferVirus>().Set("anti", true);
-        Assert.Equal(new[] { false, true }, new[] { virus.Task(new ASS { opp = sick }), virus.Task(new ASS { opp = well }) });
+        Assert.Equal(new[] { false, true }, new[] { virus.Task(new TaskInfo { opp = sick }), virus.Task(new TaskInfo { opp = well }) });
 
         Me.Memory = 2;
         Bot.Memory = 5;
         var theirs = rules.AddComponent<NumberMemory>().Set("psk", NumberMemory.PlayerStateKind.Memory).Set("otherside", true);
-        Assert.Equal(5, theirs.Num(new ASS()));
+        Assert.Equal(5, theirs.Num(new TaskInfo()));
 
         var cross = rules.AddComponent<FilterRange>().Set("morph", FilterRange.Morph.Cross).Set("range", 1f)
             .Set("src", rules.AddComponent<TargetSrc>().Set("rangeType", RangeType.All));
-        Assert.Equal(new[] { sick }, cross.Calc(new ASS { pos = new Vector3(-4, 1, 0) }));
+        Assert.Equal(new[] { sick }, cross.Calc(new TaskInfo { pos = new Vector3(-4, 1, 0) }));
     }
 
     [Fact]
